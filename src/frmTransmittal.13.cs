@@ -7,13 +7,6 @@ namespace Transmittal
 {
 	public partial class frmTransmittal : System.Windows.Forms.Form
 	{
-		private Tools oTools;
-		private System.Windows.Forms.TextBox txtON;
-		private System.Windows.Forms.TextBox txtTT;
-		private System.Windows.Forms.TextBox txtTN;
-		private DevExpress.XtraGrid.GridControl gcTransDocs;
-		private System.Windows.Forms.OpenFileDialog OFDTransmittalRpt;
-
 		/// <summary>
 		/// Returns 1 when every revision on the transmittal is the latest, -1 otherwise; a GetData
 		/// failure code is passed back as is. Any row returned by the query counts as a stale
