@@ -29,9 +29,11 @@ insert into config_mail (allow_external_mail, trans_docno_filename) values (1, 0
 -- Tools.GetNextID("NEXT_FILE_ID", "CONFIG_DOC") at frmTransmittal.6.cs:1332 takes the next free file id.
 insert into config_doc (allow_status_indpndnt_lcs, next_file_id) values (0, 1);
 
--- Counters of Tools.GetNextID: NEXT_DOC_REV_ID at frmMailTransmittalUI.cs:2918, NEXT_TRANS_ID (the new transmittal's
--- id) at Nucleus_GateWay/cTransmittal.cs:142.
-insert into sys_counters (next_doc_rev_id, next_trans_id) values (1, 1);
+-- Counters of Tools.GetNextID (the next free id of each): NEXT_DOC_REV_ID frmMailTransmittalUI.cs:2918,
+-- NEXT_TRANS_ID Nucleus_GateWay/cTransmittal.cs:142, NEXT_SUBMITTAL_ID Nucleus_GateWay/cSubmittal.cs:69,
+-- NEXT_DOC_ID Document/DocForm.cs:50, NEXT_PDF_QUEUE_ID Nucleus_GateWay/cDocument.cs:78.
+insert into sys_counters (next_doc_rev_id, next_trans_id, next_submittal_id, next_doc_id, next_pdf_queue_id)
+values (1, 1, 1, 1, 1);
 
 -- frmTransmittal.6.cs:854 (parts are not released with their documents), frmSubmittalTransmital.cs:354 (a submitted
 -- submittal cannot be edited).

@@ -1,7 +1,4 @@
 using System;
-using DbRelated;
-using CommonUtility;
-using WrenchLinkWrap;
 using WMsg;
 
 

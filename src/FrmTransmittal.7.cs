@@ -9,28 +9,17 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using WSecurity;
 using WMsg;
-using TransCat;
-using WorkFlow;
 using Document;
-using ShareTransDocument;
-using Indexing_Attributes;
-using CMBizClass;
-using DTDialObj;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Utils;
 using DevExpress.Utils.Controls;
 using DevExpress.XtraNavBar;
 using System.Diagnostics;
-using WConstants;
-using FrmAutoCompleteSearch;
-using UtilityNew;
 
 
 using System.Linq;
 using System.Data.SqlClient;
 using System.Security;
-using WKLConstants;
-using WINTEGRATIONOBJ;
 namespace Transmittal
 {
     public partial class frmTransmittal : System.Windows.Forms.Form

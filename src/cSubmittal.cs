@@ -4,7 +4,7 @@ using System.Data;
 
 namespace Transmittal
 {
-    public class cSubmittal
+    public class cSubmittal : Nucleus_GateWay.cSubmittal
     {
         Shared.Tools oTools;
 
@@ -12,7 +12,7 @@ namespace Transmittal
         /// Only the reference is stored. The ref modifier lets the caller's variable be used, and
         /// nothing is reassigned through it.
         /// </summary>
-        public cSubmittal(ref Shared.Tools roTools)
+        public cSubmittal(ref Shared.Tools roTools) : base(ref roTools)
         {
             try
             {

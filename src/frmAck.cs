@@ -12,6 +12,7 @@ using System.IO;
 using DevExpress.XtraTreeList.Nodes;
 using System.Globalization;
 using WSecurity;
+using Tools = Shared.Tools;
 
 namespace Transmittal
 {

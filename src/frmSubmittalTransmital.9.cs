@@ -51,7 +51,7 @@ namespace Transmittal
                 txtSumbittalType.AccessibleName = GetSubmittalTypeId(txtSumbittalType.Text).ToString();
                 iStatus = oTools.ConvertToInt(hv("SUBMITTAL_STATUS").ToString());
                 txtStatus.Tag = iStatus;
-                txtStatus.Text = ((Shared.NucleusEnumerators.Submittal.Status)iStatus).ToString().ToUpper();
+                txtStatus.Text = ((Shared.Strings.TransmittalStatus)iStatus).ToString().ToUpper();
                 txtCreatedBy.Text = hv("CREATED_BY").ToString();
                 txtSubmittedBy.Text = hv("SUBMITTED_BY").ToString();
                 txtCompletedBy.Text = hv("COMPLETED_BY").ToString();

@@ -6,7 +6,6 @@ using Shared;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraGrid.Views.Grid;
 using System.Globalization;
-using Services;
 using System.ComponentModel;
 using System.Xml.Xsl;
 using System.Xml.XPath;

@@ -17,11 +17,9 @@ using SpreadsheetGear;
 using Utilities;
 
 using WBizLogics;
-using WCustomizedControls;
 using WMsg;
 using Workflow;
 
-using Services;
 
 namespace Transmittal
 {

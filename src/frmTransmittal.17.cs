@@ -7,8 +7,8 @@ using System.Collections.Generic;
 using Nucleus_GateWay;
 
 using Shared;
-using Shared.NucleusEnumerators;
-using Shared.Enumerators.ControlData;
+using static Shared.NucleusEnumerators;
+using static Shared.Enumerators.ControlData;
 
 using SpreadsheetGear;
 using DevExpress.XtraGrid.Columns;

@@ -20,8 +20,6 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Views.Grid;
 
 using CustomizedControls;
-using SelectionTypes = Shared.Enumerators.SelectionTypes;
-using Actions = Shared.Enumerators.Actions;
 
 namespace Transmittal
 {

@@ -7,7 +7,6 @@ using System.IO;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using System.Data.SqlClient;
-using Nucleus.GateWay;
 using Shared;
 using WMsg;
 using Utilities;

@@ -15,22 +15,18 @@ using DevExpress.XtraNavBar;
 
 using FileManager;
 using Nucleus_GateWay;
-using NumGen;
 using SpreadsheetGear;
 
 using Search;
-using Search.SearchFile;
-using Services;
 using WMsg;
 using Workflow;
 using WSecurity;
-using CusProp;
 
 using Document;
 using Utilities;
+using DocumentTools = Document.DocumentTools;
 using CustomizedControls;
 using WBizLogics;
-using Lvl;
 #endregion
 
 namespace Transmittal

@@ -13,8 +13,7 @@ namespace Transmittal
         #region Form's own enumerations and constants
 
         private enum ReturnCodes { Failure = -1, Success = 1 }
-        private enum enumResult { B_FAILURE = -1, B_SUCCESS = 1 }
-        private enum ReturnCode_Tools { Failure = -1, Success = 1 }
+        private enum enumResult { B_SUCCESS = 1 }
         /// <summary>Documents of a transmittal with / without workflow (iTransDocType) and the matching cached add option.</summary>
         private enum enumModes { WF = 1, NON_WF = 2, BUSINESSLOGIC = 4, NONBUSINESSLOGIC = 5 }
         private static class TransmittalDocType
@@ -25,12 +24,12 @@ namespace Transmittal
         /// <summary>Revision override state of a document added again on a re-release.</summary>
         private enum release { NO_NEED = 1, NEED_TO_OVERRIDE = 2 }
         private enum ReportMenu { Generate = 1, FromDisk = 2 }
-        /// <summary>STAGE_TYPE of a workflow stage.</summary>
-        private enum ActionStage { Normal = 0, Transmittal = 1 }
-        /// <summary>CHAR_OBJ_TYPE of a template mapping row.</summary>
-        private enum TemplateMappingCharType { Document = 1, ProjectField = 2, TransmittalType = 3, Task = 4 }
-        /// <summary>OBJ_TYPE of a custom property class.</summary>
-        private enum TaskExtFieldType { TaskCustomProperties = 5 }
+        /// <summary>STAGE_TYPE of a workflow stage that sends to a transmittal (routing refuses documents standing there).</summary>
+        private enum ActionStage { Transmittal = 2 }
+        /// <summary>CHAR_OBJ_TYPE of a template mapping row (the values the custom property queries of the report use).</summary>
+        private enum TemplateMappingCharType { Document = 0, Task = 1, ProjectField = 5, TransmittalType = 23 }
+        /// <summary>OBJ_TYPE of the custom property class of tasks.</summary>
+        private enum TaskExtFieldType { TaskCustomProperties = 1 }
         /// <summary>Status texts shown in txtStatus.</summary>
         private static class cTransCat
         {
@@ -329,7 +328,7 @@ namespace Transmittal
         {
             try
             {
-                if (iSavePending == 1 && cmdSave.Enabled)
+                if (iSavePending == 1 && (cmdSave.Enabled || txtStatus.Text == "RELEASED"))
                 {
                     DialogResult oDr = MessageBox.Show(oTools.GetMessage(WMsg.MsgManager.GetMessage("M_789"), 1900113, false), oTools.ApplicationName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                     if (oDr == DialogResult.Cancel) return 0;
@@ -373,6 +372,14 @@ namespace Transmittal
                 {
                     DataTable oDt = ((DataView)gcTransDocs.DataSource).Table.Clone();
                     gcTransDocs.DataSource = oDt.DefaultView;
+                }
+                else
+                {
+                    // the first clear binds the documents' columns, empty: the load reads the grid as a DataView
+                    DataSet oDsEmpty = null;
+                    string sErr = string.Empty;
+                    if (oTools.GetData(oTools.Native, new string[] { GetTransmittalDocDetailsQuery(0) }, ref oDsEmpty, ref sErr) == 1)
+                        gcTransDocs.DataSource = oDsEmpty.Tables[0].DefaultView;
                 }
                 oDtTransDocs = new DataTable();
                 xtlReport.DataSource = null;

@@ -20,7 +20,7 @@ namespace Transmittal
         {
             DataSet oDs = new DataSet();
             string sErr = string.Empty;
-            string sCond = " WHERE ORDER_ID=" + iOrderId.ToString() + (bLcs ? " AND STATUS_CODE= N'" : " AND TRANS_TYPE_CODE= N'") + oTools.CompileSQL(sCode) + "'";
+            string sCond = " WHERE ORDER_ID = @p0 AND " + (bLcs ? "STATUS_CODE" : "TRANS_TYPE_CODE") + " = @p1";
             string[] sTables = bLcs ? new string[] { "ORDER_LCS_USER_DISTRIBUTION", "ORDER_LCS_USER_GROUP_DISTRIBUTION" }
                                     : new string[] { "ORDER_TRANS_DISTRIBUTION", "DISTRIBUTION_LIST_ORDER_GROUP" };
             try
@@ -29,7 +29,7 @@ namespace Transmittal
                 {
                     if (iDistId > 0) break;
                     oDs = new DataSet();
-                    if (oTools.GetData(oTools.Native, new string[] { "*,SELECT DISTINCT DIST_LIST_ID FROM " + sTable + sCond }, ref oDs, ref sErr) < 1)
+                    if (oTools.GetDataP("SELECT DISTINCT DIST_LIST_ID FROM " + sTable + sCond, ref oDs, ref sErr, iOrderId, sCode) < 1)
                         throw new Exception(sErr);
                     if (oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
                         iDistId = oTools.ConvertToInt(oDs.Tables[0].Rows[0]["DIST_LIST_ID"].ToString());
@@ -52,9 +52,8 @@ namespace Transmittal
             try
             {
                 oDsExtRes = new DataSet();
-                string[] sSql = new string[] { "*,SELECT EMAIL_ADDRESS, USER_TYPE FROM ORDER_EXTERNAL_RES_DISTRIBUTION WHERE ORDER_ID=" + iOrderId.ToString()
-                    + " AND DIST_LIST_ID=" + iDistId.ToString() + " AND KEY_TYPE=" + iKeyType.ToString() + " AND KEY_CODE= N'" + oTools.CompileSQL(sCode) + "'" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDsExtRes, ref sErr) < 1) throw new Exception(sErr);
+                if (oTools.GetDataP("SELECT EMAIL_ADDRESS, USER_TYPE FROM ORDER_EXTERNAL_RES_DISTRIBUTION WHERE ORDER_ID = @p0 AND DIST_LIST_ID = @p1 AND KEY_TYPE = @p2 AND KEY_CODE = @p3",
+                    ref oDsExtRes, ref sErr, iOrderId, iDistId, iKeyType, sCode) < 1) throw new Exception(sErr);
             }
             catch (Exception ex)
             {
@@ -65,13 +64,13 @@ namespace Transmittal
         /// <summary>
         /// Adds the external contacts of one USER_TYPE (all rows when the column is missing) to a
         /// recipient box. The entries already in the box are validated first and rewritten as
-        /// "LOGIN(USER);"; addresses already present are not added again.
+        /// "LOGIN(USER);" followed by the mail addresses it held; addresses present are not added again.
         /// </summary>
         private void AddExternalResources(DataSet oDsExtRes, CustomizedControls.WRichTextBox oBox, int iUserType, string sBoxName)
         {
             StringBuilder sbAdd = new StringBuilder();
             DataSet oDsValid = new DataSet();
-            string sLogins = string.Empty;
+            string sExternal = string.Empty;
             string sErr = string.Empty;
             try
             {
@@ -83,21 +82,15 @@ namespace Transmittal
                     if (!oBox.Text.Contains(sMail)) sbAdd.Append(sMail + "; ");
                 }
                 if (sbAdd.Length == 0) return;
-                if (oBox.Text != string.Empty && oTools.CompileSQL(oBox.Text) != string.Empty)
+                StringBuilder sbBox = new StringBuilder();
+                if (oBox.Text.Trim().Length > 0)
                 {
-                    if (new Utilities.MailTools(ref oTools).ValidateLoginAndMailIdInList(oBox.Text, ref oDsValid, ref sLogins, iUserType, sBoxName, false, ref sErr) == -1)
+                    if (new Utilities.MailTools(ref oTools).ValidateLoginAndMailIdInList(oBox.Text, ref oDsValid, ref sExternal, iUserType, sBoxName, false, ref sErr) == -1)
                         throw new Exception(sErr);
+                    foreach (DataRow oDr in oDsValid.Tables[0].Rows) sbBox.Append(oDr["LOGIN_NAME"].ToString() + "(" + oDr["USER_NAME"].ToString() + ");");
+                    if (sExternal.Trim().Length > 0) sbBox.Append(" " + sExternal.Trim().TrimEnd(';') + ";");
                 }
-                if (sLogins != string.Empty)
-                    oBox.Text = sLogins;
-                else
-                {
-                    oBox.Text = string.Empty;
-                    if (oDsValid != null && oDsValid.Tables.Count > 0)
-                        foreach (DataRow oDr in oDsValid.Tables[0].Rows)
-                            oBox.Text = oBox.Text + oDr["LOGIN_NAME"].ToString() + "(" + oDr["USER_NAME"].ToString() + ");";
-                }
-                oBox.Text = oBox.Text.Length > 0 ? oBox.Text + " " + sbAdd.ToString() : sbAdd.ToString();
+                oBox.Text = (sbBox.ToString() + " " + sbAdd.ToString()).Trim();
             }
             catch (Exception ex)
             {
@@ -164,7 +157,7 @@ namespace Transmittal
                 if (iOrderId <= 0) return;
                 GetDistList(false, iOrderId, txtTT.Text.Trim(), ref iDistId);
                 if (iDistId <= 0) return;
-                if (oTools.GetData(oTools.Native, new string[] { "*,SELECT DIST_LIST_ID, DIST_LIST_CODE, DIST_LIST_DESC FROM DISTRIBUTION_LIST_MSTR WHERE DIST_LIST_ID=" + iDistId.ToString() }, ref oDs, ref sErr) == 1
+                if (oTools.GetDataP("SELECT DIST_LIST_ID, DIST_LIST_CODE, DIST_LIST_DESC FROM DISTRIBUTION_LIST_MSTR WHERE DIST_LIST_ID = @p0", ref oDs, ref sErr, iDistId) == 1
                     && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
                 {
                     txtDistributionList.Tag = iDistId;
@@ -220,13 +213,11 @@ namespace Transmittal
             DataSet oDs = new DataSet();
             try
             {
-                string sCode = oTools.CompileSQL(txtTT.Text.Trim());
+                const string sCols = "SELECT ISNULL(IS_LCS_MANDATORY,0) AS IS_LCS_MANDATORY, ISNULL(IS_CLIENT_DOC_NO_MANDATORY,0) AS IS_CLIENT_DOC_NO_MANDATORY, ISNULL(AGING_DAYS,0) AS AGING_DAYS FROM ";
                 int iOrderId = txtON.Tag == null ? -1 : oTools.ConvertToInt(txtON.Tag.ToString());
-                string[] sSql = new string[] {
-                    "*,SELECT ISNULL(IS_LCS_MANDATORY,0) AS IS_LCS_MANDATORY, ISNULL(IS_CLIENT_DOC_NO_MANDATORY,0) AS IS_CLIENT_DOC_NO_MANDATORY, ISNULL(AGING_DAYS,0) AS AGING_DAYS FROM ORDER_TRANSMITTAL_TYPES WHERE ORDER_ID=" + iOrderId.ToString() + " AND TRANS_TYPE_CODE= N'" + sCode + "'",
-                    "*,SELECT ISNULL(IS_LCS_MANDATORY,0) AS IS_LCS_MANDATORY, ISNULL(IS_CLIENT_DOC_NO_MANDATORY,0) AS IS_CLIENT_DOC_NO_MANDATORY, ISNULL(AGING_DAYS,0) AS AGING_DAYS FROM TRANSMITTAL_TYPE_MSTR WHERE TRANS_CODE= N'" + sCode + "'" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref rsErr) != 1) return -1;
-                DataTable oDt = oDs.Tables[0].Rows.Count > 0 ? oDs.Tables[0] : oDs.Tables[1];
+                if (oTools.GetDataP(sCols + "ORDER_TRANSMITTAL_TYPES WHERE ORDER_ID = @p0 AND TRANS_TYPE_CODE = @p1", ref oDs, ref rsErr, iOrderId, txtTT.Text.Trim()) != 1) return -1;
+                if (oDs.Tables[0].Rows.Count == 0 && oTools.GetDataP(sCols + "TRANSMITTAL_TYPE_MSTR WHERE TRANS_CODE = @p0", ref oDs, ref rsErr, txtTT.Text.Trim()) != 1) return -1;
+                DataTable oDt = oDs.Tables[0];
                 if (oDt.Rows.Count == 0)
                 {
                     rsErr = oTools.GetMessage("Transmittal type details not found.", 1900004, true);
@@ -295,13 +286,11 @@ namespace Transmittal
             try
             {
                 int iOrderId = txtON.Tag == null ? -1 : oTools.ConvertToInt(txtON.Tag.ToString());
-                string[] sSql = new string[1];
                 if (iOrderId > 0)
-                    sSql[0] = "*,SELECT OTT.NUM_TEMPLATE_ID, NTM.TEMPLATE_DESC AS TEMPLATE_NAME FROM ORDER_TRANSMITTAL_TYPES OTT INNER JOIN NGEN_TEMPLATE_MASTER NTM ON OTT.NUM_TEMPLATE_ID = NTM.TEMPLATE_ID WHERE OTT.ORDER_ID=" + iOrderId.ToString()
-                        + " AND OTT.TRANS_TYPE_CODE= N'" + oTools.CompileSQL(txtTT.Text.Trim()) + "'";
+                    iStatus = oTools.GetDataP("SELECT OTT.NUM_TEMPLATE_ID, NTM.TEMPLATE_DESC AS TEMPLATE_NAME FROM ORDER_TRANSMITTAL_TYPES OTT INNER JOIN NGEN_TEMPLATE_MASTER NTM ON OTT.NUM_TEMPLATE_ID = NTM.TEMPLATE_ID"
+                        + " WHERE OTT.ORDER_ID = @p0 AND OTT.TRANS_TYPE_CODE = @p1", ref oDs, ref sErr, iOrderId, txtTT.Text.Trim());
                 else
-                    sSql[0] = "*,SELECT TEMPLATE_ID AS NUM_TEMPLATE_ID, TEMPLATE_DESC AS TEMPLATE_NAME FROM NGEN_TEMPLATE_MASTER WHERE MODULE_ID=" + ((int)Shared.NucleusEnumerators.Nucleus_Objects.MOD_TRANS).ToString();
-                iStatus = oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr);
+                    iStatus = oTools.GetDataP("SELECT TEMPLATE_ID AS NUM_TEMPLATE_ID, TEMPLATE_DESC AS TEMPLATE_NAME FROM NGEN_TEMPLATE_MASTER WHERE MODULE_ID = @p0", ref oDs, ref sErr, (int)Shared.NucleusEnumerators.Nucleus_Objects.MOD_TRANS);
                 if (iStatus < 1)
                 {
                     rsErr = oTools.GetMessage(MsgManager.GetMessage("M_6060"), 1900016, false) + sErr;
@@ -368,9 +357,9 @@ namespace Transmittal
             {
                 int iOrderId = txtON.Tag == null ? -1 : oTools.ConvertToInt(txtON.Tag.ToString());
                 if (txtTT.Text.Trim().Length == 0) return;
-                string[] sSql = new string[] { "*,SELECT REQ_MAIL_ATTCH_DISTR_USERS FROM ORDER_TRANSMITTAL_TYPES WHERE "
-                    + (iOrderId > 0 ? "ORDER_ID=" + iOrderId.ToString() + " AND " : "") + "TRANS_TYPE_CODE= N'" + oTools.CompileSQL(txtTT.Text.Trim()) + "'" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr) == 1 && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
+                int iRet = iOrderId > 0 ? oTools.GetDataP("SELECT REQ_MAIL_ATTCH_DISTR_USERS FROM ORDER_TRANSMITTAL_TYPES WHERE TRANS_TYPE_CODE = @p0 AND ORDER_ID = @p1", ref oDs, ref sErr, txtTT.Text.Trim(), iOrderId)
+                                        : oTools.GetDataP("SELECT REQ_MAIL_ATTCH_DISTR_USERS FROM ORDER_TRANSMITTAL_TYPES WHERE TRANS_TYPE_CODE = @p0", ref oDs, ref sErr, txtTT.Text.Trim());
+                if (iRet == 1 && oDs.Tables[0].Rows.Count > 0)
                     bAttchReq = oTools.ConvertToInt(oDs.Tables[0].Rows[0]["REQ_MAIL_ATTCH_DISTR_USERS"].ToString()) == 1;
             }
             catch (Exception ex)
@@ -390,8 +379,7 @@ namespace Transmittal
                 if (sNumber.Length > 0)
                 {
                     string sReqId = string.Empty;
-                    string[] sSql = new string[] { "*,SELECT SERVER_INTERNAL_IP, SERVER_EXTERNAL_IP FROM SERVER_MST WHERE SERVER_ID =" + oTools.LogOnServerID.ToString() };
-                    if (oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr) == 1 && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
+                    if (oTools.GetDataP("SELECT SERVER_INTERNAL_IP, SERVER_EXTERNAL_IP FROM SERVER_MST WHERE SERVER_ID = @p0", ref oDs, ref sErr, oTools.LogOnServerID) == 1 && oDs.Tables[0].Rows.Count > 0)
                     {
                         Shared.Cryptography.Encrypt_QueryString(sNumber, ref sReqId, ref sErr);
                         if (oDs.Tables[0].Rows[0]["SERVER_INTERNAL_IP"].ToString().Length > 0)
@@ -417,8 +405,7 @@ namespace Transmittal
             string sErr = string.Empty;
             try
             {
-                string[] sSql = new string[] { "*,SELECT EXT_MAIL_ID FROM USER_MSTR WHERE LOGIN_NAME= N'" + oTools.CompileSQL(oTools.LoginName) + "'" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr) == 1 && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
+                if (oTools.GetDataP("SELECT EXT_MAIL_ID FROM USER_MSTR WHERE LOGIN_NAME = @p0", ref oDs, ref sErr, oTools.LoginName) == 1 && oDs.Tables[0].Rows.Count > 0)
                     sEmailId = oDs.Tables[0].Rows[0]["EXT_MAIL_ID"].ToString();
             }
             catch (Exception ex)
@@ -471,7 +458,8 @@ namespace Transmittal
                 }
                 Shared.Tools.sTransmittalMessage = sMsg;
                 RemoveDistributionListUsers(ref oDsRecipients);
-                string sKind = !oDsRecipients.Tables[0].Columns.Contains("IS_WRENCH_USER") ? string.Empty : (bForInternalMail ? " AND IS_WRENCH_USER = 1" : " AND IS_WRENCH_USER <> 1");
+                string sKind = oDsRecipients.Tables[0].Columns.Contains("IS_WRENCH_USER") ? (bForInternalMail ? " AND IS_WRENCH_USER = 1" : " AND IS_WRENCH_USER <> 1")
+                                                                                        : (bForInternalMail ? " AND LOGIN_NAME NOT LIKE '%@%'" : " AND LOGIN_NAME LIKE '%@%'");
                 DataView oDv = oDsRecipients.Tables[0].DefaultView;
                 oDv.RowFilter = "CC=" + (int)Shared.Tools.MailRecepientType.To + sKind;
                 oDsMail.Tables.Add(oDv.ToTable("TO"));
@@ -481,7 +469,7 @@ namespace Transmittal
                 DataTable oDtAttach = new DataTable("ATTACHMENTS");
                 oDtAttach.Columns.Add("IDOC_ID", typeof(int));
                 oDtAttach.Columns.Add("INT_REV_NO", typeof(int));
-                oDtAttach.Rows.Add(iTransDocId, 0);
+                if (iTransDocId > 0) oDtAttach.Rows.Add(iTransDocId, 0);
                 DataSet oDsAttach = new DataSet();
                 oDsAttach.Tables.Add(oDtAttach);
                 List<string> lstResult = new List<string>();
@@ -662,11 +650,11 @@ namespace Transmittal
         /// <summary>Asks whether a document whose revision was set by hand gets the life cycle's next revision. 1 = yes.</summary>
         private int ChangeRevisionNumber(int iDocId)
         {
-            string sDocNo = string.Empty;
+            DataSet oDs = new DataSet();
             string sErr = string.Empty;
             try
             {
-                oTools.GetFieldValue("SELECT DOC_NO FROM DOC_INFO WHERE IDOC_ID = " + iDocId.ToString(), ref sDocNo, ref sErr);
+                string sDocNo = oTools.GetDataP("SELECT DOC_NO FROM DOC_INFO WHERE IDOC_ID = @p0", ref oDs, ref sErr, iDocId) == 1 && oDs.Tables[0].Rows.Count > 0 ? oDs.Tables[0].Rows[0]["DOC_NO"].ToString() : string.Empty;
                 return MessageBox.Show(oTools.GetMessage("The revision number of document '" + sDocNo + "' was set by hand. Change it to the revision of the life cycle status?", 1900082, true),
                     oTools.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ? 1 : 0;
             }
@@ -684,8 +672,7 @@ namespace Transmittal
             string sErr = string.Empty;
             try
             {
-                string[] sSql = new string[] { "*,SELECT INTERNAL_REV_NO FROM REV_SERIES_DTL_MSTR WHERE REV_SERIES_ID = " + iRevSeriesId.ToString() + " AND EXTERNAL_REV_NO = N'" + oTools.CompileSQL(sRevNo) + "'" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr) != 1 || oDs.Tables[0].Rows.Count == 0) return -1;
+                if (oTools.GetDataP("SELECT INTERNAL_REV_NO FROM REV_SERIES_DTL_MSTR WHERE REV_SERIES_ID = @p0 AND EXTERNAL_REV_NO = @p1", ref oDs, ref sErr, iRevSeriesId, sRevNo) != 1 || oDs.Tables[0].Rows.Count == 0) return -1;
                 return oTools.ConvertToInt(oDs.Tables[0].Rows[0]["INTERNAL_REV_NO"].ToString());
             }
             catch (Exception ex)
@@ -702,8 +689,9 @@ namespace Transmittal
             try
             {
                 int iOrderId = txtON.Tag == null ? -1 : oTools.ConvertToInt(txtON.Tag.ToString());
-                string[] sSql = new string[] { iOrderId > 0 ? "*,SELECT COUNT(*) AS CNT FROM ORDER_INT_STATUS_CODES WHERE ORDER_ID = " + iOrderId.ToString() : "*,SELECT COUNT(*) AS CNT FROM INT_STAT_MSTR" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref rsErr) != 1) return -1;
+                int iRet = iOrderId > 0 ? oTools.GetDataP("SELECT COUNT(*) AS CNT FROM ORDER_INT_STATUS_CODES WHERE ORDER_ID = @p0", ref oDs, ref rsErr, iOrderId)
+                                        : oTools.GetDataP("SELECT COUNT(*) AS CNT FROM INT_STAT_MSTR", ref oDs, ref rsErr);
+                if (iRet != 1) return -1;
                 gcolIN_S_C.OptionsColumn.AllowEdit = gvTransmittalDocs.SelectedRowsCount > 0 && oTools.ConvertToInt(oDs.Tables[0].Rows[0]["CNT"].ToString()) > 0;
                 return 1;
             }
@@ -721,10 +709,8 @@ namespace Transmittal
             try
             {
                 if (TransIdShown() <= 0) return;
-                string[] sSql = new string[] { "UPDATE TRANS_DOC_DET SET INT_APPR_STATUS_CODE = (SELECT INT_APPR_STATUS_CODE FROM DOC_INFO WHERE IDOC_ID = " + iDocId.ToString()
-                    + ") WHERE TRANS_ID = " + TransIdShown().ToString() + " AND IDOC_ID = " + iDocId.ToString() };
-                string[] sResult = new string[1];
-                oTools.ExecuteSQL(oTools.Native, sSql, ref sResult, ref rsErr);
+                oTools.ExecuteP("UPDATE TRANS_DOC_DET SET INT_APPR_STATUS_CODE = (SELECT INT_APPR_STATUS_CODE FROM DOC_INFO WHERE IDOC_ID = @p0) WHERE TRANS_ID = @p1 AND IDOC_ID = @p2",
+                    ref rsErr, iDocId, TransIdShown(), iDocId);
             }
             catch (Exception ex)
             {

@@ -34,7 +34,7 @@ namespace Transmittal
         /// <summary>Documents of a transmittal with the columns of the document grid, in serial order.</summary>
         private string GetTransmittalDocDetailsQuery(int iTransId)
         {
-            return "*,SELECT TDD.TRANS_ID, TDD.IDOC_ID, TDD.INT_REV_NO, TDD.SL_NO, TDD.DOC_NO, TDD.DOC_DESCRIPTION, TDD.REV_NO_VALUE, TDD.USER_REV_NO_VALUE, TDD.VERSION_NO,"
+            return "*,SELECT TDD.TRANS_ID, TDD.IDOC_ID, TDD.INT_REV_NO, TDD.SL_NO, TDD.DOC_NO, TDD.DOC_DESCRIPTION, TDD.REV_NO_VALUE, TDD.REV_NO_VALUE AS USER_REV_NO, TDD.USER_REV_NO_VALUE, TDD.VERSION_NO,"
                 + " TDD.DOC_STATUS, '' AS DOC_STATUS_DESC, TDD.COPIES, TDD.REMARKS, TDD.PRINT_SIZE, TDD.SHEET_NO, TDD.SHEET_SIZE, TDD.NO_OF_SHEETS, DSM.SHT_DESC AS SHEET_DESC,"
                 + " TDD.APR_REQ_CODE, TDD.INT_APPR_STATUS_CODE AS APP_STAT_CODE_CLIENT, DI.INT_APPR_STATUS_CODE, TDD.CLIENT_DOC_NO, TDD.VENDOR_DOC_NO,"
                 + " TDD.LAST_EDITED_BY, TDD.LAST_EDITED_ON, TDD.QUEUE_ID, TDD.ROUTE_ON_RELEASE, TDD.ORIGIN_TYPE, TDD.ORIGIN_NAME,"
@@ -50,7 +50,7 @@ namespace Transmittal
         /// <summary>Current revisions of documents (IDOC_IDs, comma separated) with the columns of the document grid.</summary>
         private string GetNewDocRowsQuery(string sDocIds)
         {
-            return "*,SELECT DI.IDOC_ID, DI.INT_REV_NO, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.REV_NO_VALUE, DI.USER_REV_NO_VALUE, DI.VERSION_NO, DI.DOC_STATUS, '' AS DOC_STATUS_DESC,"
+            return "*,SELECT DI.IDOC_ID, DI.INT_REV_NO, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.REV_NO_VALUE, DI.REV_NO_VALUE AS USER_REV_NO, DI.USER_REV_NO_VALUE, DI.VERSION_NO, DI.DOC_STATUS, '' AS DOC_STATUS_DESC,"
                 + " 1 AS COPIES, '' AS REMARKS, DI.SHEET_NO, DI.SHEET_SIZE, DI.NO_OF_SHEETS, DSM.SHT_DESC AS SHEET_DESC, DI.APR_REQ_CODE, DI.INT_APPR_STATUS_CODE AS APP_STAT_CODE_CLIENT,"
                 + " DI.INT_APPR_STATUS_CODE, DI.CLIENT_DOC_NO, DI.VENDOR_DOC_NO, DI.USER_REV_NO_STATUS, ISNULL(DI.USER_REV_NO_STATUS,0) AS IS_LCS_USER_REV_NO_OVERRIDEN, DI.OVERRIDEN_BY,"
                 + " DI.USER_REV_SERIES_ID, DI.USER_REV_NO_INDEX, DI.EXPECTED_RCPT_DATE, DI.FILE_ID, FI.ORIGINAL_F_NAME, DI.EXT_AGENCY_TRN_NO, DI.EXT_AGENCY_TRN_RCPT_DATE, DI.ORDER_ID"
@@ -96,8 +96,7 @@ namespace Transmittal
             iStatus = -1;
             try
             {
-                if (oTools.GetData(oTools.Native, new string[] { "*,SELECT TRANS_STATUS FROM TRANSMITTAL_MST WHERE TRANS_ID = " + iTransId.ToString() }, ref oDs, ref sErr) == 1
-                    && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
+                if (oTools.GetDataP("SELECT TRANS_STATUS FROM TRANSMITTAL_MST WHERE TRANS_ID = @p0", ref oDs, ref sErr, iTransId) == 1 && oDs.Tables[0].Rows.Count > 0)
                     iStatus = oTools.ConvertToInt(oDs.Tables[0].Rows[0]["TRANS_STATUS"].ToString());
             }
             catch (Exception ex)
@@ -115,8 +114,7 @@ namespace Transmittal
             DataSet oDs = new DataSet();
             try
             {
-                string[] sSql = new string[] { "*,SELECT IDOC_ID, INT_REV_NO, LAST_EDITED_ON FROM TRANS_DOC_DET WHERE TRANS_ID = " + iTransId.ToString() };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref rsErr) != 1) return;
+                if (oTools.GetDataP("SELECT IDOC_ID, INT_REV_NO, LAST_EDITED_ON FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", ref oDs, ref rsErr, iTransId) != 1) return;
                 DataRow[] oDrLoaded = oDtDocs.Columns.Contains("IS_NEWLY_ADDED") ? oDtDocs.Select("IS_NEWLY_ADDED IS NULL OR IS_NEWLY_ADDED = 0") : oDtDocs.Select();
                 if (oDrLoaded.Length != oDs.Tables[0].Rows.Count)
                 {
@@ -149,8 +147,7 @@ namespace Transmittal
             DataSet oDs = new DataSet();
             try
             {
-                string[] sSql = new string[] { "*,SELECT FI.VAULT_PATH, FI.ORIGINAL_F_NAME FROM TRANSMITTAL_MST TM INNER JOIN FILE_INDEX FI ON FI.FILE_ID = TM.REPORT_FILE_ID WHERE TM.TRANS_ID = " + iTransId.ToString() };
-                if (oTools.GetData(oTools.Native, sSql, ref oDs, ref rsErr) != 1) return -1;
+                if (oTools.GetDataP("SELECT FI.VAULT_PATH, FI.ORIGINAL_F_NAME FROM TRANSMITTAL_MST TM INNER JOIN FILE_INDEX FI ON FI.FILE_ID = TM.REPORT_FILE_ID WHERE TM.TRANS_ID = @p0", ref oDs, ref rsErr, iTransId) != 1) return -1;
                 if (oDs.Tables[0].Rows.Count == 0 || File.Exists(oDs.Tables[0].Rows[0]["VAULT_PATH"].ToString())) return 1;
                 rsErr = oTools.GetMessage("The transmittal report file '" + oDs.Tables[0].Rows[0]["ORIGINAL_F_NAME"].ToString() + "' is not found in the vault.", 1900071, true);
                 return -1;
@@ -376,14 +373,15 @@ namespace Transmittal
             string sErr = string.Empty;
             try
             {
-                string sBase = "*,SELECT QUEUE_ID FROM TRANS_QUEUE WHERE OBJECT_TYPE = 'DOC' AND OBJECT_ID = " + iDocId.ToString();
-                if (oTools.GetData(oTools.Native, new string[] { sBase + " AND " + sCondition, sBase }, ref oDs, ref sErr) != 1) return -1;
+                const string sBase = "SELECT QUEUE_ID FROM TRANS_QUEUE WHERE OBJECT_TYPE = 'DOC' AND OBJECT_ID = @p0";
+                if (oTools.GetDataP(sBase + " AND " + sCondition, ref oDs, ref sErr, iDocId) != 1) return -1;
                 if (oDs.Tables[0].Rows.Count > 0)
                 {
                     iQueId = oTools.ConvertToInt(oDs.Tables[0].Rows[0]["QUEUE_ID"].ToString());
                     return 1;
                 }
-                return oDs.Tables[1].Rows.Count > 0 ? 0 : -1;
+                if (oTools.GetDataP(sBase, ref oDs, ref sErr, iDocId) != 1) return -1;
+                return oDs.Tables[0].Rows.Count > 0 ? 0 : -1;
             }
             catch (Exception ex)
             {
@@ -463,18 +461,15 @@ namespace Transmittal
         {
             DataSet oDs = new DataSet();
             string sErr = string.Empty;
-            string[] sSql = new string[] {
-                "*,SELECT TM.TRANS_ID, FI.ORIGINAL_F_NAME, TM.REPORT_FILE_ID AS FILE_ID FROM TRANSMITTAL_MST TM INNER JOIN FILE_INDEX FI ON FI.FILE_ID = TM.REPORT_FILE_ID WHERE TM.TRANS_ID = " + iTransId.ToString(),
-                "*,SELECT TA.TRANS_ID, TA.FILE_ID, FI.ORIGINAL_F_NAME, TA.DESCRIPTION, TA.IDOC_ID, TA.INT_REV_NO FROM TRANSMITTAL_ATTACHMENT TA INNER JOIN FILE_INDEX FI ON FI.FILE_ID = TA.FILE_ID WHERE TA.TRANS_ID = " + iTransId.ToString() };
-            if (oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr) != 1) throw new Exception(sErr);
-            oDsFile = new DataSet();
-            oDsFile.Tables.Add(oDs.Tables[0].Copy());
+            if (oTools.GetDataP("SELECT TM.TRANS_ID, FI.ORIGINAL_F_NAME, TM.REPORT_FILE_ID AS FILE_ID FROM TRANSMITTAL_MST TM INNER JOIN FILE_INDEX FI ON FI.FILE_ID = TM.REPORT_FILE_ID WHERE TM.TRANS_ID = @p0",
+                ref oDs, ref sErr, iTransId) != 1) throw new Exception(sErr);
+            oDsFile = oDs;
             oDsTranReport = oDsFile.Copy();
             xtlReport.DataSource = null;
             xtlReport.DataSource = oDsFile.Tables[0].DefaultView;
             xtlReport.KeyFieldName = "TRANS_ID";
-            oDsTranAttach = new DataSet();
-            oDsTranAttach.Tables.Add(oDs.Tables[1].Copy());
+            if (oTools.GetDataP("SELECT TA.TRANS_ID, TA.FILE_ID, FI.ORIGINAL_F_NAME, TA.DESCRIPTION, TA.IDOC_ID, TA.INT_REV_NO FROM TRANSMITTAL_ATTACHMENT TA INNER JOIN FILE_INDEX FI ON FI.FILE_ID = TA.FILE_ID WHERE TA.TRANS_ID = @p0",
+                ref oDsTranAttach, ref sErr, iTransId) != 1) throw new Exception(sErr);
             xtlAttachment.DataSource = null;
             xtlAttachment.DataSource = oDsTranAttach.Tables[0].DefaultView;
             xtlAttachment.KeyFieldName = "FILE_ID";
@@ -640,9 +635,10 @@ namespace Transmittal
                 string sFolder = Path.Combine(Path.Combine(oTools.LocalUserAppDataPath, "CheckOut"), TransIdShown().ToString());
                 Directory.CreateDirectory(sFolder);
                 string sPath = Path.Combine(sFolder, Path.GetFileName(oDs.Tables[0].Rows[0]["ORIGINAL_F_NAME"].ToString()));
-                if (new FileManager.FileManager(ref oTools).Copy(oTools.ConvertToInt(oDs.Tables[0].Rows[0]["FILE_ID"].ToString()), sPath, ref sErr, 0) < 1) throw new Exception(sErr);
+                if (new FileManager.FileManager(ref oTools).Copy(oTools.ConvertToInt(oDs.Tables[0].Rows[0]["FILE_ID"].ToString()), sPath, ref sErr, 1) < 1) throw new Exception(sErr);
                 sSavedPath = sPath;
-                System.Diagnostics.Process.Start(sPath);
+                new FileManager.FileManager(ref oTools).View(sPath, ref sErr);
+                if (sErr.Length > 0) MsgBox(sErr);
             }
             catch (Exception ex)
             {
@@ -742,18 +738,14 @@ namespace Transmittal
         /// <summary>Links documents (their current file) to the transmittal as attachments, skipping those already attached.</summary>
         private int AttachDocuments(DataTable oDtDocs, ref string rsErr)
         {
-            List<string> lstSql = new List<string>();
             DataTable oDtAttached = oDsTranAttach.Tables.Count > 0 ? oDsTranAttach.Tables[0] : null;
             foreach (DataRow oDr in oDtDocs.Rows)
             {
                 int iDocId = oTools.ConvertToInt(oDr["IDOC_ID"].ToString());
-                if (oDtAttached != null && oDtAttached.Select("IDOC_ID = " + iDocId.ToString()).Length > 0) continue;
-                lstSql.Add("INSERT INTO TRANSMITTAL_ATTACHMENT (TRANS_ID, FILE_ID, DESCRIPTION, IDOC_ID, INT_REV_NO) SELECT " + TransIdShown().ToString()
-                    + ", FILE_ID, N'" + oTools.CompileSQL("Document " + oDr["DOC_NO"].ToString() + " attached by " + oTools.LoginName) + "', IDOC_ID, INT_REV_NO FROM DOC_INFO WHERE IDOC_ID = " + iDocId.ToString());
+                if (oDtAttached != null && oDtAttached.Columns.Contains("IDOC_ID") && oDtAttached.Select("IDOC_ID = " + iDocId.ToString()).Length > 0) continue;
+                if (oTools.ExecuteP("INSERT INTO TRANSMITTAL_ATTACHMENT (TRANS_ID, FILE_ID, DESCRIPTION, IDOC_ID, INT_REV_NO) SELECT @p0, FILE_ID, @p1, IDOC_ID, INT_REV_NO FROM DOC_INFO WHERE IDOC_ID = @p2",
+                    ref rsErr, TransIdShown(), "Document " + oDr["DOC_NO"].ToString() + " attached by " + oTools.LoginName, iDocId) != 1) return -1;
             }
-            if (lstSql.Count == 0) return 1;
-            string[] sResult = new string[lstSql.Count];
-            if (oTools.ExecuteSQL(oTools.Native, lstSql.ToArray(), ref sResult, ref rsErr) != 1) return -1;
             LoadReportAndAttachments(TransIdShown());
             return 1;
         }
@@ -802,7 +794,8 @@ namespace Transmittal
                 oFrm.HideSaveButton = true;
                 oFrm.ShowDialog();
                 if (oTools.DOC_OPERATION != "SUCCESS") return 1;
-                if (new Document.DocumentTools(ref oTools).Get_DocumentDetails(oFrm.DocumentID, ref oDs, ref rsErr) < 1 || oDs.Tables.Count == 0) return -1;
+                new Document.DocumentTools(ref oTools).Get_DocumentDetails(oFrm.DocumentID, ref oDs, ref rsErr);
+                if (oDs == null || oDs.Tables.Count == 0 || oDs.Tables[0].Rows.Count == 0) return -1;
                 return AttachDocuments(oDs.Tables[0], ref rsErr);
             }
             catch (Exception ex)
@@ -846,8 +839,7 @@ namespace Transmittal
                 }
                 if (MessageBox.Show(oTools.GetMessage("Remove the selected attachment?", 1900079, true), oTools.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes) return;
                 bool bFromDisk = xtlAttachment.Selection[0]["IDOC_ID"].ToString().Length == 0;
-                string[] sResult = new string[1];
-                if (oTools.ExecuteSQL(oTools.Native, new string[] { "DELETE FROM TRANSMITTAL_ATTACHMENT WHERE TRANS_ID = " + TransIdShown().ToString() + " AND FILE_ID = " + iFileId.ToString() }, ref sResult, ref sErr) != 1) throw new Exception(sErr);
+                if (oTools.ExecuteP("DELETE FROM TRANSMITTAL_ATTACHMENT WHERE TRANS_ID = @p0 AND FILE_ID = @p1", ref sErr, TransIdShown(), iFileId) != 1) throw new Exception(sErr);
                 if (bFromDisk && new Utilities.DocumentTools(ref oTools).Remove_File(iFileId, ref sErr) == -1) throw new Exception(sErr);
                 LoadReportAndAttachments(TransIdShown());
             }
@@ -914,9 +906,17 @@ namespace Transmittal
             string sName = ds.Tables[1].Rows.Count > 0 ? ds.Tables[1].Rows[0]["TRANS_REF_NO"].ToString() : TransIdShown().ToString();
             foreach (char c in Path.GetInvalidFileNameChars()) sName = sName.Replace(c, '_');
             sTemplateCopy = Path.Combine(sFolder, "Template_" + sName + sExt);
-            if (new FileManager.FileManager(ref oTools).Copy(oTools.ConvertToInt(ds.Tables[0].Rows[0]["TEMPLATE_FILE_ID"].ToString()), sTemplateCopy, ref sErr, 0) < 1)
+            if (new FileManager.FileManager(ref oTools).Copy(oTools.ConvertToInt(ds.Tables[0].Rows[0]["TEMPLATE_FILE_ID"].ToString()), sTemplateCopy, ref sErr, 1) < 1)
                 throw new Exception(sErr);
             return Path.Combine(sFolder, sName + sExt);
+        }
+
+        /// <summary>Opens the report written; a failure to open it does not undo the report.</summary>
+        private void ShowReportFile(string sPath)
+        {
+            string sErr = string.Empty;
+            new FileManager.FileManager(ref oTools).View(sPath, ref sErr);
+            if (sErr.Length > 0) oTools.ErrorLog(sErr, sErr, "ShowReportFile", this.Name, "Transmittal");
         }
 
         /// <summary>Splits a cell address such as "B12" into its column letters and row number.</summary>
@@ -949,12 +949,14 @@ namespace Transmittal
                 oBook = Factory.GetWorkbook(sTemplate);
                 DataTable oDtDetail = ReportDetailTable(ds);
                 List<string> lstInserted = new List<string>();
-                foreach (DataRow drMap in ds.Tables[0].Rows)
+                // header cells first: the detail rows inserted later move them down with their labels
+                foreach (DataRow drMap in ds.Tables[0].Rows.Cast<DataRow>().OrderBy(r => oTools.ConvertToInt(r["DETAIL_SECTION"].ToString()) == 1 ? 1 : 0))
                 {
                     string sTarget = drMap["TARGET_LOCATION"].ToString().Trim();
                     if (sTarget.Length == 0) continue;
                     string sSheet = drMap["SHEET_NAME_XL"].ToString().Trim();
                     IWorksheet oSheet = sSheet.Length > 0 ? oBook.Worksheets[sSheet] : oBook.Worksheets[0];
+                    if (oSheet == null) throw new Exception("The template has no sheet '" + sSheet + "'.");
                     string sField = drMap["FIELD_NAME"].ToString().Trim();
                     if (oTools.ConvertToInt(drMap["DETAIL_SECTION"].ToString()) != 1)
                     {
@@ -975,7 +977,7 @@ namespace Transmittal
                 oBook.SaveAs(rsFilePath, FileFormat.OpenXMLWorkbook);
                 oBook.Close();
                 oBook = null;
-                if (iShowFile == 1) System.Diagnostics.Process.Start(rsFilePath);
+                if (iShowFile == 1) ShowReportFile(rsFilePath);
                 return 1;
             }
             catch (Exception ex)
@@ -1002,7 +1004,8 @@ namespace Transmittal
                 if (oExcel.OpenWorkbook(sTemplate, ref rsErr) != WrenchExcelLink.ReturnCodes.Success) return -1;
                 DataTable oDtDetail = ReportDetailTable(ds);
                 List<string> lstInserted = new List<string>();
-                foreach (DataRow drMap in ds.Tables[0].Rows)
+                // header cells first: the detail rows inserted later move them down with their labels
+                foreach (DataRow drMap in ds.Tables[0].Rows.Cast<DataRow>().OrderBy(r => oTools.ConvertToInt(r["DETAIL_SECTION"].ToString()) == 1 ? 1 : 0))
                 {
                     string sTarget = drMap["TARGET_LOCATION"].ToString().Trim();
                     if (sTarget.Length == 0) continue;
@@ -1028,7 +1031,7 @@ namespace Transmittal
                         if (oExcel.SetRangeValue(sColumn + (iRow + i).ToString(), ReportFieldValue(ds, sField, oDtDetail.Rows[i]), ref rsErr) != WrenchExcelLink.ReturnCodes.Success) return -1;
                 }
                 if (oExcel.SaveWorkbook(rsFilePath, ref rsErr) != WrenchExcelLink.ReturnCodes.Success) return -1;
-                if (iShowFile == 1) System.Diagnostics.Process.Start(rsFilePath);
+                if (iShowFile == 1) ShowReportFile(rsFilePath);
                 return 1;
             }
             catch (Exception ex)
@@ -1100,11 +1103,13 @@ namespace Transmittal
                                 string sBookmark = drMap["BOOKMARK_DOC"].ToString().Trim().Length > 0 ? drMap["BOOKMARK_DOC"].ToString().Trim() : drMap["TARGET_LOCATION"].ToString().Trim();
                                 SetBookmarkText(oRow, sBookmark, ReportFieldValue(ds, drMap["FIELD_NAME"].ToString().Trim(), oDtDetail.Rows[i]));
                             }
+                            // a repeated row keeps no copy of the template row's bookmarks: their names must stay unique
+                            if (i > 0) foreach (DocumentFormat.OpenXml.OpenXmlElement oMark in oRow.Descendants<W.BookmarkStart>().Cast<DocumentFormat.OpenXml.OpenXmlElement>().Concat(oRow.Descendants<W.BookmarkEnd>()).ToList()) oMark.Remove();
                         }
                     }
                     oDoc.MainDocumentPart.Document.Save();
                 }
-                if (iShowFile == 1) System.Diagnostics.Process.Start(rsFilePath);
+                if (iShowFile == 1) ShowReportFile(rsFilePath);
                 return 1;
             }
             catch (Exception ex)
@@ -1129,12 +1134,9 @@ namespace Transmittal
             try
             {
                 if (!bReleaseAfterEditingDoc) return 1;
-                string sTransId = TransIdShown().ToString();
-                string[] sSql = new string[] { "UPDATE DOC_INFO SET PREV_TRANS_ID = CUR_TRANS_ID, CUR_TRANS_ID = " + sTransId + ", PREV_APP_STAT_CODE = APP_STAT_CODE,"
-                    + " APP_STAT_CODE = ISNULL((SELECT MAX(INT_APPR_STATUS_CODE) FROM TRANS_DOC_DET WHERE TRANS_ID = " + sTransId + " AND IDOC_ID = " + iDocId.ToString() + "), APP_STAT_CODE)"
-                    + " WHERE IDOC_ID = " + iDocId.ToString() };
-                string[] sResult = new string[1];
-                return oTools.ExecuteSQL(oTools.Native, sSql, ref sResult, ref rsErr) == 1 ? 1 : -1;
+                return oTools.ExecuteP("UPDATE DOC_INFO SET PREV_TRANS_ID = CUR_TRANS_ID, CUR_TRANS_ID = @p0, PREV_APP_STAT_CODE = APP_STAT_CODE,"
+                    + " APP_STAT_CODE = ISNULL((SELECT MAX(INT_APPR_STATUS_CODE) FROM TRANS_DOC_DET WHERE TRANS_ID = @p1 AND IDOC_ID = @p2), APP_STAT_CODE) WHERE IDOC_ID = @p3",
+                    ref rsErr, TransIdShown(), TransIdShown(), iDocId, iDocId) == 1 ? 1 : -1;
             }
             catch (Exception ex)
             {
@@ -1150,12 +1152,10 @@ namespace Transmittal
             string sErr = string.Empty;
             try
             {
-                string[] sSql = new string[] { "UPDATE TRANSMITTAL_MST SET TEMPLATE_ID = (SELECT CASE WHEN ISNULL(OTT.REPORT_TEMPLATE_ID,0) > 0 THEN OTT.REPORT_TEMPLATE_ID ELSE TTM.TEMPLATE_ID END"
+                if (oTools.ExecuteP("UPDATE TRANSMITTAL_MST SET TEMPLATE_ID = (SELECT CASE WHEN ISNULL(OTT.REPORT_TEMPLATE_ID,0) > 0 THEN OTT.REPORT_TEMPLATE_ID ELSE TTM.TEMPLATE_ID END"
                     + " FROM TRANSMITTAL_MST TM LEFT JOIN TRANSMITTAL_TYPE_MSTR TTM ON TTM.TRANS_CODE = TM.TRANS_TYPE_CODE"
-                    + " LEFT JOIN ORDER_TRANSMITTAL_TYPES OTT ON OTT.TRANS_TYPE_CODE = TM.TRANS_TYPE_CODE AND OTT.ORDER_ID = TM.PROJECT_ID WHERE TM.TRANS_ID = " + iTransId.ToString() + ")"
-                    + " WHERE TRANS_ID = " + iTransId.ToString() + " AND TRANS_CATEGORY = " + iCategory.ToString() };
-                string[] sResult = new string[1];
-                if (oTools.ExecuteSQL(oTools.Native, sSql, ref sResult, ref sErr) != 1) throw new Exception(sErr);
+                    + " LEFT JOIN ORDER_TRANSMITTAL_TYPES OTT ON OTT.TRANS_TYPE_CODE = TM.TRANS_TYPE_CODE AND OTT.ORDER_ID = TM.PROJECT_ID WHERE TM.TRANS_ID = @p0)"
+                    + " WHERE TRANS_ID = @p1 AND TRANS_CATEGORY = @p2", ref sErr, iTransId, iTransId, iCategory) != 1) throw new Exception(sErr);
             }
             catch (Exception ex)
             {
@@ -1250,9 +1250,14 @@ namespace Transmittal
                 int iTransId = TransIdShown();
                 if (iTransId <= 0) return 0;
                 GetTransmittalStatus(iTransId, ref iStatusID);
-                string sBase = "*,SELECT QUEUE_ID, PS_FILE_PATH, OUTPUT_PDF_PATH, STATUS, ERROR_MESSAGE, GENERIC_ERROR FROM PDF_CONVERSION_REQUEST WHERE OBJECT_TYPE = 13 AND OBJECT_ID = " + iTransId.ToString();
+                const string sBase = "SELECT QUEUE_ID, PS_FILE_PATH, OUTPUT_PDF_PATH, STATUS, ERROR_MESSAGE, GENERIC_ERROR FROM PDF_CONVERSION_REQUEST WHERE OBJECT_TYPE = 13 AND OBJECT_ID = @p0 AND OBJECT_ASSO_TYPE ";
+                DataSet oDsDocs = null, oDsReport = null;
+                if (oTools.GetDataP(sBase + "<> '0'", ref oDsDocs, ref sErr, iTransId) != 1 || oTools.GetDataP(sBase + "= '0'", ref oDsReport, ref sErr, iTransId) != 1) return -1;
                 oDsQue = new DataSet();
-                if (oTools.GetData(oTools.Native, new string[] { sBase + " AND OBJECT_ASSO_TYPE <> N'0'", sBase + " AND OBJECT_ASSO_TYPE = N'0'" }, ref oDsQue, ref sErr) != 1) return -1;
+                oDsQue.Tables.Add(oDsDocs.Tables[0].Copy());
+                DataTable oDtReport = oDsReport.Tables[0].Copy();
+                oDtReport.TableName = "Table1";
+                oDsQue.Tables.Add(oDtReport);
                 string sFailed = "STATUS = " + ((int)Shared.Tools.PdfConversion.ProcessFailed).ToString();
                 iPDFError = -1;
                 if (oDsQue.Tables[0].Select("STATUS = 0").Length > 0 || oDsQue.Tables[1].Select("STATUS = 0").Length > 0) iPDFError = 0;

@@ -11,13 +11,7 @@ using Search;
 using CustomProperties;
 using Document;
 using NumberGenerator;
-using WorkFlow.Route;
 using FileManager;
-using Transmittal.common;
-using WorkFlow.Approval;
-using TransmittalApp.TransmittalReport;
-using TransmittalApp;
-using Transmittal.TransmittalReport;
 
 namespace Transmittal
 {

@@ -10,29 +10,19 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraGrid.Views.Layout;
 using WSecurity;
-using WSecurity.UserProfile;
+using Tools = Shared.Tools;
 using Shared;
 using Search;
 using Utilities;
 using Transmittal;
-using Attachments;
-using FileConversionProcessorUI;
-using FileConversionProcessorManagement;
-using AuditAction;
-using ApprovalCodes;
 using WMsg;
-using RevisionSeries;
-using DefaultMetaData;
-using MetadataExtractorClose;
 using StatusCodeUserMgmt;
 using DevExpress.XtraNavBar;
 using SpreadsheetGear;
 using System.Drawing.Printing;
 using DevExpress.XtraGrid.Views.Grid;
 using System.Dynamic;
-using Leb;
 using NumberGenerator;
-using Services;
 
 
 namespace Transmittal
@@ -724,13 +714,16 @@ namespace Transmittal
         #region " Code added for closing form "
 
         /// <summary>
-        /// The answer from the close prompt, with None used before any prompt has been shown.
+        /// The answer from the close prompt, or New / Open while the window creates or opens a
+        /// transmittal, with None used otherwise.
         /// </summary>
         private enum ButtonSelection
         {
             Yes,
             No,
             Cancel,
+            New,
+            Open,
             None
         }
 

@@ -19,7 +19,8 @@ namespace CustomizedControls
         public string ValueMember { get; set; } = string.Empty;
         public List<Keys> HookedKeys { get; set; } = new List<Keys>();
         public string KeySeparator { get; set; } = ";";
-        public Control ParentControl { get; set; }
+        /// <summary>The control (a form) the suggestion list is shown on; the box's form when not set.</summary>
+        public object ParentControl { get; set; }
         public int SuggestionBoxLeft { get; set; }
         /// <summary>Width of the list; 0 takes the width of the box.</summary>
         public int SuggestionBoxWidth { get; set; }
@@ -68,7 +69,7 @@ namespace CustomizedControls
                 HideSuggestions();
                 return;
             }
-            Control oHost = ParentControl ?? FindForm() ?? Parent;
+            Control oHost = ParentControl as Control ?? FindForm() ?? Parent;
             if (oHost == null) return;
             if (oList == null)
             {

@@ -10,47 +10,63 @@ using Tools = Shared.Tools;
 namespace Nucleus_GateWay
 {
     /// <summary>
-    /// Database and vault helpers of the gateway classes. Values go into the statements only through Q,
-    /// which writes each argument as a typed SQL literal ({0}, {1} ... in the text).
+    /// Database and vault helpers of the gateway classes. Values go into the statements only through Q:
+    /// {0}, {1} ... in the text become parameters @p0, @p1 ... holding the arguments.
     /// </summary>
     internal static class GateDb
     {
-        internal static string L(object oValue)
+        /// <summary>A statement and the values of its parameters.</summary>
+        internal sealed class Stmt
         {
-            if (oValue == null || oValue == DBNull.Value) return "NULL";
-            if (oValue is string s) return "N'" + s.Replace("'", "''") + "'";
-            if (oValue is DateTime d) return "'" + d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
-            if (oValue is bool b) return b ? "1" : "0";
-            if (oValue is Enum) return Convert.ToInt32(oValue).ToString(CultureInfo.InvariantCulture);
-            if (oValue is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
-            return L(oValue.ToString());
+            internal string Sql;
+            internal object[] Values;
         }
 
-        internal static string Q(string sSql, params object[] aArgs)
+        internal static Stmt Q(string sSql, params object[] aArgs)
         {
-            return string.Format(CultureInfo.InvariantCulture, sSql, aArgs.Select(L).ToArray());
+            return new Stmt { Sql = Regex.Replace(sSql, @"\{(\d+)\}", "@p$1"), Values = aArgs.Select(V).ToArray() };
         }
 
-        /// <summary>A column name taken from data (custom property fields): letters, digits and _ only.</summary>
-        internal static string Ident(string sName)
+        private static object V(object oValue)
         {
-            if (sName == null || !Regex.IsMatch(sName, "^[A-Za-z_][A-Za-z0-9_]*$")) throw new Exception("Invalid field name '" + sName + "'.");
-            return sName;
+            if (oValue is bool b) return b ? 1 : 0;
+            if (oValue is Enum) return Convert.ToInt32(oValue);
+            return oValue == DBNull.Value ? null : oValue;
         }
 
-        /// <summary>Rows of one query; null on error (rsErr set).</summary>
+        /// <summary>The column of a custom property, as its setting row (CUSTOM_CHAR_MSTR.FIELD_NAME) names it: letters, digits and _ only.</summary>
+        internal static string Field(Tools oTools, string sName)
+        {
+            string sErr = string.Empty;
+            DataTable oDt = Get(oTools, ref sErr, "SELECT FIELD_NAME FROM CUSTOM_CHAR_MSTR WHERE FIELD_NAME = {0}", sName);
+            if (oDt == null) throw new Exception(sErr);
+            string sField = oDt.Rows.Count > 0 ? oDt.Rows[0][0].ToString() : null;
+            if (sField == null || !Regex.IsMatch(sField, "^[A-Za-z_][A-Za-z0-9_]*$")) throw new Exception("Invalid custom property field '" + sName + "'.");
+            return sField;
+        }
+
+        /// <summary>Rows of one query, in a table of no DataSet; null on error (rsErr set).</summary>
         internal static DataTable Get(Tools oTools, ref string rsErr, string sSql, params object[] aArgs)
         {
             DataSet oDs = new DataSet();
-            if (oTools.GetData(oTools.Native, new string[] { "*," + Q(sSql, aArgs) }, ref oDs, ref rsErr) != 1) return null;
-            return oDs.Tables[0];
+            Stmt oSt = Q(sSql, aArgs);
+            if (oTools.GetData(oTools.Native, new string[] { "*," + oSt.Sql }, new[] { oSt.Values }, ref oDs, ref rsErr) != 1) return null;
+            DataTable oDt = oDs.Tables[0];
+            oDs.Tables.Remove(oDt);
+            return oDt;
         }
 
-        internal static int Exec(Tools oTools, List<string> lsSql, ref string rsErr)
+        /// <summary>Runs the statements in one transaction; rsaResult[i] gets the rows statement i affected.</summary>
+        internal static int Exec(Tools oTools, List<Stmt> lSql, ref string rsErr)
         {
-            if (lsSql.Count == 0) return 1;
             string[] saResult = null;
-            return oTools.ExecuteSQL(oTools.Native, lsSql.ToArray(), ref saResult, ref rsErr);
+            return Exec(oTools, lSql, ref saResult, ref rsErr);
+        }
+
+        internal static int Exec(Tools oTools, List<Stmt> lSql, ref string[] rsaResult, ref string rsErr)
+        {
+            if (lSql.Count == 0) return 1;
+            return oTools.ExecuteSQL(oTools.Native, lSql.Select(x => x.Sql).ToArray(), lSql.Select(x => x.Values).ToArray(), ref rsaResult, ref rsErr);
         }
 
         internal static int NextId(Tools oTools, string sCounter, string sTable, ref string rsErr)
@@ -134,13 +150,13 @@ namespace Nucleus_GateWay
             }
         }
 
-        /// <summary>Full path of a stored file (FILE_INDEX.FILE_PATH is relative to the vault); "" when unknown.</summary>
+        /// <summary>Full path of a stored file (FILE_INDEX.VAULT_PATH, stored as the full path the readers open); "" when unknown.</summary>
         internal static string FilePath(Tools oTools, int iFileId, ref string rsErr)
         {
-            DataTable oDt = Get(oTools, ref rsErr, "SELECT FILE_PATH, ORIGINAL_F_NAME FROM FILE_INDEX WHERE FILE_ID = {0}", iFileId);
+            DataTable oDt = Get(oTools, ref rsErr, "SELECT VAULT_PATH, ORIGINAL_F_NAME FROM FILE_INDEX WHERE FILE_ID = {0}", iFileId);
             if (oDt == null) return string.Empty;
-            if (oDt.Rows.Count == 0 || N(oDt.Rows[0]["FILE_PATH"]) == null) { rsErr = "File " + iFileId + " is not in the vault."; return string.Empty; }
-            return Path.Combine(Vault, oDt.Rows[0]["FILE_PATH"].ToString());
+            if (oDt.Rows.Count == 0 || N(oDt.Rows[0]["VAULT_PATH"]) == null) { rsErr = "File " + iFileId + " is not in the vault."; return string.Empty; }
+            return Path.Combine(Vault, oDt.Rows[0]["VAULT_PATH"].ToString());
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Nucleus_GateWay
     /// The list dialog of the gateway, search and picker classes: a grid of a table with a filter box that narrows
     /// the rows on every column, and OK / Cancel. SelectedRows holds the picked rows after OK.
     /// </summary>
-    internal class GridDialog : Form
+    public class GridDialog : Form
     {
         private readonly DataGridView oGrid = new DataGridView();
         private readonly TextBox txtFilter = new TextBox();

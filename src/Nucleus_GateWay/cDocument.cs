@@ -32,9 +32,9 @@ namespace Nucleus_GateWay
                 long lSize = iBytes > 0 ? iBytes : (File.Exists(sFull) ? new FileInfo(sFull).Length : 0);
                 int iFileId = GateDb.NextId(oTools, "NEXT_FILE_ID", "CONFIG_DOC", ref rsErr);
                 string sExt = string.IsNullOrEmpty(sExtension) ? Path.GetExtension(sFileName) : sExtension;
-                string sSql = GateDb.Q("INSERT INTO FILE_INDEX (FILE_ID, ORIGINAL_F_NAME, FILE_PATH, FILE_SIZE, FILE_TYPE, DOC_TYPE, CREATED_BY, CREATED_ON) VALUES ({0},{1},{2},{3},{4},{5},{6},{7})",
-                    iFileId, sFileName, sVaultPath, lSize, sExt.TrimStart('.').ToUpper(), (int)eDocType, oTools.LoginName, DateTime.Now);
-                if (GateDb.Exec(oTools, new List<string> { sSql }, ref rsErr) != 1) return RC.Failure;
+                GateDb.Stmt sSql = GateDb.Q("INSERT INTO FILE_INDEX (FILE_ID, ORIGINAL_F_NAME, VAULT_PATH, FILE_SIZE, FILE_TYPE, DOC_TYPE, CREATED_BY, CREATED_ON) VALUES ({0},{1},{2},{3},{4},{5},{6},{7})",
+                    iFileId, sFileName, sFull, lSize, sExt.TrimStart('.').ToUpper(), (int)eDocType, oTools.LoginName, DateTime.Now);
+                if (GateDb.Exec(oTools, new List<GateDb.Stmt> { sSql }, ref rsErr) != 1) return RC.Failure;
                 riFileId = iFileId;
                 return RC.Success;
             }
@@ -54,17 +54,16 @@ namespace Nucleus_GateWay
             return RC.Success;
         }
 
-        /// <summary>Writes the filled update schema handed out by GetSchemaUpdateDocument: each set column of a row goes to DOC_INFO.</summary>
+        /// <summary>Writes the filled update schema handed out by GetSchemaUpdateDocument: its set APR_REQ_CODE goes to DOC_INFO.</summary>
         public RC UpdateDocument(out DataSet roDs, out string rsErr, bool bNotify)
         {
             rsErr = string.Empty;
             roDs = oDsUpdate;
             if (roDs == null) { rsErr = "No document update schema."; return RC.Failure; }
-            List<string> lsSql = new List<string>();
+            List<GateDb.Stmt> lsSql = new List<GateDb.Stmt>();
             foreach (DataRow r in GateDb.Rows(roDs, "INPUT_MAIN"))
-                foreach (DataColumn c in r.Table.Columns)
-                    if (c.ColumnName != "PROCESS_ID" && c.ColumnName != "IDOC_ID" && r[c] != DBNull.Value)
-                        lsSql.Add(GateDb.Q("UPDATE DOC_INFO SET " + GateDb.Ident(c.ColumnName) + " = {0} WHERE IDOC_ID = {1}", r[c].ToString(), GateDb.I(r["IDOC_ID"])));
+                if (r["APR_REQ_CODE"] != DBNull.Value)
+                    lsSql.Add(GateDb.Q("UPDATE DOC_INFO SET APR_REQ_CODE = {0} WHERE IDOC_ID = {1}", r["APR_REQ_CODE"].ToString(), GateDb.I(r["IDOC_ID"])));
             return GateDb.Exec(oTools, lsSql, ref rsErr) == 1 ? RC.Success : RC.Failure;
         }
 
@@ -76,9 +75,9 @@ namespace Nucleus_GateWay
                 string sPath = GateDb.FilePath(oTools, iFileId, ref rsErr);
                 if (sPath.Length == 0) return RC.Failure;
                 int iQueueId = GateDb.NextId(oTools, "NEXT_PDF_QUEUE_ID", "SYS_COUNTERS", ref rsErr);
-                string sSql = GateDb.Q("INSERT INTO PDF_CONVERSION_REQUEST (QUEUE_ID, OBJECT_ID, OBJECT_TYPE, OBJECT_ASSO_TYPE, PS_FILE_PATH, OUTPUT_PDF_PATH, STATUS, PRIORITY, REQUESTED_BY, REQUESTED_ON)"
+                GateDb.Stmt sSql = GateDb.Q("INSERT INTO PDF_CONVERSION_REQUEST (QUEUE_ID, OBJECT_ID, OBJECT_TYPE, OBJECT_ASSO_TYPE, PS_FILE_PATH, OUTPUT_PDF_PATH, STATUS, PRIORITY, REQUESTED_BY, REQUESTED_ON)"
                     + " VALUES ({0},{1},{2},{3},{4},{5},0,{6},{7},{8})", iQueueId, iDocId, iObjectType, iAssoType.ToString(), sPath, Path.ChangeExtension(sPath, ".pdf"), iPriority, oTools.LoginName, DateTime.Now);
-                return GateDb.Exec(oTools, new List<string> { sSql }, ref rsErr) == 1 ? RC.Success : RC.Failure;
+                return GateDb.Exec(oTools, new List<GateDb.Stmt> { sSql }, ref rsErr) == 1 ? RC.Success : RC.Failure;
             }
             catch (Exception ex)
             {

@@ -16,7 +16,7 @@ namespace Nucleus_GateWay
 
         /// <summary>
         /// Copies a local file into the vault under a new name (yyyyMM\guid.ext); rsFileUrl gets its path relative to
-        /// the vault (FILE_INDEX.FILE_PATH), riIsEncrypted 0 (files are stored as they are). Returns 1, or -1 with rsErr.
+        /// the vault (FILE_INDEX.VAULT_PATH holds it in full), riIsEncrypted 0 (files are stored as they are). Returns 1, or -1 with rsErr.
         /// </summary>
         public int UploadFile(string sLocalPath, ref string rsFileUrl, ref int riIsEncrypted, ref string rsErr, int iMode = -1, object oOption = null)
         {

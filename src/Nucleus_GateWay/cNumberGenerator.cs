@@ -19,8 +19,8 @@ namespace Nucleus_GateWay
         /// <summary>Sets the object type and id of the generated number sNumber and marks it used (not deleted).</summary>
         public RC UpdateNumberGenerationStatus(string sNumber, int iObjectType, int iObjectId, ref string rsErr)
         {
-            string sSql = GateDb.Q("UPDATE NGEN_GENERATED_NUMBERS SET OBJECT_TYPE = {0}, OBJECT_ID = {1}, IS_DELETED = 0 WHERE GENERATED_NO = {2}", iObjectType, iObjectId, sNumber);
-            return GateDb.Exec(oTools, new System.Collections.Generic.List<string> { sSql }, ref rsErr) == 1 ? RC.Success : RC.Failure;
+            GateDb.Stmt sSql = GateDb.Q("UPDATE NGEN_GENERATED_NUMBERS SET OBJECT_TYPE = {0}, OBJECT_ID = {1}, IS_DELETED = 0 WHERE GENERATED_NO = {2}", iObjectType, iObjectId, sNumber);
+            return GateDb.Exec(oTools, new System.Collections.Generic.List<GateDb.Stmt> { sSql }, ref rsErr) == 1 ? RC.Success : RC.Failure;
         }
 
         /// <summary>Form for an out message (the object type as a short).</summary>

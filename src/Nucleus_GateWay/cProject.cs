@@ -23,7 +23,7 @@ namespace Nucleus_GateWay
             string sCode = oGroup == null ? null : oGroup.ToString();
             DataTable oDt = GateDb.Get(oTools, ref rsErr, "SELECT LSM.STATUS_CODE, COALESCE(OL.STATUS_DESC, LSM.STATUS_DESC) AS STATUS_DESC, COALESCE(OL.REV_SERIES_ID, LSM.REV_SERIES_ID) AS REV_SERIES_ID,"
                 + " COALESCE(OL.USE_EXISTING_REV_SERIES, LSM.USE_EXT_REV_SERIES) AS USE_EXT_REV_SERIES FROM LIFECYCLE_STATUS_MASTER LSM"
-                + " LEFT JOIN ORDER_LCS OL ON OL.STATUS_CODE = LSM.STATUS_CODE AND OL.ORDER_ID = {0} WHERE ({1} IS NULL OR LSM.STATUS_CODE = {1}) ORDER BY LSM.STATUS_CODE", iOrderId, sCode);
+                + " LEFT JOIN ORDER_LCS OL ON OL.STATUS_CODE = LSM.STATUS_CODE AND OL.ORDER_ID = {0} WHERE (LSM.STATUS_CODE = {1} OR {1} IS NULL) ORDER BY LSM.STATUS_CODE", iOrderId, sCode);
             if (oDt == null) return RC.Failure;
             roDs = new DataSet();
             roDs.Tables.Add(oDt);

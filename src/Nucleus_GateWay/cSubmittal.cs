@@ -26,7 +26,7 @@ namespace Nucleus_GateWay
         public RC GetSchema(Ops eOperation, ref DataSet roDs, ref string rsErr)
         {
             const string sFiles = "PROCESS_ID#,SUBMITTAL_FILE_ID,FILE_URL,SOURCE_LOCATION,FILE_NAME,IS_ENCRYPTED,REMARKS,SUBMITTAL_DOC_TYPE_ID,NEW_SUBMITTAL_FILE_ID";
-            roDs = GateDb.Schema(GateDb.T("INPUT_MAIN", "PROCESS_ID#,SUBMITTAL_ID#,SUBMITTAL_REF_NO,SUBMITTAL_DESC,EXT_AGENCY_TRN_NO,SUBMITTAL_TYPE,ORDER_ID"),
+            roDs = GateDb.Schema(GateDb.T("INPUT_MAIN", "PROCESS_ID#,SUBMITTAL_ID#,SUBMITTAL_REF_NO,SUBMITTAL_DESC,EXT_AGENCY_TRN_NO,SUBMITTAL_TYPE,ORDER_ID,REPORT_FILE_URL,REPORT_FILE_NAME"),
                 GateDb.T("INPUT_SUBMITTAL_FILES_ADD", sFiles), GateDb.T("INPUT_SUBMITTAL_FILES_UPDATE", sFiles), GateDb.T("INPUT_SUBMITTAL_FILES_DETACH", "PROCESS_ID#,SUBMITTAL_FILE_ID"),
                 GateDb.T("INPUT_SUBMITTAL_RECIPIENTS_ADD", "PROCESS_ID#,LOGIN_NAME,RECIPIENT_TYPE"), GateDb.T("INPUT_SUBMITTAL_RECIPIENTS_REMOVE", "PROCESS_ID#,LOGIN_NAME,RECIPIENT_TYPE"),
                 GateDb.T("SUBMITTAL_CUSTOM_PROPERTY", "PROCESS_ID#,OBJECT_ID,OBJECT_TYPE#,CHAR_FIELD,CHAR_VALUE,LOV_ID"));
@@ -44,7 +44,7 @@ namespace Nucleus_GateWay
             {
                 foreach (DataRow oMain in GateDb.Rows(roDs, "INPUT_MAIN").ToList())
                 {
-                    List<string> lsSql = new List<string>();
+                    List<GateDb.Stmt> lsSql = new List<GateDb.Stmt>();
                     int iSubId = GateDb.I(oMain["SUBMITTAL_ID"]);
                     object oPid = oMain["PROCESS_ID"];
                     switch (eOperation)
@@ -75,6 +75,9 @@ namespace Nucleus_GateWay
                             foreach (string sCol in new[] { "SUBMITTAL_DESC", "EXT_AGENCY_TRN_NO", "SUBMITTAL_TYPE" })
                                 if (oMain[sCol] != DBNull.Value)
                                     lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_MST SET " + sCol + " = {0} WHERE SUBMITTAL_ID = {1}", sCol == "SUBMITTAL_TYPE" ? (object)GateDb.I(oMain[sCol]) : oMain[sCol].ToString(), iSubId));
+                            if (GateDb.N(oMain["REPORT_FILE_URL"]) != null)
+                                lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_MST SET REPORT_FILE_ID = {0} WHERE SUBMITTAL_ID = {1}",
+                                    Register(oMain["REPORT_FILE_URL"].ToString(), oMain["REPORT_FILE_NAME"].ToString(), lsSql), iSubId));
                             Details(roDs, oPid, iSubId, lsSql);
                             break;
                     }
@@ -91,7 +94,7 @@ namespace Nucleus_GateWay
             }
         }
 
-        private void Details(DataSet oDs, object oPid, int iSubId, List<string> lsSql)
+        private void Details(DataSet oDs, object oPid, int iSubId, List<GateDb.Stmt> lsSql)
         {
             string sErr = string.Empty;
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_SUBMITTAL_RECIPIENTS_REMOVE", oPid))
@@ -109,7 +112,7 @@ namespace Nucleus_GateWay
                         r["REMARKS"].ToString(), GateDb.N(r["SUBMITTAL_DOC_TYPE_ID"]) == null ? null : (object)GateDb.I(r["SUBMITTAL_DOC_TYPE_ID"]), iSubId, GateDb.I(r["SUBMITTAL_FILE_ID"])));
                     continue;
                 }
-                int iFileId = Register(r, lsSql);
+                int iFileId = Register(r["FILE_URL"].ToString(), FileName(r), lsSql);
                 lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_DET SET SUBMITTAL_FILE_ID = {0}, SOURCE_LOCATION = {1}, IS_ENCRYPTED = {2}, REMARKS = {3}, REPLACED_BY = {4}, REPLACED_ON = {5}"
                     + " WHERE SUBMITTAL_ID = {6} AND SUBMITTAL_FILE_ID = {7}", iFileId, r["SOURCE_LOCATION"].ToString(), GateDb.I(r["IS_ENCRYPTED"]), r["REMARKS"].ToString(),
                     oTools.LoginName, DateTime.Now, iSubId, GateDb.I(r["SUBMITTAL_FILE_ID"])));
@@ -117,7 +120,7 @@ namespace Nucleus_GateWay
             }
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_SUBMITTAL_FILES_ADD", oPid).ToList())
             {
-                int iFileId = Register(r, lsSql);
+                int iFileId = Register(r["FILE_URL"].ToString(), FileName(r), lsSql);
                 lsSql.Add(GateDb.Q("INSERT INTO SUBMITTAL_DET (SUBMITTAL_ID, SUBMITTAL_FILE_ID, SOURCE_LOCATION, IS_ENCRYPTED, REMARKS, SUBMITTAL_DOC_TYPE_ID, UPLOADED_BY, UPLOADED_ON) VALUES ({0},{1},{2},{3},{4},{5},{6},{7})",
                     iSubId, iFileId, r["SOURCE_LOCATION"].ToString(), GateDb.I(r["IS_ENCRYPTED"]), r["REMARKS"].ToString(),
                     GateDb.N(r["SUBMITTAL_DOC_TYPE_ID"]) == null ? null : (object)GateDb.I(r["SUBMITTAL_DOC_TYPE_ID"]), oTools.LoginName, DateTime.Now));
@@ -131,21 +134,25 @@ namespace Nucleus_GateWay
                 int iObjType = (int)global::Shared.NucleusEnumerators.Submittal.ObjectType.SUBMITTALS;
                 lsSql.Add(GateDb.Q("DELETE FROM CUSTOM_OBJECT_CHAR_DETAILS WHERE OBJECT_ID = {0} AND OBJECT_TYPE = {1}", iSubId, iObjType));
                 lsSql.Add(GateDb.Q("INSERT INTO CUSTOM_OBJECT_CHAR_DETAILS (OBJECT_ID, OBJECT_TYPE) VALUES ({0},{1})", iSubId, iObjType));
-                foreach (var g in lProps.GroupBy(r => GateDb.Ident(r["CHAR_FIELD"].ToString())))
+                foreach (var g in lProps.GroupBy(r => GateDb.Field(oTools, r["CHAR_FIELD"].ToString())))
                     lsSql.Add(GateDb.Q("UPDATE CUSTOM_OBJECT_CHAR_DETAILS SET " + g.Key + " = {0} WHERE OBJECT_ID = {1} AND OBJECT_TYPE = {2}",
                         string.Join(",", g.Select(r => r["CHAR_VALUE"].ToString())), iSubId, iObjType));
             }
         }
 
-        /// <summary>A FILE_INDEX row for a file the caller put into the vault; the new FILE_ID.</summary>
-        private int Register(DataRow r, List<string> lsSql)
+        private static string FileName(DataRow r)
+        {
+            return GateDb.N(r["FILE_NAME"]) != null ? r["FILE_NAME"].ToString() : System.IO.Path.GetFileName(r["SOURCE_LOCATION"].ToString());
+        }
+
+        /// <summary>A FILE_INDEX row for a file the caller put into the vault (sFileUrl from cFileManager.UploadFile); the new FILE_ID.</summary>
+        private int Register(string sFileUrl, string sName, List<GateDb.Stmt> lsSql)
         {
             string sErr = string.Empty;
             int iFileId = GateDb.NextId(oTools, "NEXT_FILE_ID", "CONFIG_DOC", ref sErr);
-            string sName = GateDb.N(r["FILE_NAME"]) != null ? r["FILE_NAME"].ToString() : System.IO.Path.GetFileName(r["SOURCE_LOCATION"].ToString());
-            string sFull = System.IO.Path.Combine(GateDb.Vault, r["FILE_URL"].ToString());
-            lsSql.Add(GateDb.Q("INSERT INTO FILE_INDEX (FILE_ID, ORIGINAL_F_NAME, FILE_PATH, FILE_SIZE, FILE_TYPE, CREATED_BY, CREATED_ON) VALUES ({0},{1},{2},{3},{4},{5},{6})",
-                iFileId, sName, r["FILE_URL"].ToString(), System.IO.File.Exists(sFull) ? new System.IO.FileInfo(sFull).Length : 0,
+            string sFull = System.IO.Path.Combine(GateDb.Vault, sFileUrl);
+            lsSql.Add(GateDb.Q("INSERT INTO FILE_INDEX (FILE_ID, ORIGINAL_F_NAME, VAULT_PATH, FILE_SIZE, FILE_TYPE, CREATED_BY, CREATED_ON) VALUES ({0},{1},{2},{3},{4},{5},{6})",
+                iFileId, sName, sFull, System.IO.File.Exists(sFull) ? new System.IO.FileInfo(sFull).Length : 0,
                 System.IO.Path.GetExtension(sName).TrimStart('.').ToUpper(), oTools.LoginName, DateTime.Now));
             return iFileId;
         }
@@ -162,7 +169,7 @@ namespace Nucleus_GateWay
                     sName = "FILE_DETAILS";
                     sSql = "SELECT 0 AS CHK, SFD.UPLOADED_BY, SFD.UPLOADED_ON, SFD.REPLACED_BY, SFD.REPLACED_ON, SFD.REGISTERED_BY, SFD.REGISTERED_ON, SFD.SUBMITTAL_FILE_ID,"
                         + " DI.IDOC_ID AS OBJECT_ID, 0 AS OBJECT_TYPE, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.SHEET_NO, DI.REV_NO_VALUE, DI.USER_REV_NO_VALUE, DI.CLIENT_DOC_NO, DI.VENDOR_DOC_NO,"
-                        + " DI.VERSION_NO, SFD.FILE_ID, FI.FILE_TYPE, FI.ORIGINAL_F_NAME, FI.FILE_PATH AS FILE_URL, '' AS ROW_STATUS, SFD.IS_ENCRYPTED, SFD.SOURCE_LOCATION, SFD.REMARKS,"
+                        + " DI.VERSION_NO, SFD.FILE_ID, FI.FILE_TYPE, FI.ORIGINAL_F_NAME, '' AS FILE_URL, '' AS ROW_STATUS, SFD.IS_ENCRYPTED, SFD.SOURCE_LOCATION, SFD.REMARKS,"
                         + " SFD.SUBMITTAL_DOC_TYPE_ID FROM SUBMITTAL_DET SFD LEFT JOIN FILE_INDEX FI ON SFD.SUBMITTAL_FILE_ID = FI.FILE_ID LEFT JOIN DOC_INFO DI ON SFD.FILE_ID = DI.FILE_ID"
                         + " WHERE SFD.SUBMITTAL_ID = {0} ORDER BY SFD.SUBMITTAL_FILE_ID";
                 }

@@ -86,7 +86,7 @@ namespace Nucleus_GateWay
                 foreach (DataRow oMain in roDs.Tables["INPUT_MAIN"].Rows.Cast<DataRow>().ToList())
                 {
                     string sErr = string.Empty;
-                    List<string> lsSql = new List<string>();
+                    List<GateDb.Stmt> lsSql = new List<GateDb.Stmt>();
                     try
                     {
                         int iTransId = Process(eOperation, roDs, oMain, lsSql);
@@ -121,7 +121,7 @@ namespace Nucleus_GateWay
             return TransmittalOperations((Ops)eOperation, ref roDs, ref rsErr);
         }
 
-        private int Process(Ops eOperation, DataSet oDs, DataRow oMain, List<string> lsSql)
+        private int Process(Ops eOperation, DataSet oDs, DataRow oMain, List<GateDb.Stmt> lsSql)
         {
             string sErr = string.Empty;
             object oPid = oMain["PROCESS_ID"];
@@ -191,7 +191,7 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>Recipients, documents, distribution options and custom properties of one Add/Update process.</summary>
-        private void Details(DataSet oDs, object oPid, int iTransId, List<string> lsSql, bool bAdd)
+        private void Details(DataSet oDs, object oPid, int iTransId, List<GateDb.Stmt> lsSql, bool bAdd)
         {
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_MAIL_DETAILS_REMOVE", oPid))
                 lsSql.Add(GateDb.Q("DELETE FROM TRANS_TO_CC_DL_DET WHERE TRANS_ID = {0} AND USER_ID = {1} AND TO_CC_DL = {2}", iTransId, Col(r, "LOGIN_NAME"), GateDb.I(r["USER_CATEGORY"])));
@@ -224,7 +224,7 @@ namespace Nucleus_GateWay
                 lsSql.Add(GateDb.Q("DELETE FROM CUSTOM_TRANSMITTAL_CHAR_DETAILS WHERE OBJECT_ID = {0} AND OBJECT_TYPE = {1}", iTransId, iObjType));
                 lsSql.Add(GateDb.Q("INSERT INTO CUSTOM_TRANSMITTAL_CHAR_DETAILS (OBJECT_ID, OBJECT_TYPE) VALUES ({0},{1})", iTransId, iObjType));
                 // a multi-select property comes as several rows: their values are kept comma separated
-                foreach (var g in lProps.GroupBy(r => GateDb.Ident(r["CHAR_FIELD"].ToString())))
+                foreach (var g in lProps.GroupBy(r => GateDb.Field(oTools, r["CHAR_FIELD"].ToString())))
                     lsSql.Add(GateDb.Q("UPDATE CUSTOM_TRANSMITTAL_CHAR_DETAILS SET " + g.Key + " = {0} WHERE OBJECT_ID = {1} AND OBJECT_TYPE = {2}",
                         string.Join(",", g.Select(r => r["CHAR_VALUE"].ToString())), iTransId, iObjType));
             }

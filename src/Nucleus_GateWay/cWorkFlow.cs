@@ -63,7 +63,7 @@ namespace Nucleus_GateWay
 
         public RC WFProcess(WfOps eOperation, ref DataSet roDs, ref string[] rsaErr)
         {
-            List<string> lsSql = new List<string>();
+            List<GateDb.Stmt> lsSql = new List<GateDb.Stmt>();
             string sErr = string.Empty;
             try
             {
@@ -81,15 +81,15 @@ namespace Nucleus_GateWay
                                 continue;
                             }
                             lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES ({0},{1},{2})", iRunId, GateDb.I(r["STAGE_ID"]), sLogin));
-                            lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, STATUS, ROUTE_SUB_TYPE, ROUTING_COMMENTS, SENT_BY, SENT_ON)"
+                            lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, STATUS, ROUTE_SUB_TYPE, ROUTING_COMMENTS, SENT_BY, SENT_DATE)"
                                 + " SELECT {0}, COALESCE(MAX(ROUTING_ID),0) + 1, 1, {1}, {2}, 0, 0, {3}, {4}, {5} FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = {0}",
                                 iRunId, sLogin, GateDb.I(r["STAGE_ID"]), r["ROUTING_COMMENTS"].ToString(), oTools.LoginName, DateTime.Now));
                         }
                     }
                     else
                     {
-                        string sCond = r.Table.Columns.Contains("ROUTING_ID") && GateDb.N(r["ROUTING_ID"]) != null ? GateDb.Q(" AND ROUTING_ID = {0}", GateDb.I(r["ROUTING_ID"])) : string.Empty;
-                        lsSql.Add(GateDb.Q("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE RUN_ID = {0} AND SENT_TO = {1} AND STATUS = 0", iRunId, oTools.LoginName) + sCond);
+                        int iRouting = r.Table.Columns.Contains("ROUTING_ID") ? GateDb.I(r["ROUTING_ID"]) : 0;
+                        lsSql.Add(GateDb.Q("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE RUN_ID = {0} AND SENT_TO = {1} AND STATUS = 0" + (iRouting > 0 ? " AND ROUTING_ID = {2}" : ""), iRunId, oTools.LoginName, iRouting));
                     }
                 }
                 if (GateDb.Exec(oTools, lsSql, ref sErr) != 1) throw new Exception(sErr);

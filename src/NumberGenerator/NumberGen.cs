@@ -13,7 +13,7 @@ namespace NumberGenerator
     /// the value of property NAME (or of the next-number info: ORDER_ID, TRANS_TYPE_CODE), [YYYY] [YY] [MM] [DD] the
     /// date, [SEQ:n] the next sequence number of that template and prefix, n digits wide. A generated number is only
     /// reserved: the statements that record it (NGEN_SEQUENCE, NGEN_GENERATED_NUMBERS) are queued in the QUERY/SLNO
-    /// table that Update_Status runs once the object is saved.
+    /// table (VALUES: the statement's parameter values) that Update_Status runs once the object is saved.
     /// </summary>
     public class NumberGen
     {
@@ -77,10 +77,12 @@ namespace NumberGenerator
                     roDsUpdateQueries.Tables.Add(GateDb.T("NUMGEN_QUERIES", "QUERY,SLNO#"));
                 }
                 DataTable oQ = roDsUpdateQueries.Tables[0];
+                if (!oQ.Columns.Contains("VALUES")) oQ.Columns.Add("VALUES", typeof(object[]));
                 int iSl = oQ.Rows.Cast<DataRow>().Select(r => GateDb.I(r["SLNO"])).DefaultIfEmpty(0).Max();
-                oQ.Rows.Add(GateDb.Q("DELETE FROM NGEN_SEQUENCE WHERE TEMPLATE_ID = {0} AND PREFIX = {1}", iTemplateId, sPrefix), ++iSl);
-                oQ.Rows.Add(GateDb.Q("INSERT INTO NGEN_SEQUENCE (TEMPLATE_ID, PREFIX, LAST_SEQ_NO) VALUES ({0},{1},{2})", iTemplateId, sPrefix, iSeq), ++iSl);
-                oQ.Rows.Add(GateDb.Q("INSERT INTO NGEN_GENERATED_NUMBERS (TEMPLATE_ID, GENERATED_NO, IS_DELETED, GENERATED_BY, GENERATED_ON) VALUES ({0},{1},0,{2},{3})", iTemplateId, sNumber, oTools.LoginName, dNow), ++iSl);
+                foreach (GateDb.Stmt oSt in new[] { GateDb.Q("DELETE FROM NGEN_SEQUENCE WHERE TEMPLATE_ID = {0} AND PREFIX = {1}", iTemplateId, sPrefix),
+                    GateDb.Q("INSERT INTO NGEN_SEQUENCE (TEMPLATE_ID, PREFIX, LAST_SEQ_NO) VALUES ({0},{1},{2})", iTemplateId, sPrefix, iSeq),
+                    GateDb.Q("INSERT INTO NGEN_GENERATED_NUMBERS (TEMPLATE_ID, GENERATED_NO, IS_DELETED, GENERATED_BY, GENERATED_ON) VALUES ({0},{1},0,{2},{3})", iTemplateId, sNumber, oTools.LoginName, dNow) })
+                    oQ.Rows.Add(oSt.Sql, ++iSl, oSt.Values);
                 oQ.AcceptChanges();
                 rsNumber = sNumber;
                 riTemplateId = iTemplateId;
@@ -99,7 +101,8 @@ namespace NumberGenerator
         {
             string sErr = string.Empty;
             if (oDsUpdateQueries == null || oDsUpdateQueries.Tables.Count == 0) return 1;
-            List<string> lsSql = oDsUpdateQueries.Tables[0].Select("", "SLNO").Select(r => r["QUERY"].ToString()).ToList();
+            bool bValues = oDsUpdateQueries.Tables[0].Columns.Contains("VALUES");
+            List<GateDb.Stmt> lsSql = oDsUpdateQueries.Tables[0].Select("", "SLNO").Select(r => new GateDb.Stmt { Sql = r["QUERY"].ToString(), Values = bValues ? r["VALUES"] as object[] : null }).ToList();
             if (GateDb.Exec(oTools, lsSql, ref sErr) == 1) return 1;
             oTools.ErrorLog(sErr, sErr, "Update_Status", "NumberGen", "Transmittal");
             return -1;
@@ -136,7 +139,8 @@ namespace NumberGenerator
             return UpdateDeletedStatusOfGeneratedNumber((ObjectType)eObjectType, sNumber, iDeleted, iObjectId, ref rsErr);
         }
 
-        /// <summary>Lets the user pick a freed (deleted) number of the template; -1 with rsErr when there is none.</summary>
+        /// <summary>Lets the user pick a freed (deleted) number of the template (the only one without asking) and reserves it
+        /// (IS_DELETED 0; the save links it to its transmittal); -1 with rsErr when there is none or another user took it.</summary>
         public int SelectDeletedNumber(int iTemplateId, ref string rsNumber, ref string rsErr)
         {
             DataTable oDt = GateDb.Get(oTools, ref rsErr, "SELECT GENERATED_NO FROM NGEN_GENERATED_NUMBERS WHERE TEMPLATE_ID = {0} AND IS_DELETED = 1 ORDER BY GENERATED_NO", iTemplateId);
@@ -144,20 +148,25 @@ namespace NumberGenerator
             if (oDt.Rows.Count == 0) { rsErr = "There are no deleted numbers for this numbering template."; return -1; }
             DataTable oPick = oDt.Rows.Count == 1 ? oDt : GridDialog.Pick("Deleted numbers", oDt, false);
             if (oPick == null || oPick.Rows.Count == 0) return -1;
-            rsNumber = oPick.Rows[0][0].ToString();
+            string sNumber = oPick.Rows[0][0].ToString();
+            string[] saResult = null;
+            if (GateDb.Exec(oTools, new List<GateDb.Stmt> { GateDb.Q("UPDATE NGEN_GENERATED_NUMBERS SET IS_DELETED = 0 WHERE TEMPLATE_ID = {0} AND GENERATED_NO = {1} AND IS_DELETED = 1",
+                iTemplateId, sNumber) }, ref saResult, ref rsErr) != 1) return -1;
+            if (GateDb.I(saResult[0]) == 0) { rsErr = "Number " + sNumber + " has just been taken by another user."; return -1; }
+            rsNumber = sNumber;
             return 1;
         }
 
-        private int Run(string sSql)
+        private int Run(GateDb.Stmt oSql)
         {
             string sErr = string.Empty;
-            return Run(sSql, ref sErr);
+            return Run(oSql, ref sErr);
         }
 
-        private int Run(string sSql, ref string rsErr)
+        private int Run(GateDb.Stmt oSql, ref string rsErr)
         {
             string[] saResult = null;
-            if (oTools.ExecuteSQL(oTools.Native, new[] { sSql }, ref saResult, ref rsErr) != 1) return -1;
+            if (GateDb.Exec(oTools, new List<GateDb.Stmt> { oSql }, ref saResult, ref rsErr) != 1) return -1;
             if (GateDb.I(saResult[0]) > 0) return 1;
             rsErr = "The number is not a generated number.";
             return -1;

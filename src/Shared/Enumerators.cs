@@ -31,7 +31,7 @@ namespace Shared
         /// <summary>TRANSMITTAL_MST.TRANS_CATEGORY / TRANSMITTAL_CATEGORY.TC_ID.</summary>
         public enum TransType { General = 1, RFC = 2, TRFC = 3 }
         public enum TransmittalCategory { Internal = 2, Final = 3 }
-        public enum TransmittalOperations { Acknowledged = 1 }
+        public enum TransmittalOperations { Acknowledged = 3 }
         public static class Transmittal
         {
             /// <summary>Where the transmittal window was opened from.</summary>

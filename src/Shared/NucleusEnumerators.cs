@@ -76,7 +76,7 @@ namespace Shared
         {
             /// <summary>Submittal status: below Submitted is still new (0).</summary>
             public enum Status { Submitted = 1, Completed = 2 }
-            public enum Operations { EditSubmittals = 1, SEND = 2, COMPLETE = 3, COMPLETE_SUBMITTAL = 3, DELETE = 4, SUBMITTAL_FILES_REPLACE_MULTIPLE = 5, SubmittalFile_Detach = 6, _FileUpload = 7 }
+            public enum Operations { CreateSubmittals = 0, EditSubmittals = 1, SEND = 2, COMPLETE = 3, COMPLETE_SUBMITTAL = 3, DELETE = 4, SUBMITTAL_FILES_REPLACE_MULTIPLE = 5, SubmittalFile_Detach = 6, _FileUpload = 7 }
             public enum SubmittalProperties { SUBMITTAL_HEADER = 1, FILE_DETAILS = 2, FileDetails = 2, RECIPIENTS = 3, REPICENT_DETAILS = 3, BACK_TO_BACK_DET = 4 }
             /// <summary>RECIPIENT_DETAILS.RECIPIENT_TYPE: 0 To, other values copy.</summary>
             public enum Recipient { TO = 0 }

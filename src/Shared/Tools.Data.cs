@@ -55,8 +55,14 @@ namespace Shared
 
         public int GetData(DbConnection oCon, string[] saSql, ref DataSet roDs, ref string rsErr)
         {
+            return GetData(oCon, saSql, null, ref roDs, ref rsErr);
+        }
+
+        /// <summary>As GetData; oaValues[i] holds the values of statement i, passed as parameters @p0, @p1 ...</summary>
+        public int GetData(DbConnection oCon, string[] saSql, object[][] oaValues, ref DataSet roDs, ref string rsErr)
+        {
             DataSet oDs = new DataSet();
-            int iRetVal = RunSql(oCon, saSql, oDs, null, ref rsErr);
+            int iRetVal = RunSql(oCon, saSql, oaValues, oDs, null, ref rsErr);
             roDs = oDs;
             return iRetVal;
         }
@@ -71,8 +77,14 @@ namespace Shared
         /// <summary>Runs the statements; rsaResult[i] gets the number of rows statement i affected.</summary>
         public int ExecuteSQL(DbConnection oCon, string[] saSql, ref string[] rsaResult, ref string rsErr)
         {
+            return ExecuteSQL(oCon, saSql, null, ref rsaResult, ref rsErr);
+        }
+
+        /// <summary>As ExecuteSQL; oaValues[i] holds the values of statement i, passed as parameters @p0, @p1 ...</summary>
+        public int ExecuteSQL(DbConnection oCon, string[] saSql, object[][] oaValues, ref string[] rsaResult, ref string rsErr)
+        {
             if (saSql != null && (rsaResult == null || rsaResult.Length < saSql.Length)) rsaResult = new string[saSql.Length];
-            return RunSql(oCon, saSql, null, rsaResult, ref rsErr);
+            return RunSql(oCon, saSql, oaValues, null, rsaResult, ref rsErr);
         }
 
         public int ExecuteSQL(IDbConnection oCon, string[] saSql, out string[] rsaResult, out string rsErr)
@@ -164,7 +176,7 @@ namespace Shared
         }
 
         /// <summary>Runs the statements in the open transaction, or else in one of their own, and stops at the first error.</summary>
-        private int RunSql(DbConnection oCon, string[] saSql, DataSet oDs, string[] saResult, ref string rsErr)
+        private int RunSql(DbConnection oCon, string[] saSql, object[][] oaValues, DataSet oDs, string[] saResult, ref string rsErr)
         {
             DbTransaction oTx = null;
             lock (oDbLock) try
@@ -180,6 +192,13 @@ namespace Shared
                     {
                         oCmd.CommandText = bRows ? sSql.Substring(2) : sSql;
                         oCmd.Transaction = oDbTransaction ?? oTx;
+                        for (int j = 0; oaValues != null && i < oaValues.Length && oaValues[i] != null && j < oaValues[i].Length; j++)
+                        {
+                            DbParameter oPar = oCmd.CreateParameter();
+                            oPar.ParameterName = "@p" + j;
+                            oPar.Value = oaValues[i][j] ?? DBNull.Value;
+                            oCmd.Parameters.Add(oPar);
+                        }
                         if (bRows && oDs != null)
                         {
                             DataTable oDt = new DataTable(oDs.Tables.Count == 0 ? "Table" : "Table" + oDs.Tables.Count);

@@ -26,7 +26,7 @@ namespace Shared
         public enum MailRecepientType { To = 0 }
         /// <summary>STATUS of a PDF conversion request: 0 waiting, 1 in process, 2 done, 3 failed.</summary>
         public enum PdfConversion { ProcessFailed = 3 }
-        public enum TransmittalDocActions { Delete = 2 }
+        public enum TransmittalDocActions { Release = 1, Delete = 2 }
         /// <summary>Transmittal state of the release check (TRANS_STATUS 0 is not yet released).</summary>
         public enum TransmittalStatusID { NotYetReleased = 0, Cancelled = 4, Cancelling = 5 }
         /// <summary>Columns of SYS_CONFIG read by get_SysConfigData.</summary>
@@ -90,7 +90,7 @@ namespace Shared
         }
 
         /// <summary>Text of a numbered message: the text given.</summary>
-        public string GetMessage(string sText, int iMessageNo, bool bUserMessage)
+        public string GetMessage(string sText, int iMessageNo, bool bUserMessage = true)
         {
             return sText;
         }
@@ -160,9 +160,10 @@ namespace Shared
             oMsgForm = null;
         }
 
-        /// <summary>Applies the texts of the form's resources for the user's UI culture, when that culture has them.</summary>
+        /// <summary>Applies the texts of the form's resources for the user's UI culture, when that culture has them (the designed texts are the neutral ones).</summary>
         public void Localize(Form oForm, Enumerators.FormID eFormId)
         {
+            if (CultureInfo.CurrentUICulture.Equals(CultureInfo.InvariantCulture)) return;
             try
             {
                 ResourceSet oSet = new ComponentResourceManager(oForm.GetType()).GetResourceSet(CultureInfo.CurrentUICulture, true, false);
@@ -309,13 +310,19 @@ namespace Shared
 
         /// <summary>
         /// Icons of the known file types: objIconArray[0, i, 1] is the type (".PDF"), [0, i, 2] its icon, objAListIcon
-        /// the types in the same order; the icons are also added to the image list.
+        /// the types in the same order. The image list is emptied and set up for them (16 x 16, 32 bit); the caller adds them.
         /// </summary>
         public void LoadFilesIcons(ImageList oImageList)
         {
             string[] saTypes = { ".PDF", ".DOC", ".DOCX", ".XLS", ".XLSX", ".PPT", ".PPTX", ".TXT", ".RTF", ".MSG", ".DWG", ".DXF", ".TIF", ".JPG", ".PNG", ".ZIP", ".XML", ".HTM" };
             string sFolder = Path.Combine(LocalUserAppDataPath, "Icons");
             Directory.CreateDirectory(sFolder);
+            if (oImageList != null)
+            {
+                oImageList.Images.Clear();
+                oImageList.ImageSize = new Size(16, 16);
+                oImageList.ColorDepth = ColorDepth.Depth32Bit;
+            }
             objIconArray = new object[1, saTypes.Length, 3];
             objAListIcon = new ArrayList();
             for (int i = 0; i < saTypes.Length; i++)
@@ -334,55 +341,20 @@ namespace Shared
                 objIconArray[0, i, 1] = saTypes[i];
                 objIconArray[0, i, 2] = oIcon;
                 objAListIcon.Add(saTypes[i]);
-                if (oImageList != null) oImageList.Images.Add(saTypes[i], oIcon);
             }
         }
 
         /// <summary>Rows of a query whose values are passed as parameters @p0, @p1 ...; 1 or -1.</summary>
         internal int GetDataP(string sSql, ref DataSet roDs, ref string rsErr, params object[] aoValues)
         {
-            return RunP(sSql, true, ref roDs, ref rsErr, aoValues);
+            return GetData(Native, new[] { "*," + sSql }, new[] { aoValues }, ref roDs, ref rsErr);
         }
 
         /// <summary>Executes a statement whose values are passed as parameters @p0, @p1 ...; 1 or -1.</summary>
         internal int ExecuteP(string sSql, ref string rsErr, params object[] aoValues)
         {
-            DataSet oDs = null;
-            return RunP(sSql, false, ref oDs, ref rsErr, aoValues);
-        }
-
-        private int RunP(string sSql, bool bRows, ref DataSet roDs, ref string rsErr, object[] aoValues)
-        {
-            try
-            {
-                OpenConnection(oDbConnection);
-                using (DbCommand oCmd = oDbConnection.CreateCommand())
-                {
-                    oCmd.CommandText = sSql;
-                    oCmd.Transaction = oDbTransaction;
-                    for (int i = 0; i < aoValues.Length; i++)
-                    {
-                        DbParameter oPar = oCmd.CreateParameter();
-                        oPar.ParameterName = "@p" + i;
-                        oPar.Value = aoValues[i] ?? DBNull.Value;
-                        oCmd.Parameters.Add(oPar);
-                    }
-                    if (!bRows)
-                    {
-                        oCmd.ExecuteNonQuery();
-                        return 1;
-                    }
-                    roDs = new DataSet();
-                    DataTable oDt = roDs.Tables.Add("Table");
-                    using (DbDataReader oRd = oCmd.ExecuteReader()) oDt.Load(oRd);
-                    return 1;
-                }
-            }
-            catch (Exception ex)
-            {
-                rsErr = ex.Message;
-                return -1;
-            }
+            string[] saResult = null;
+            return ExecuteSQL(Native, new[] { sSql }, new[] { aoValues }, ref saResult, ref rsErr);
         }
     }
 }

@@ -42,13 +42,13 @@ namespace Workflow
                     if (oOpen == null) { oErr.Rows.Add(iObjectId, null, null, sErr); continue; }
                     if (oOpen.Rows.Count == 0) continue;
                     DataRow r = oOpen.Rows[0];
-                    List<string> lsSql = new List<string> { GateDb.Q("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE RUN_ID = {0} AND ROUTING_ID = {1} AND SENT_TO = {2}", GateDb.I(r["RUN_ID"]), GateDb.I(r["ROUTING_ID"]), oTools.LoginName) };
+                    List<GateDb.Stmt> lsSql = new List<GateDb.Stmt> { GateDb.Q("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE RUN_ID = {0} AND ROUTING_ID = {1} AND SENT_TO = {2}", GateDb.I(r["RUN_ID"]), GateDb.I(r["ROUTING_ID"]), oTools.LoginName) };
                     DataTable oNext = GateDb.Get(oTools, ref sErr, "SELECT RL.LOGIN_NAME, WL.DESTINATION_STAGE_ID FROM WF_TEAM_LINK_DET WL INNER JOIN WF_RUN_STAGE_RES_LIST RL ON RL.RUN_ID = {0} AND RL.STAGE_ID = WL.DESTINATION_STAGE_ID"
                         + " WHERE WL.WF_TEAM_ID = {1} AND WL.SOURCE_STAGE_ID = {2} AND WL.LINK_TYPE = 0", GateDb.I(r["RUN_ID"]), GateDb.I(r["WF_TEAM_ID"]), GateDb.I(r["SENT_TO_STAGE_ID"]));
                     if (oNext == null) { oErr.Rows.Add(iObjectId, null, null, sErr); continue; }
                     int iSub = 0;
                     foreach (DataRow n in oNext.Rows)
-                        lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, STATUS, ROUTE_SUB_TYPE, SENT_BY, SENT_ON)"
+                        lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, STATUS, ROUTE_SUB_TYPE, SENT_BY, SENT_DATE)"
                             + " SELECT {0}, COALESCE(MAX(ROUTING_ID),0) + 1, {1}, {2}, {3}, 0, {4}, {5}, {6} FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = {0}",
                             GateDb.I(r["RUN_ID"]), ++iSub, n["LOGIN_NAME"].ToString(), GateDb.I(n["DESTINATION_STAGE_ID"]), (int)RouteActionType.Normal, oTools.LoginName, DateTime.Now));
                     if (GateDb.Exec(oTools, lsSql, ref sErr) != 1) { oErr.Rows.Add(iObjectId, null, null, sErr); continue; }

@@ -48,9 +48,11 @@ namespace Workflow
         /// <summary>Users of the given stages of the active run of an object: LOGIN_NAME, USER_NAME, EXT_MAIL_ID, STAGE_ID.</summary>
         public int GetRunRes(int iObjectId, string sObjectType, int[] iaStageIds, ref DataSet roDs, ref string rsErr)
         {
-            string sStages = string.Join(",", (iaStageIds ?? new int[0]).Select(i => i.ToString()).DefaultIfEmpty("-1"));
+            int[] iaStages = (iaStageIds ?? new int[0]).DefaultIfEmpty(-1).ToArray();
+            string sStages = string.Join(",", iaStages.Select((i, k) => "{" + (k + 2) + "}"));
             DataTable oDt = GateDb.Get(oTools, ref rsErr, "SELECT RL.LOGIN_NAME, UM.USER_NAME, UM.EXT_MAIL_ID, RL.STAGE_ID FROM WF_RUN WR INNER JOIN WF_RUN_STAGE_RES_LIST RL ON RL.RUN_ID = WR.RUN_ID"
-                + " LEFT JOIN USER_MSTR UM ON UM.LOGIN_NAME = RL.LOGIN_NAME WHERE WR.OBJECT_ID = {0} AND WR.OBJECT_TYPE = {1} AND RL.STAGE_ID IN (" + sStages + ")", iObjectId, sObjectType);
+                + " LEFT JOIN USER_MSTR UM ON UM.LOGIN_NAME = RL.LOGIN_NAME WHERE WR.OBJECT_ID = {0} AND WR.OBJECT_TYPE = {1} AND RL.STAGE_ID IN (" + sStages + ")",
+                new object[] { iObjectId, sObjectType }.Concat(iaStages.Cast<object>()).ToArray());
             if (oDt == null) return -1;
             roDs = new DataSet();
             roDs.Tables.Add(oDt);

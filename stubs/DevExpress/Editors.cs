@@ -91,6 +91,8 @@ namespace DevExpress.XtraEditors.Repository
         public event KeyEventHandler KeyDown;
         public event EventHandler Click;
         public event EventHandler Leave;
+        /// <summary>Raised before an edited value is written to its cell; Cancel keeps the cell as it was.</summary>
+        public event CancelEventHandler Validating;
         // Item settings take effect as they are set, so there is nothing to defer between BeginInit and EndInit.
         void ISupportInitialize.BeginInit() { }
         void ISupportInitialize.EndInit() { }
@@ -106,6 +108,13 @@ namespace DevExpress.XtraEditors.Repository
         }
         internal virtual IEnumerable<EditorButton> EditorButtons => Enumerable.Empty<EditorButton>();
         internal virtual Control CreatePopup(TextEdit editor) => null;
+        internal virtual TextEdit CreateEditor(object value, bool readOnly) => new TextEdit(this, value, readOnly);
+        internal bool OnValidating(object sender)
+        {
+            var e = new CancelEventArgs();
+            Validating?.Invoke(sender, e);
+            return !e.Cancel;
+        }
         internal bool OnChanging(object sender, object oldValue, object newValue)
         {
             var e = new ChangingEventArgs(oldValue, newValue);
@@ -181,6 +190,7 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemDateEdit : RepositoryItemPopupBase
     {
         public RepositoryItemButtonEdit VistaTimeProperties { get; } = new RepositoryItemButtonEdit();
+        internal override TextEdit CreateEditor(object value, bool readOnly) => new DateEdit(this, value, readOnly);
         internal override string DisplayText(object v) => v is DateTime d && !DisplayFormat.Active ? d.ToShortDateString() : base.DisplayText(v);
         internal override object ParseText(string text)
         {
@@ -231,8 +241,8 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowIcon { get; set; } = true;
         internal override Control CreatePopup(TextEdit editor)
         {
-            var box = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Size = new Size(Math.Max(300, editor.Width), 150), Text = editor.Text, ReadOnly = ReadOnly };
-            PopupHost.OnClosed(box, () => { if (!ReadOnly && !editor.IsDisposed) editor.Text = box.Text; });
+            var box = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Size = new Size(Math.Max(300, editor.Width), 150), Text = editor.Text, ReadOnly = editor.Locked };
+            PopupHost.OnClosed(box, () => { if (!editor.Locked && !editor.IsDisposed) editor.Text = box.Text; });
             return box;
         }
     }
@@ -266,10 +276,13 @@ namespace DevExpress.XtraEditors
         /// <summary>Set by the grid: called with true to post the value and close, false to close without posting.</summary>
         internal Action<bool> Closing;
         internal bool PopupOpen;
+        /// <summary>The cell or item is read-only: no typing, spinning or picking (a memo popup still shows the text).</summary>
+        internal readonly bool Locked;
 
         internal TextEdit(RepositoryItem item, object editValue, bool readOnly)
         {
             Properties = item;
+            Locked = readOnly || item.ReadOnly;
             BackColor = SystemColors.Window;
             foreach (EditorButton b in item.EditorButtons.Reverse())
             {
@@ -280,12 +293,12 @@ namespace DevExpress.XtraEditors
             Controls.Add(box);
             box.BringToFront();
             if (item is RepositoryItemTextEdit te && te.MaxLength > 0) box.MaxLength = te.MaxLength;
-            box.ReadOnly = readOnly || item.ReadOnly || item is RepositoryItemButtonEdit be && be.TextEditStyle != TextEditStyles.Standard;
+            box.ReadOnly = Locked || item is RepositoryItemButtonEdit be && be.TextEditStyle != TextEditStyles.Standard;
             SetValue(editValue, false, false);
             box.TextChanged += (s, e) => { if (!quiet) SetValue(Properties.Parse(this, box.Text), true, true); };
             box.KeyDown += OnKey;
-            box.Click += (s, e) => { Properties.OnClick(this); if ((Properties as RepositoryItemPopupBase)?.ShowDropDown == ShowDropDown.SingleClick && box.ReadOnly) ShowPopup(); };
-            box.DoubleClick += (s, e) => { if ((Properties as RepositoryItemPopupBase)?.ShowDropDown == ShowDropDown.DoubleClick && box.ReadOnly) ShowPopup(); };
+            box.Click += (s, e) => { Properties.OnClick(this); if ((Properties as RepositoryItemPopupBase)?.ShowDropDown == ShowDropDown.SingleClick && box.ReadOnly) Popup(); };
+            box.DoubleClick += (s, e) => { if ((Properties as RepositoryItemPopupBase)?.ShowDropDown == ShowDropDown.DoubleClick && box.ReadOnly) Popup(); };
             box.Leave += (s, e) => Properties.OnLeave(this);
         }
 
@@ -320,19 +333,20 @@ namespace DevExpress.XtraEditors
         {
             if (b.Kind == ButtonPredefines.SpinUp || b.Kind == ButtonPredefines.SpinDown) { Spin(b.Kind == ButtonPredefines.SpinUp ? 1 : -1); return; }
             (Properties as RepositoryItemButtonEdit)?.OnButtonClick(this, b);
-            if (b.Index == 0 && !IsDisposed) ShowPopup();
+            if (b.Index == 0 && !IsDisposed) Popup();
         }
 
         void Spin(int step)
         {
+            if (Locked) return;
             decimal cur = 0;
             try { if (value != null && !(value is DBNull)) cur = Convert.ToDecimal(value); } catch (FormatException) { }
             EditValue = Properties.ParseText((cur + step).ToString(CultureInfo.CurrentCulture));
         }
 
-        internal void ShowPopup()
+        internal void Popup()
         {
-            if (PopupOpen || !(Properties is RepositoryItemPopupBase pb) || !pb.CanPopup(this)) return;
+            if (PopupOpen || Locked && !(Properties is RepositoryItemMemoExEdit) || !(Properties is RepositoryItemPopupBase pb) || !pb.CanPopup(this)) return;
             Control content = Properties.CreatePopup(this);
             if (content != null) PopupHost.Show(this, content);
         }
@@ -341,7 +355,7 @@ namespace DevExpress.XtraEditors
         {
             Properties.OnKeyDown(this, e);
             if (e.Handled) return;
-            if (e.KeyCode == Keys.F4 || e.Alt && e.KeyCode == Keys.Down) ShowPopup();
+            if (e.KeyCode == Keys.F4 || e.Alt && e.KeyCode == Keys.Down) Popup();
             else if (Properties is RepositoryItemSpinEdit && (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)) Spin(e.KeyCode == Keys.Up ? 1 : -1);
             else if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape) Close(e.KeyCode == Keys.Enter);
             else return;
@@ -354,6 +368,13 @@ namespace DevExpress.XtraEditors
             if (IsHandleCreated) BeginInvoke(new Action(() => Closing?.Invoke(post)));
             else Closing?.Invoke(post);
         }
+    }
+
+    /// <summary>The editor of a date cell: a TextEdit whose popup is a calendar.</summary>
+    public class DateEdit : TextEdit
+    {
+        internal DateEdit(RepositoryItem item, object editValue, bool readOnly) : base(item, editValue, readOnly) { }
+        public void ShowPopup() => Popup();
     }
 }
 

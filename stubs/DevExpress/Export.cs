@@ -1,5 +1,5 @@
 // Stands in for the DevExpress WinForms control suite: the grid's export (XtraPrinting). The header row and the rows as shown
-// are written as a minimal .xlsx workbook (a zip of SpreadsheetML parts, stored), an HTML table, or a PDF of text lines in Courier.
+// are written as an Excel workbook in SpreadsheetML (XML Spreadsheet 2003), an HTML table, or a PDF of text lines in Courier.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,77 +28,19 @@ namespace DevExpress.XtraPrinting
             File.WriteAllText(path, sb.Append("</table></body></html>\n").ToString(), new UTF8Encoding(false));
         }
 
-        internal static void Xlsx(string path, List<object[]> rows)
+        /// <summary>An Excel workbook in SpreadsheetML (the XML Spreadsheet 2003 format): one sheet, numbers as numbers.</summary>
+        internal static void Xls(string path, List<object[]> rows)
         {
-            const string head = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>\n", main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main",
-                rel = "http://schemas.openxmlformats.org/package/2006/relationships", docRel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
-            var sheet = new StringBuilder(head + "<worksheet xmlns=\"" + main + "\"><sheetData>");
-            for (int r = 0; r < rows.Count; r++)
+            var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<?mso-application progid=\"Excel.Sheet\"?>\n"
+                + "<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">\n<Worksheet ss:Name=\"Sheet1\"><Table>\n");
+            foreach (object[] row in rows)
             {
-                sheet.Append("<row r=\"").Append(r + 1).Append("\">");
-                for (int c = 0; c < rows[r].Length; c++)
-                {
-                    object v = rows[r][c];
-                    sheet.Append("<c r=\"").Append(ColumnName(c)).Append(r + 1).Append('"');
-                    if (v == null || v is string) sheet.Append(" t=\"inlineStr\"><is><t xml:space=\"preserve\">").Append(SecurityElement.Escape(Text(v))).Append("</t></is></c>");
-                    else sheet.Append("><v>").Append(Convert.ToString(v, CultureInfo.InvariantCulture)).Append("</v></c>");
-                }
-                sheet.Append("</row>");
+                sb.Append("<Row>");
+                foreach (object v in row)
+                    sb.Append(v == null || v is string ? "<Cell><Data ss:Type=\"String\">" + SecurityElement.Escape(Text(v)) : "<Cell><Data ss:Type=\"Number\">" + Convert.ToString(v, CultureInfo.InvariantCulture)).Append("</Data></Cell>");
+                sb.Append("</Row>\n");
             }
-            sheet.Append("</sheetData></worksheet>");
-            WriteZip(path, new Dictionary<string, string>
-            {
-                ["[Content_Types].xml"] = head + "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\">"
-                    + "<Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/>"
-                    + "<Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/>"
-                    + "<Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>",
-                ["_rels/.rels"] = head + "<Relationships xmlns=\"" + rel + "\"><Relationship Id=\"rId1\" Type=\"" + docRel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>",
-                ["xl/workbook.xml"] = head + "<workbook xmlns=\"" + main + "\" xmlns:r=\"" + docRel + "\"><sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>",
-                ["xl/_rels/workbook.xml.rels"] = head + "<Relationships xmlns=\"" + rel + "\"><Relationship Id=\"rId1\" Type=\"" + docRel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>",
-                ["xl/worksheets/sheet1.xml"] = sheet.ToString()
-            });
-        }
-
-        static string ColumnName(int index)
-        {
-            string s = "";
-            for (int i = index + 1; i > 0; i = (i - 1) / 26) s = (char)('A' + (i - 1) % 26) + s;
-            return s;
-        }
-
-        /// <summary>A zip archive with the files stored uncompressed.</summary>
-        static void WriteZip(string path, Dictionary<string, string> files)
-        {
-            using (var fs = File.Create(path))
-            using (var w = new BinaryWriter(fs))
-            using (var central = new MemoryStream())
-            using (var cw = new BinaryWriter(central))
-            {
-                foreach (KeyValuePair<string, string> f in files)
-                {
-                    byte[] name = Encoding.UTF8.GetBytes(f.Key), data = Encoding.UTF8.GetBytes(f.Value);
-                    uint crc = Crc32(data), offset = (uint)fs.Position;
-                    w.Write(0x04034b50u); w.Write((ushort)20); w.Write((ushort)0x0800); w.Write((ushort)0); w.Write((ushort)0); w.Write((ushort)0x21);
-                    w.Write(crc); w.Write(data.Length); w.Write(data.Length); w.Write((ushort)name.Length); w.Write((ushort)0); w.Write(name); w.Write(data);
-                    cw.Write(0x02014b50u); cw.Write((ushort)20); cw.Write((ushort)20); cw.Write((ushort)0x0800); cw.Write((ushort)0); cw.Write((ushort)0); cw.Write((ushort)0x21);
-                    cw.Write(crc); cw.Write(data.Length); cw.Write(data.Length); cw.Write((ushort)name.Length); cw.Write(0u); cw.Write(0u); cw.Write(0u); cw.Write(offset); cw.Write(name);
-                }
-                cw.Flush();
-                uint centralOffset = (uint)fs.Position;
-                w.Write(central.ToArray());
-                w.Write(0x06054b50u); w.Write(0u); w.Write((ushort)files.Count); w.Write((ushort)files.Count); w.Write((uint)central.Length); w.Write(centralOffset); w.Write((ushort)0);
-            }
-        }
-
-        static uint Crc32(byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
-            }
-            return ~crc;
+            File.WriteAllText(path, sb.Append("</Table></Worksheet>\n</Workbook>\n").ToString(), new UTF8Encoding(false));
         }
 
         /// <summary>A landscape A4 PDF: the rows as lines of padded columns in Courier, sized to fit the page width.</summary>

@@ -43,7 +43,7 @@ namespace DevExpress.XtraGrid
     }
 
     /// <summary>Shows the rows of DataSource (a DataView, a DataTable, or a DataSet with DataMember) under its MainView's
-    /// visible columns, in a DataGridView; exports them to xlsx, html or pdf.</summary>
+    /// visible columns, in a DataGridView (with the view's auto-filter row above it when shown).</summary>
     public class GridControl : UserControl, ISupportInitialize
     {
         internal readonly DataGridView Grid = new DataGridView
@@ -51,6 +51,7 @@ namespace DevExpress.XtraGrid
             Dock = DockStyle.Fill, VirtualMode = true, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, AllowUserToResizeRows = false,
             SelectionMode = DataGridViewSelectionMode.FullRowSelect, EditMode = DataGridViewEditMode.EditProgrammatically, RowHeadersWidth = 24, BackgroundColor = SystemColors.Window
         };
+        internal readonly Panel FilterRow = new Panel { Dock = DockStyle.Top, Height = 22, Visible = false };
         object dataSource;
         string dataMember = "";
         BaseView mainView;
@@ -58,6 +59,8 @@ namespace DevExpress.XtraGrid
         public GridControl()
         {
             Controls.Add(Grid);
+            Controls.Add(FilterRow);
+            Grid.BringToFront();
             Grid.CellValueNeeded += (s, e) => View?.OnCellValueNeeded(e);
             Grid.CellPainting += (s, e) => View?.OnCellPainting(e);
             Grid.CurrentCellChanged += (s, e) => View?.OnCurrentCellChanged();
@@ -65,8 +68,9 @@ namespace DevExpress.XtraGrid
             Grid.CellClick += (s, e) => View?.OnCellClick(e);
             Grid.ColumnHeaderMouseClick += (s, e) => View?.OnHeaderClick(e);
             Grid.ColumnWidthChanged += (s, e) => View?.OnColumnResized(e.Column);
+            Grid.Resize += (s, e) => View?.PlaceFilterRow();
             Grid.ColumnDisplayIndexChanged += (s, e) => View?.OnColumnMoved();
-            Grid.Scroll += (s, e) => View?.CloseEditor();
+            Grid.Scroll += (s, e) => View?.OnScroll();
             Grid.KeyDown += (s, e) => View?.OnKeyDown(e);
             Grid.DoubleClick += (s, e) => { View?.OnDoubleClick(e); OnDoubleClick(e); };
             Grid.MouseDown += (s, e) => { View?.OnMouseDown(e); OnMouseDown(e); };
@@ -104,11 +108,6 @@ namespace DevExpress.XtraGrid
         // The views defer their own layout between their BeginInit and EndInit; the control itself has nothing to defer.
         public void BeginInit() { }
         public void EndInit() => (mainView as ColumnView)?.RefreshData();
-
-        public void ExportToXlsx(string filePath) => ExportWriter.Xlsx(filePath, ExportRows());
-        public void ExportToHtml(string filePath) => ExportWriter.Html(filePath, ExportRows());
-        public void ExportToPdf(string filePath) => ExportWriter.Pdf(filePath, ExportRows());
-        List<object[]> ExportRows() => (mainView as ColumnView)?.ExportRows() ?? new List<object[]>();
 
         internal DataView SourceView()
         {
@@ -262,6 +261,19 @@ namespace DevExpress.XtraGrid.Views.Base
         public Rectangle Bounds { get; }
         public int RowHandle { get; }
         public bool Handled { get; set; }
+        /// <summary>What the row shows; the painter draws it as a plain row.</summary>
+        public object Info { get; set; }
+        public ObjectPainter Painter => new ObjectPainter(this);
+    }
+    public class ObjectPainter
+    {
+        readonly RowObjectCustomDrawEventArgs args;
+        internal ObjectPainter(RowObjectCustomDrawEventArgs e) { args = e; }
+        public void DrawObject(object info)
+        {
+            args.Graphics.FillRectangle(SystemBrushes.Control, args.Bounds);
+            TextRenderer.DrawText(args.Graphics, Convert.ToString(info), SystemFonts.DefaultFont, args.Bounds, SystemColors.ControlText, TextFormatFlags.VerticalCenter);
+        }
     }
     public delegate void RowObjectCustomDrawEventHandler(object sender, RowObjectCustomDrawEventArgs e);
 
@@ -304,6 +316,8 @@ namespace DevExpress.XtraGrid.Views.Base
         readonly List<DataRow> selected = new List<DataRow>();
         bool dirty, resetPending, selectionDirty, rowModified, filterEnabled = true;
         string filter = "";
+        /// <summary>The auto-filter row's texts: a row is shown when each such column's text starts with its text.</summary>
+        internal readonly Dictionary<GridColumn, string> AutoFilter = new Dictionary<GridColumn, string>();
 
         public ColumnView()
         {
@@ -507,9 +521,13 @@ namespace DevExpress.XtraGrid.Views.Base
 
         string RowFilter(DataView src)
         {
-            string[] parts = new[] { src.RowFilter, filterEnabled ? filter : "" }.Where(p => !string.IsNullOrEmpty(p)).ToArray();
+            IEnumerable<string> auto = AutoFilter.Where(kv => kv.Value.Length > 0 && src.Table.Columns.Contains(kv.Key.FieldName))
+                .Select(kv => "CONVERT([" + kv.Key.FieldName + "], 'System.String') LIKE '" + LikeText(kv.Value) + "*'");
+            string[] parts = new[] { src.RowFilter, filterEnabled ? filter : "" }.Concat(auto).Where(p => !string.IsNullOrEmpty(p)).ToArray();
             return parts.Length == 1 ? parts[0] : string.Join(" AND ", parts.Select(p => "(" + p + ")"));
         }
+
+        static string LikeText(string s) => string.Concat(s.Select(ch => ch == '\'' ? "''" : ch == '*' || ch == '%' || ch == '[' || ch == ']' ? "[" + ch + "]" : ch.ToString()));
 
         string SortText(DataView src)
         {
@@ -551,6 +569,8 @@ namespace DevExpress.XtraGrid.Views.Base
         /// Returns false when ValidateRow keeps the focus on a modified row.</summary>
         internal bool MoveFocus(int handle, bool fromCode)
         {
+            if (handle == focused) return true;
+            BeforeFocusChange(); // closes the editor, which may post a value (and a handler may even rebind the rows)
             if (handle != InvalidRowHandle) handle = RowCount == 0 ? InvalidRowHandle : Math.Max(0, Math.Min(handle, RowCount - 1));
             if (handle == focused) return true;
             if (rowModified && focusedRow != null)
@@ -560,7 +580,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (!e.Valid) { if (e.ErrorText.Length > 0) MessageBox.Show(e.ErrorText); return false; }
             }
             rowModified = false;
-            BeforeFocusChange();
             int old = focused;
             focused = handle;
             focusedRow = GetDataRow(handle);
@@ -605,6 +624,13 @@ namespace DevExpress.XtraGrid.Views.Base
             selectionDirty = false;
             if (OptionsSelection.MultiSelect) SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(action, handle));
         }
+
+        /// <summary>Writes the visible columns' captions and the rows as shown to an Excel workbook (SpreadsheetML).</summary>
+        public void ExportToXls(string filePath) => ExportWriter.Xls(filePath, ExportRows());
+        /// <summary>Writes the rows as shown as an HTML table.</summary>
+        public void ExportToHtml(string filePath) => ExportWriter.Html(filePath, ExportRows());
+        /// <summary>Writes the rows as shown as lines of text in a PDF.</summary>
+        public void ExportToPdf(string filePath) => ExportWriter.Pdf(filePath, ExportRows());
 
         /// <summary>The header row and the rows as shown: numbers stay numbers, other cells become their display text.</summary>
         internal List<object[]> ExportRows()

@@ -14,6 +14,7 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
@@ -30,9 +31,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridOptionsView
     {
+        bool showAutoFilterRow;
+        internal Action Changed;
         public bool ColumnAutoWidth { get; set; } = true;
         public bool ShowGroupPanel { get; set; } = true;
-        public bool ShowAutoFilterRow { get; set; }
+        /// <summary>Shows a row of text boxes above the rows; a row is shown when each column's value starts with the text typed there.
+        /// Hiding the row drops its conditions.</summary>
+        public bool ShowAutoFilterRow { get => showAutoFilterRow; set { showAutoFilterRow = value; Changed?.Invoke(); } }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
     }
 
@@ -60,6 +65,20 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowGroupSortSummaryItems { get; set; } = true;
     }
 
+}
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    /// <summary>What lies at a point of the grid control: a column header (InColumn) and the column there.</summary>
+    public class GridHitInfo
+    {
+        public bool InColumn { get; internal set; }
+        public GridColumn Column { get; internal set; }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
     /// <summary>Shows the view's rows in the grid control's DataGridView. A click on an editable cell opens the column's editor
     /// (a check box cell toggles at once); a header click sorts by that column (Shift adds it to the sort).</summary>
     public class GridView : ColumnView
@@ -70,11 +89,15 @@ namespace DevExpress.XtraGrid.Views.Grid
         DataRow editorRow;
         bool syncing, posting;
 
+        public GridView() { OptionsView.Changed = OnFilterRowToggled; }
+
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
         public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
         public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
         public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
         public int GroupCount { get; set; }
+        /// <summary>The value of the outermost group column (the first GroupCount sort columns group) at the row.</summary>
+        public object GetGroupRowValue(int rowHandle) => GroupCount > 0 && SortInfo.Count > 0 ? GetRowCellValue(rowHandle, SortInfo[0].Column) : null;
         public ItemList<GridSummaryItem> GroupSummary { get; } = new ItemList<GridSummaryItem>();
         public Rectangle CustomizationFormBounds { get; set; }
         public int BestFitMaxRowCount { get; set; } = -1;
@@ -82,21 +105,24 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event EventHandler DoubleClick;
         public event MouseEventHandler MouseDown;
         public event ColumnHeaderCustomDrawEventHandler CustomDrawColumnHeader;
-        /// <summary>Group rows are not shown by this stand-in, so this is never raised.</summary>
+#pragma warning disable CS0067 // group rows are not shown by this stand-in, so this is never raised
         public event RowObjectCustomDrawEventHandler CustomDrawGroupRow;
+#pragma warning restore CS0067
 
         /// <summary>The editor open on the focused cell, or null.</summary>
         public TextEdit ActiveEditor => editor;
 
+        /// <summary>Opens the focused cell's editor (the column's ColumnEdit, else a text editor) over the cell.</summary>
         public void ShowEditor()
         {
+            CloseEditor();
             GridColumn c = FocusedColumn;
             int ci = DisplayIndex(c), h = FocusedRowHandle;
             if (ci < 0 || h < 0 || !OptionsBehavior.Editable || !c.OptionsColumn.AllowEdit || c.ColumnEdit is RepositoryItemCheckEdit) return;
-            HideEditor();
             Rectangle r = dgv.GetCellDisplayRectangle(ci, h, false);
             if (r.IsEmpty) return;
-            var ed = new TextEdit(c.ColumnEdit ?? new RepositoryItemTextEdit(), GetRowCellValue(h, c), ReadOnlyCell(c)) { Bounds = r };
+            TextEdit ed = (c.ColumnEdit ?? new RepositoryItemTextEdit()).CreateEditor(GetRowCellValue(h, c), ReadOnlyCell(c));
+            ed.Bounds = r;
             ed.Closing = post => { if (editor != ed) return; if (post) CloseEditor(); else HideEditor(); };
             ed.Leave += (s, e) => { if (!ed.PopupOpen) ed.Close(true); };
             editor = ed;
@@ -106,16 +132,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             ed.Focus();
         }
 
-        /// <summary>Writes the open editor's value into its cell (raising CellValueChanged when it differs); the editor stays open.</summary>
+        /// <summary>Writes the open editor's value into its cell (raising CellValueChanged when it differs); the editor stays open.
+        /// A read-only cell's editor takes no typing, but a value code puts into it is posted.</summary>
         public void PostEditor()
         {
-            if (editor == null || posting || ReadOnlyCell(editorColumn)) return;
+            if (editor == null || posting) return;
             int h = IndexOf(editorRow);
             string f = editorColumn.FieldName;
             if (h < 0 || !editorRow.Table.Columns.Contains(f)) return;
             object v = editor.EditValue;
             if (editorRow.Table.Columns[f].DataType == typeof(string) && v != null && !(v is string)) v = editor.Properties.EditText(v);
-            if (SameValue(editorRow[f], v)) return;
+            if (SameValue(editorRow[f], v) || !editor.Properties.OnValidating(editor)) return;
             posting = true;
             try { SetRowCellValue(h, editorColumn, v); }
             catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is OverflowException) { /* not a value of the field's type: the editor keeps it */ }
@@ -163,6 +190,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             form.Show();
         }
 
+        /// <summary>pt is in the grid control's client coordinates.</summary>
+        public GridHitInfo CalcHitInfo(Point pt)
+        {
+            var hit = new GridHitInfo();
+            if (dgv == null) return hit;
+            DataGridView.HitTestInfo h = dgv.HitTest(pt.X - dgv.Left, pt.Y - dgv.Top);
+            hit.Column = ColumnAt(h.ColumnIndex);
+            hit.InColumn = h.Type == DataGridViewHitTestType.ColumnHeader && hit.Column != null;
+            return hit;
+        }
+
         // ---- display ----
         internal void Attach(DataGridView grid)
         {
@@ -188,7 +226,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal override void LayoutShown()
         {
             if (dgv == null) return;
-            HideEditor();
+            CloseEditor();
             List<GridColumn> cols = VisibleColumns.ToList();
             Ui(() =>
             {
@@ -215,7 +253,48 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }
                 finally { syncing = false; }
             });
+            ShowFilterRow();
         }
+
+        void OnFilterRowToggled()
+        {
+            if (!OptionsView.ShowAutoFilterRow && AutoFilter.Count > 0) { AutoFilter.Clear(); RefreshData(); }
+            ShowFilterRow();
+        }
+
+        void ShowFilterRow()
+        {
+            Panel row = GridControl?.FilterRow;
+            if (row == null || dgv == null) return;
+            row.Visible = OptionsView.ShowAutoFilterRow;
+            List<GridColumn> cols = VisibleColumns.ToList();
+            if (!row.Controls.Cast<Control>().Select(x => x.Tag).SequenceEqual(cols))
+            {
+                foreach (Control old in row.Controls.Cast<Control>().ToList()) old.Dispose();
+                foreach (GridColumn c in cols)
+                {
+                    var box = new TextBox { Tag = c, Enabled = c.OptionsFilter.AllowAutoFilter, Text = AutoFilter.TryGetValue(c, out string t) ? t : "" };
+                    box.TextChanged += (s, e) => { AutoFilter[c] = box.Text; RefreshData(); };
+                    row.Controls.Add(box);
+                }
+            }
+            PlaceFilterRow();
+        }
+
+        internal void PlaceFilterRow()
+        {
+            Panel row = GridControl?.FilterRow;
+            if (row == null || !row.Visible || dgv == null) return;
+            foreach (Control box in row.Controls)
+            {
+                int i = DisplayIndex((GridColumn)box.Tag);
+                Rectangle r = i < 0 ? Rectangle.Empty : dgv.GetColumnDisplayRectangle(i, false);
+                box.Visible = r.Width > 0;
+                box.SetBounds(r.X, 0, r.Width, row.Height);
+            }
+        }
+
+        internal void OnScroll() { CloseEditor(); PlaceFilterRow(); }
 
         internal override void RowsShown()
         {
@@ -330,6 +409,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             var ce = (RepositoryItemCheckEdit)c.ColumnEdit;
             if (!OptionsBehavior.Editable || !c.OptionsColumn.AllowEdit || ReadOnlyCell(c)) return;
             ce.OnClick(this);
+            if (!ce.OnValidating(this)) return;
             int h = FocusedRowHandle;
             SetRowCellValue(h, c, ce.IsChecked(GetRowCellValue(h, c)) ? ce.ValueUnchecked : ce.ValueChecked);
             ce.OnChanged(this);
@@ -352,6 +432,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal void OnColumnResized(DataGridViewColumn col)
         {
             if (!syncing && col.Tag is GridColumn c) c.width = col.Width;
+            PlaceFilterRow();
         }
 
         internal void OnColumnMoved()

@@ -7,6 +7,5 @@ namespace DevExpress.XtraGrid.Views.BandedGrid.ViewInfo { internal static class 
 namespace DevExpress.XtraGrid.Views.Card { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Views.Card.ViewInfo { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Views.Layout { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Grid.ViewInfo { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraTreeList.Nodes.Operations { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraTreeList.StyleFormatConditions { internal static class NamespaceMarker { } }

@@ -1,7 +1,8 @@
 // Stands in for SQL Server: a minimal ADO.NET provider (registered in App.config as "TSql.Npgsql") that runs the
 // code's T-SQL on PostgreSQL through Npgsql. It rewrites each statement (TSqlRewriter), runs IF [NOT] EXISTS ... ELSE
 // itself, keeps a failed statement from aborting an open transaction (as SQL Server does), and reports result
-// columns with the spelling the SQL text gives them instead of PostgreSQL's lower case.
+// columns with the spelling the SQL text gives them instead of PostgreSQL's lower case. String parameters (@p0 ...)
+// go untyped, as N'...' literals do, so that they compare with the case-insensitive columns as on SQL Server.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,6 +78,7 @@ namespace SqlServer
         {
             cmd.Connection = con.Inner;
             cmd.Transaction = tx?.Inner;
+            foreach (NpgsqlParameter p in cmd.Parameters) if (p.Value is string || p.Value == DBNull.Value) p.NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
             if (tx == null) return Branch(text, exec);
             // SQL Server keeps a transaction usable after a failed statement; PostgreSQL needs a savepoint for that.
             Raw("SAVEPOINT tsql_stmt");

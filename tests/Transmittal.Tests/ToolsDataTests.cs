@@ -101,5 +101,18 @@ namespace Transmittal.Tests
             Assert.Equal(1, oTools.GetDate(ref sDate, ref sErr));
             Assert.InRange(Convert.ToDateTime(sDate), DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(5));
         }
+
+        [Fact]
+        public void ParameterValuesRoundTripAsTheyAre()
+        {
+            string[] saResult = null;
+            DataSet oDs = null;
+            Assert.True(1 == oTools.ExecuteSQL(oTools.Native, new[] { "INSERT INTO TRANS_QUEUE VALUES (@p0, @p1, @p2)", "INSERT INTO TRANS_QUEUE VALUES (@p0, @p1, NULL)" },
+                new[] { new object[] { 7, "o'neil", null }, new object[] { 8, @"C:\vault\x'" } }, ref saResult, ref sErr), sErr);
+            Assert.True(1 == oTools.GetData(oTools.Native, new[] { "*,SELECT QUEUE_ID, SENT_TO, STATUS FROM TRANS_QUEUE WHERE SENT_TO IN (@p0, @p1) ORDER BY QUEUE_ID" },
+                new[] { new object[] { "O'NEIL", @"c:\vault\X'" } }, ref oDs, ref sErr), sErr);
+            Assert.Equal(new object[] { 7, "o'neil", DBNull.Value }, oDs.Tables[0].Rows[0].ItemArray);
+            Assert.Equal(@"C:\vault\x'", oDs.Tables[0].Rows[1]["SENT_TO"]);
+        }
     }
 }
