@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Transmittal.Tests
+{
+    /// <summary>
+    /// Drives a window of the program as a user would: opens it through Program, sets its controls,
+    /// clicks its buttons and menu items, and answers the dialogs it opens (message boxes are recorded
+    /// in Messages and answered by Answer, default OK / Yes). Window test classes share [Collection("Windows")] so
+    /// that they run one at a time.
+    /// </summary>
+    public sealed class WindowDriver : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        public readonly Form Window;
+        public readonly List<string> Messages = new List<string>();
+        /// <summary>How a modal dialog is answered: return the result, or null to leave it open (e.g. after filling it).</summary>
+        public Func<Form, DialogResult?> Answer = f => DialogResult.Yes;
+        readonly Timer oTimer = new Timer { Interval = 50 };
+
+        public WindowDriver(params string[] args)
+        {
+            oTimer.Tick += (s, e) => AnswerDialogs();
+            oTimer.Start();
+            Window = Program.CreateWindow(args);
+            Window.Show();
+            Pump();
+        }
+
+        public Shared.Tools Tools => Get<Shared.Tools>("oTools");
+
+        /// <summary>Lets the window handle what is pending.</summary>
+        public void Pump()
+        {
+            for (int i = 0; i < 20; i++) Application.DoEvents();
+        }
+
+        void AnswerDialogs()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (f == Window || !f.Visible || !f.Modal) continue;
+                string sText = f.GetType().GetField("msgbox_text", Any)?.GetValue(f) as string;
+                if (sText != null && !f.Tag?.Equals("seen") == true) { Messages.Add(sText); f.Tag = "seen"; }
+                DialogResult? r = Answer(f);
+                if (r.HasValue) f.DialogResult = r.Value;
+            }
+        }
+
+        public T Get<T>(string sField) => (T)Window.GetType().GetField(sField, Any).GetValue(Window);
+
+        public void Set(string sField, object oValue) => Window.GetType().GetField(sField, Any).SetValue(Window, oValue);
+
+        /// <summary>Calls a method of the window by name, as its control would, and lets it finish.</summary>
+        public object Call(string sMethod, params object[] aoArgs)
+        {
+            MethodInfo m = Window.GetType().GetMethods(Any).First(x => x.Name == sMethod && x.GetParameters().Length == aoArgs.Length);
+            object o = m.Invoke(Window, aoArgs);
+            Pump();
+            return o;
+        }
+
+        /// <summary>Clicks a button, tool strip item or menu item of the window.</summary>
+        public void Click(string sControl)
+        {
+            object o = Window.GetType().GetField(sControl, Any).GetValue(Window);
+            if (o is ToolStripItem ti) ti.PerformClick();
+            else ((Button)o).PerformClick();
+            Pump();
+        }
+
+        /// <summary>Types into a text box (or sets a control's Text).</summary>
+        public void Type(string sControl, string sText)
+        {
+            Get<Control>(sControl).Text = sText;
+            Pump();
+        }
+
+        /// <summary>Runs a statement on the program's own database (test data and checks).</summary>
+        public DataTable Query(string sSql, params object[] aoValues)
+        {
+            DataSet oDs = null;
+            string sErr = string.Empty;
+            if (Tools.GetData(Tools.Native, new[] { "*," + sSql }, new[] { aoValues }, ref oDs, ref sErr) != 1) throw new Exception(sErr);
+            return oDs.Tables[0];
+        }
+
+        public void Dispose()
+        {
+            oTimer.Stop();
+            Answer = f => DialogResult.No;
+            Window.Dispose();
+            Pump();
+        }
+    }
+}
