@@ -6,8 +6,8 @@
 -- frmTransmittal.12.cs:548 OUTLOOK_SIZE (MB a mail may attach), frmTransmittal.13.cs:157 ATTACH_TRANSMITTAL_REPORT,
 -- frmTransmittal.20.cs:1997 ENABLE_HEADER_FOOTER (0: Excel reports through MappingToExcelFileSSG).
 insert into user_mstr (login_name, user_name, ext_mail_id, origin_code, userdisabled, server_id, outlook_size,
-  attach_transmittal_report, enable_header_footer)
-values ('admin', 'admin', 'admin@localhost', 'I', 0, 1, 10, 0, 0);
+  attach_transmittal_report, enable_header_footer, is_admin)
+values ('admin', 'admin', 'admin@localhost', 'I', 0, 1, 10, 0, 0, 1);
 
 -- The server the user works on: frmMailTransmittalUI.cs:1835/2525 and frmTransmittal.28.cs:392 read its addresses
 -- (the row must exist) for the links in mails; frmTransmittal.20.cs:325 joins it into the report rows.

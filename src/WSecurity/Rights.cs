@@ -3,18 +3,16 @@ using System.Data;
 namespace WSecurity
 {
     /// <summary>
-    /// The rights rule: an administrator (USER_MSTR.USER_TYPE = 1) may do everything; any other user may do an operation
+    /// The rights rule: an administrator (USER_MSTR.IS_ADMIN = 1) may do everything; any other user may do an operation
     /// (ACCESS_ID) on an object (OBJECT_ID) when one of the user's groups (USERS_IN_GROUP) has that row in GROUP_RIGHTS.
     /// </summary>
     internal static class Rights
     {
-        public const int AdminUserType = 1;
-
         /// <summary>1 when the user is an administrator, 0 when not (or unknown), -1 on error.</summary>
         public static int IsAdmin(Shared.Tools oTools, string sLoginName, ref string rsErr)
         {
             DataSet oDs = null;
-            if (oTools.GetDataP("SELECT COUNT(*) FROM USER_MSTR WHERE LOGIN_NAME = @p0 AND USER_TYPE = @p1", ref oDs, ref rsErr, sLoginName, AdminUserType) != 1) return -1;
+            if (oTools.GetDataP("SELECT COUNT(*) FROM USER_MSTR WHERE LOGIN_NAME = @p0 AND IS_ADMIN = 1", ref oDs, ref rsErr, sLoginName) != 1) return -1;
             return oTools.ConvertToInt(oDs.Tables[0].Rows[0][0].ToString()) > 0 ? 1 : 0;
         }
 

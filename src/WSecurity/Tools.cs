@@ -10,7 +10,7 @@ namespace WSecurity
             oTools = roTools;
         }
 
-        /// <summary>1 when the user is an administrator (USER_MSTR.USER_TYPE), 0 when not, -1 with the error.</summary>
+        /// <summary>1 when the user is an administrator (USER_MSTR.IS_ADMIN), 0 when not, -1 with the error.</summary>
         public int GetAdminAccess(string sLoginName, ref string rsErr)
         {
             return Rights.IsAdmin(oTools, sLoginName, ref rsErr);

@@ -19,7 +19,7 @@ namespace Transmittal.Tests
 
         void Users()
         {
-            Run("CREATE TEMP TABLE USER_MSTR (LOGIN_NAME citext, USER_NAME varchar, EXT_MAIL_ID varchar, USERDISABLED int, USER_TYPE int)",
+            Run("CREATE TEMP TABLE USER_MSTR (LOGIN_NAME citext, USER_NAME varchar, EXT_MAIL_ID varchar, USERDISABLED int, IS_ADMIN int)",
                 "CREATE TEMP TABLE USERS_IN_GROUP (GROUP_CODE int, LOGIN_NAME citext)",
                 "CREATE TEMP TABLE GROUP_RIGHTS (GROUP_CODE int, OBJECT_ID int, ACCESS_ID int)",
                 "INSERT INTO USER_MSTR VALUES ('boss', 'Boss', 'boss@x.org', 0, 1), ('ann', 'Ann', 'ann@x.org', 0, 0), ('gone', 'Gone', NULL, 1, 0)",
