@@ -125,6 +125,19 @@ create table custom_transmittal_char_details (
   object_id int,
   object_type int
 );
+create table dcn_documents (
+  dcn_id int,
+  idoc_id int
+);
+create table dcn_mstr (
+  dcn_id int not null,
+  dcn_ref_no varchar,
+  released_by citext,
+  released_on timestamp,
+  run_id int,
+  status int,
+  primary key (dcn_id)
+);
 create table discipline_mstr (
   displn_code varchar not null,
   displn_name varchar,
@@ -866,6 +879,7 @@ create table trans_to_cc_dl_det (
 create table trans_to_cc_dl_grp_det (
   trans_id int not null,
   group_code int not null,
+  no_of_copies int,
   primary key (trans_id, group_code)
 );
 create table users_in_group (

@@ -20,10 +20,23 @@ namespace Transmittal
         /// <summary>The window the program opens for these arguments.</summary>
         public static Form CreateWindow(string[] args)
         {
+            Application.Idle -= EnableAfterHiddenDialog;
+            Application.Idle += EnableAfterHiddenDialog;
             Shared.Tools oTools = new Shared.Tools();
             if (args.Length > 0 && args[0] == "submittal")
                 return new frmSubmittalTransmital(ref oTools);
             return new frmTransmittal(1, ref oTools);
+        }
+
+        /// <summary>
+        /// Under Mono a modal dialog ended by Hide() (frmAddAttachment, frmAck) leaves the windows it disabled
+        /// disabled: once no dialog is up above them, the shown windows take input again.
+        /// </summary>
+        static void EnableAfterHiddenDialog(object sender, EventArgs e)
+        {
+            Form oModal = null;
+            foreach (Form f in Application.OpenForms) if (f.Visible && f.Modal) oModal = f;
+            foreach (Form f in Application.OpenForms) if (f.Visible && !f.Enabled && (oModal == null || f == oModal)) f.Enabled = true;
         }
     }
 }

@@ -1618,6 +1618,7 @@ namespace Transmittal
                             // SendTransMail and Release both require it.
                             int.TryParse(dsginData.Tables[0].Rows[0]["TRANS_ID"].ToString(), out iTravlerId);
                             txtTN.Tag = iTravlerId;
+                            iTransID = iTravlerId;
 
                             // Custom properties need the TRANS_ID just stored in txtTN.Tag, so
                             // this runs only after the ADD.

@@ -122,7 +122,7 @@ namespace Transmittal
                     // A return of 1 clears MyError, so the confirmation shows no trailing text.
                     // Any other result appends the mail error to the success message, because the
                     // submit itself has already been committed.
-                    if (oSB.SendSubmittalMail(iSubmittalID, oMailOperation, sMailSubject, sMailBody, ref MyError) == 1) MyError = string.Empty;
+                    if (oSB.SendSubmittalMail(iSubmittalID, oMailOperation, sMailBody, sMailSubject, ref MyError) == 1) MyError = string.Empty;
 
                 }
 

@@ -677,7 +677,7 @@ namespace Transmittal
         #region Download thread
         /// <summary>
         /// Copies the vault files listed in INPUT_MAIN (FILE_ID, ORIGINAL_F_NAME) into the chosen
-        /// folder. Files that fail are collected in the form's sFailedFile; the form is told on its
+        /// folder, over files of the same name there (the folder is offered again next time). Files that fail are collected in the form's sFailedFile; the form is told on its
         /// own thread when the copy ends. An abort (Stop) ends it without that notice.
         /// </summary>
         public class MyThread
@@ -706,7 +706,7 @@ namespace Transmittal
                     foreach (DataRow oDr in oDsFiles.Tables["INPUT_MAIN"].Rows)
                     {
                         sErr = string.Empty;
-                        if (oFileManager.Copy(oTools.ConvertToInt(oDr["FILE_ID"].ToString()), Path.Combine(sPath, oDr["ORIGINAL_F_NAME"].ToString()), ref sErr, 0) < 1)
+                        if (oFileManager.Copy(oTools.ConvertToInt(oDr["FILE_ID"].ToString()), Path.Combine(sPath, oDr["ORIGINAL_F_NAME"].ToString()), ref sErr, 1) < 1)
                         {
                             oForm.bIsCompleted = false;
                             oForm.sFailedFile += oDr["ORIGINAL_F_NAME"].ToString() + " " + sErr + "\n";

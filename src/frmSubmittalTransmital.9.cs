@@ -40,7 +40,7 @@ namespace Transmittal
                 Func<string, object> hv = c => oDrH.Table.Columns.Contains(c) ? oDrH[c] : DBNull.Value;
 
                 txtSubmittalNo.Text = hv("SUBMITTAL_REF_NO").ToString();
-                txtSubmittalNo.Tag = txtSubmittalNo.Text;
+                txtSubmittalNo.Tag = iSubmittalID.ToString();
                 txtDescription.Text = hv("SUBMITTAL_DESC").ToString();
                 txtTransimttalReference.Text = hv("EXT_AGENCY_TRN_NO").ToString();
                 txtOrderNo.Text = hv("ORDER_NO").ToString();

@@ -190,6 +190,7 @@ namespace Transmittal
                             string sTransTypecode = oDsTransType.Tables[0].Rows[0]["TRANS_CODE"].ToString();
 
                             //aging days
+                            sSql = new string[1];
                             if (!(iOrderId1 > 0))
                             {
                                 // Without an order, aging days come from the type master. With an

@@ -360,6 +360,9 @@ namespace Transmittal
                 }
                 txtDistri.Tag = -1;
                 txtDistributionList.Tag = 0;
+                txtTN.ReadOnly = false;
+                // a cleared window takes a new transmittal (cTrans: IsTransWindClear), unless it is cleared to create one
+                cmdCreate.Enabled = oButtonSelection != ButtonSelection.New;
                 ClearTransType();
                 txtToUers.Text = string.Empty;
                 txtCCUsers.Text = string.Empty;

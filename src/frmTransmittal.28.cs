@@ -456,6 +456,13 @@ namespace Transmittal
                     sMsg = "The Transmittal " + txtTN.Text.Trim() + " was released on " + odtTime.ToString("dd-MM-yyyy HH:mm", System.Globalization.CultureInfo.CreateSpecificCulture("en-US")) + ".<br>" + sUrl;
                     if (!bIsHTML) sMsg = sMsg.Replace("<br>", "\r\n");
                 }
+                else if (bForInternalMail)
+                {
+                    // The web links follow the generated text, as in frmMailTransmittalUI.SendTransMail.
+                    string sUrl = string.Empty, sNoSubject = sSub;
+                    GetWebAccessUrlAndSubject(ref sUrl, ref sNoSubject);
+                    if (sUrl.StartsWith("<br>")) sMsg = sMsg + sUrl;
+                }
                 Shared.Tools.sTransmittalMessage = sMsg;
                 RemoveDistributionListUsers(ref oDsRecipients);
                 string sKind = oDsRecipients.Tables[0].Columns.Contains("IS_WRENCH_USER") ? (bForInternalMail ? " AND IS_WRENCH_USER = 1" : " AND IS_WRENCH_USER <> 1")
@@ -469,7 +476,8 @@ namespace Transmittal
                 DataTable oDtAttach = new DataTable("ATTACHMENTS");
                 oDtAttach.Columns.Add("IDOC_ID", typeof(int));
                 oDtAttach.Columns.Add("INT_REV_NO", typeof(int));
-                if (iTransDocId > 0) oDtAttach.Rows.Add(iTransDocId, 0);
+                oDtAttach.Columns.Add("DOC_OR_FILE", typeof(int));
+                if (iTransDocId > 0) oDtAttach.Rows.Add(iTransDocId, 0, 1); // the report: a FILE_ID (IsFileAttached)
                 DataSet oDsAttach = new DataSet();
                 oDsAttach.Tables.Add(oDtAttach);
                 List<string> lstResult = new List<string>();

@@ -1252,7 +1252,7 @@ namespace Transmittal
                 GetTransmittalStatus(iTransId, ref iStatusID);
                 const string sBase = "SELECT QUEUE_ID, PS_FILE_PATH, OUTPUT_PDF_PATH, STATUS, ERROR_MESSAGE, GENERIC_ERROR FROM PDF_CONVERSION_REQUEST WHERE OBJECT_TYPE = 13 AND OBJECT_ID = @p0 AND OBJECT_ASSO_TYPE ";
                 DataSet oDsDocs = null, oDsReport = null;
-                if (oTools.GetDataP(sBase + "<> '0'", ref oDsDocs, ref sErr, iTransId) != 1 || oTools.GetDataP(sBase + "= '0'", ref oDsReport, ref sErr, iTransId) != 1) return -1;
+                if (oTools.GetDataP(sBase + "= '0'", ref oDsDocs, ref sErr, iTransId) != 1 || oTools.GetDataP(sBase + "<> '0'", ref oDsReport, ref sErr, iTransId) != 1) return -1;
                 oDsQue = new DataSet();
                 oDsQue.Tables.Add(oDsDocs.Tables[0].Copy());
                 DataTable oDtReport = oDsReport.Tables[0].Copy();

@@ -73,14 +73,21 @@ namespace Transmittal
 
         private void txtTN_KeyDown(object sender, KeyEventArgs e)
         {
+            DataSet oDs = new DataSet();
+            string sErr = string.Empty;
             try
             {
-                // Enter on a typed number opens it, as the Open button does.
-                if (e.KeyCode == Keys.Enter && !txtTN.ReadOnly && txtTN.Text.Trim().Length > 0)
+                // Enter on a typed number opens that transmittal; the window is cleared first, as by Open.
+                if (e.KeyCode != Keys.Enter || txtTN.ReadOnly || txtTN.Text.Trim().Length == 0) return;
+                e.SuppressKeyPress = true;
+                if (oTools.GetDataP("SELECT TRANS_ID FROM TRANSMITTAL_MST WHERE TRANS_REF_NO = @p0", ref oDs, ref sErr, txtTN.Text.Trim()) != 1) throw new Exception(sErr);
+                if (oDs.Tables[0].Rows.Count == 0)
                 {
-                    e.SuppressKeyPress = true;
-                    cmdTN_ButtonClick(sender, EventArgs.Empty);
+                    MsgBox(oTools.GetMessage("Invalid Transmittal Number", 1900005, true));
+                    txtTN.SelectAll();
+                    return;
                 }
+                if (ClearTransmittal() != 0) ShowTransmittal(oTools.ConvertToInt(oDs.Tables[0].Rows[0]["TRANS_ID"].ToString()));
             }
             catch (Exception ex)
             {
@@ -482,6 +489,8 @@ namespace Transmittal
         {
             // The acknowledge button follows the status (and the Release button).
             cmdRelease_EnabledChanged(sender, e);
+            // A not released transmittal shown holds the window (cTrans: IsTransWindClear).
+            if (txtStatus.Text == "NOT RELEASED") cmdCreate.Enabled = false;
         }
 
         private void dtpReleasedOn_ValueChanged(object sender, EventArgs e)

@@ -286,12 +286,8 @@ namespace Transmittal
                 string sPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "W_" + xtlReport.Nodes[0]["FILE_ID"].ToString() + "_" + xtlReport.Nodes[0]["ORIGINAL_F_NAME"].ToString());
                 if (new Utilities.DocumentTools(ref oTools).Copy_File(oTools.ConvertToInt(xtlReport.Nodes[0]["FILE_ID"].ToString()), ref sPath, ref sErr) != 1) throw new Exception(sErr);
                 GetPrinterSettings(ref sPrinterName, ref sPortName, ref sErr);
-                System.Diagnostics.ProcessStartInfo oPsi = new System.Diagnostics.ProcessStartInfo(sPath);
-                oPsi.UseShellExecute = true;
-                oPsi.Verb = sPrinterName.Length > 0 ? "printto" : "print";
-                if (sPrinterName.Length > 0) oPsi.Arguments = "\"" + sPrinterName + "\"";
-                oPsi.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-                System.Diagnostics.Process.Start(oPsi);
+                sErr = string.Empty;
+                if (new Document.PrintManager(ref oTools).PrintFile(sPath, sPrinterName, sPortName, 1, ref sErr) != 1) throw new Exception(sErr);
             }
             catch (Exception ex)
             {
@@ -304,20 +300,27 @@ namespace Transmittal
 
         private void sendMailToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            // Mails the released transmittal again as its release does (frmTransmittal.6.cs): internal recipients, then
+            // the outside ones, with the attached report. (frmMailTransmittalUI builds a new transmittal for one document.)
+            string sErr = string.Empty;
+            int iFileId = 0;
             try
             {
-                // The mail transmittal window is opened for the focused document of the order.
-                DataRow dr = FocusedDocRow();
-                if (dr == null) return;
-                string sOrderId = (txtON.Tag != null && oTools.ConvertToInt(txtON.Tag.ToString()) > 0) ? txtON.Tag.ToString().Trim() : string.Empty;
-                frmMailTransmittalUI oFrm = new frmMailTransmittalUI(ref oTools, oTools.ConvertToInt(dr["IDOC_ID"].ToString()), sOrderId);
-                oFrm.ShowDialog();
+                int iTransId = CurrentTransId();
+                if (iTransId <= 0 || !(gcTransDocs.DataSource is DataView)) return;
+                this.Cursor = Cursors.WaitCursor;
+                if (IsFileAttached(iTransId, ref iFileId, ref sErr) == -1) throw new Exception(sErr);
+                DataTable oDt = ((DataView)gcTransDocs.DataSource).ToTable();
+                if (SendTransMail(true, iTransId, iFileId, oDt, dtpReleasedOn.Value, ref sErr, true) < 0 || SendTransMail(false, iTransId, iFileId, oDt, dtpReleasedOn.Value, ref sErr, true) < 0)
+                    MsgBox("Failed to send mail.\n" + sErr);
             }
             catch (Exception ex)
             {
+                if (ex.Message.Length > 0) MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 try { oTools.ErrorLog(ex.ToString(), ex.Message, "sendMailToolStripMenuItem_Click", this.Name, "Transmittal"); }
                 catch { }
             }
+            finally { this.Cursor = Cursors.Default; }
         }
 
         private void sendToPersonalFolderToolStripMenuItem_Click(object sender, EventArgs e)
@@ -345,9 +348,12 @@ namespace Transmittal
             {
                 // Values edited on a saved transmittal outside edit mode are stored at once;
                 // otherwise the next save stores them.
-                ShowTransCustomProperties();
                 if (CurrentTransId() > 0 && !cmdSave.Enabled) SaveTransCustomProperties();
-                else iSavePending = 1;
+                else
+                {
+                    ShowTransCustomProperties();
+                    iSavePending = 1;
+                }
             }
             catch (Exception ex)
             {

@@ -42,14 +42,14 @@ namespace CustomProperties
             return 1;
         }
 
-        /// <summary>Loads the properties and lets the user edit their values (CHAR_VALUE) in a window; 1 after OK, 0 after Cancel.</summary>
+        /// <summary>Loads the properties and lets the user edit their values (CHAR_VALUE) in a window (stored for the object with bEdit); 1 after OK, 0 after Cancel.</summary>
         public int ShowCustomCharValues(int iObjTypeId, int iObjectId, int iObjType, int iOrderId, ref DataSet roDs, int iMode, int iFlag, bool bReadOnly, ref string rsErr, bool bEdit)
         {
             if (LoadCustomCharValues(iObjTypeId, iObjectId, iObjType, iOrderId, ref roDs, iMode, iFlag, bReadOnly, ref rsErr, true, false) != 1) return -1;
             DataTable oDt = roDs.Tables[0];
             using (Form f = new Form { Text = "Custom Properties", Width = 600, Height = 400, StartPosition = FormStartPosition.CenterParent })
             {
-                DataGridView g = new DataGridView { Dock = DockStyle.Fill, DataSource = oDt, AllowUserToAddRows = false, ReadOnly = !bEdit };
+                DataGridView g = new DataGridView { Dock = DockStyle.Fill, DataSource = oDt, AllowUserToAddRows = false, ReadOnly = bReadOnly };
                 Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
                 f.Controls.Add(g);
                 f.Controls.Add(ok);
@@ -60,7 +60,14 @@ namespace CustomProperties
             }
             DataRow oMissing = oDt.Rows.Cast<DataRow>().FirstOrDefault(r => GateDb.I(r["IS_MANDATORY"]) == 1 && r["CHAR_VALUE"].ToString().Trim().Length == 0);
             if (oMissing != null) { rsErr = "A value is required for " + oMissing["CHAR_NAME"] + "."; return -1; }
-            return 1;
+            if (!bEdit || iObjectId <= 0) return 1;
+            // bEdit: the values are stored for the object at once (one row per object, a column per property).
+            string sTable = iObjType == (int)NucleusEnumerators.Nucleus_Objects.MOD_TRANS ? "CUSTOM_TRANSMITTAL_CHAR_DETAILS" : "CUSTOM_OBJECT_CHAR_DETAILS";
+            var lsSql = new System.Collections.Generic.List<GateDb.Stmt> { GateDb.Q("DELETE FROM " + sTable + " WHERE OBJECT_ID = {0} AND OBJECT_TYPE = {1}", iObjectId, iObjType),
+                GateDb.Q("INSERT INTO " + sTable + " (OBJECT_ID, OBJECT_TYPE) VALUES ({0},{1})", iObjectId, iObjType) };
+            foreach (DataRow r in oDt.Rows)
+                lsSql.Add(GateDb.Q("UPDATE " + sTable + " SET " + r["FIELD_NAME"] + " = {0} WHERE OBJECT_ID = {1} AND OBJECT_TYPE = {2}", GateDb.N(r["CHAR_VALUE"]), iObjectId, iObjType));
+            return GateDb.Exec(oTools, lsSql, ref rsErr);
         }
     }
 }

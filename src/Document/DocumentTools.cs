@@ -131,19 +131,27 @@ namespace Document
         }
 
         /// <summary>
-        /// Makes the documents of oDs (IDOC_ID, INT_REV_NO) refer to documents the user picks (DOC_REF_DOC); New picks among
-        /// all documents, Existing among those the first document already refers to, to refer to them from the others.
+        /// Makes the documents of oDs (IDOC_ID, REVISION_NO) refer to other documents (DOC_REF_DOC): New registers a new
+        /// document from a file (frmAddDocument) as the reference, Existing picks among the documents there are.
         /// </summary>
         public int AddReference(DataSet oDs, ReferenceAddType eType, ref bool rbAddedToDrawingsFromSpecs, ref string rsErr)
         {
             rbAddedToDrawingsFromSpecs = false;
             if (oDs == null || oDs.Tables.Count == 0 || oDs.Tables[0].Rows.Count == 0) { rsErr = "No documents are selected."; return -1; }
             DataTable oSel = oDs.Tables[0];
-            DataTable oCand = eType == ReferenceAddType.New
-                ? GateDb.Get(oTools, ref rsErr, "SELECT IDOC_ID, INT_REV_NO, DOC_NO, DOC_DESCRIPTION FROM DOC_INFO ORDER BY DOC_NO")
-                : GateDb.Get(oTools, ref rsErr, "SELECT DI.IDOC_ID, DI.INT_REV_NO, DI.DOC_NO, DI.DOC_DESCRIPTION FROM DOC_REF_DOC DRD INNER JOIN DOC_INFO DI ON DI.IDOC_ID = DRD.REF_IDOC_ID WHERE DRD.IDOC_ID = {0}", GateDb.I(oSel.Rows[0]["IDOC_ID"]));
-            if (oCand == null) return -1;
-            DataTable oPick = GridDialog.Pick("Reference Documents", oCand, true);
+            DataTable oPick;
+            if (eType == ReferenceAddType.New)
+            {
+                int iDocId;
+                using (frmAddDocument oFrm = new frmAddDocument(ref oTools)) { oFrm.ShowDialog(); iDocId = oFrm.DocumentID; }
+                oPick = iDocId > 0 ? GateDb.Get(oTools, ref rsErr, "SELECT IDOC_ID, INT_REV_NO FROM DOC_INFO WHERE IDOC_ID = {0}", iDocId) : null;
+            }
+            else
+            {
+                DataTable oCand = GateDb.Get(oTools, ref rsErr, "SELECT IDOC_ID, INT_REV_NO, DOC_NO, DOC_DESCRIPTION FROM DOC_INFO ORDER BY DOC_NO");
+                if (oCand == null) return -1;
+                oPick = GridDialog.Pick("Reference Documents", oCand, true);
+            }
             if (oPick == null || oPick.Rows.Count == 0) return 0;
             List<GateDb.Stmt> lsSql = new List<GateDb.Stmt>();
             foreach (DataRow d in oSel.Rows)
@@ -151,7 +159,7 @@ namespace Document
                 {
                     lsSql.Add(GateDb.Q("DELETE FROM DOC_REF_DOC WHERE IDOC_ID = {0} AND REF_IDOC_ID = {1}", GateDb.I(d["IDOC_ID"]), GateDb.I(p["IDOC_ID"])));
                     lsSql.Add(GateDb.Q("INSERT INTO DOC_REF_DOC (IDOC_ID, DOC_INT_REV_NO, REF_IDOC_ID, REF_INT_REV_NO) VALUES ({0},{1},{2},{3})",
-                        GateDb.I(d["IDOC_ID"]), GateDb.I(d["INT_REV_NO"]), GateDb.I(p["IDOC_ID"]), GateDb.I(p["INT_REV_NO"])));
+                        GateDb.I(d["IDOC_ID"]), GateDb.I(d["REVISION_NO"]), GateDb.I(p["IDOC_ID"]), GateDb.I(p["INT_REV_NO"])));
                 }
             return GateDb.Exec(oTools, lsSql, ref rsErr);
         }

@@ -37,6 +37,7 @@ namespace Document
             int iDocId = iFileId < 0 ? -1 : Register(oTools, txtNo.Text, txtTitle.Text, txtRev.Text, OrderID, iFileId, ref sErr);
             if (iDocId < 0) { Fail(sErr); return; }
             DocumentID = iDocId;
+            oTools.DOC_OPERATION = "SUCCESS";
             DialogResult = DialogResult.OK;
         }
     }

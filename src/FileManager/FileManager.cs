@@ -47,7 +47,8 @@ namespace FileManager
         {
             try
             {
-                using (Process.Start(new ProcessStartInfo(sPath) { UseShellExecute = true })) { }
+                // Mono's shell start runs the file itself (a document is no program): on Unix xdg-open opens it
+                using (Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + sPath + "\"") : new ProcessStartInfo(sPath) { UseShellExecute = true })) { }
             }
             catch (Exception ex)
             {

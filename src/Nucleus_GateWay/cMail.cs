@@ -130,6 +130,7 @@ namespace Nucleus_GateWay
             oMsg.From = new MailAddress(oCfg.Rows.Count > 0 && GateDb.N(oCfg.Rows[0][0]) != null ? oCfg.Rows[0][0].ToString() : oTools.LoginName + "@localhost");
             oMsg.Subject = oMain["SUBJECT"].ToString().Replace("\r", " ").Replace("\n", " ");
             oMsg.Body = oMain["MESSAGE"].ToString();
+            oMsg.IsBodyHtml = Regex.IsMatch(oMsg.Body, "<(br|/?[a-z]+[^>]*)>", RegexOptions.IgnoreCase); // the callers' texts break lines with <br>
             object oPid = oMain["PROCESS_ID"];
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_MAIL_RECIPIENTS_INTERNAL", oPid))
                 AddRecipient(oMsg, Address(r["LOGIN_NAME"].ToString()), GateDb.I(r["MAIL_MODE"]));
@@ -140,10 +141,13 @@ namespace Nucleus_GateWay
             }
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_MAIL_ATTACHMENT", oPid))
             {
-                DataTable oDoc = GateDb.Get(oTools, ref sErr, "SELECT FILE_ID FROM DOC_INFO WHERE IDOC_ID = {0}", GateDb.I(r["IDOC_ID"]));
+                // DOC_ASSODOC 0: IDOC_ID holds a file's FILE_ID (a transmittal report, frmTransmittal.10.cs); else a document.
+                DataTable oDoc = GateDb.N(r["DOC_ASSODOC"]) != null && GateDb.I(r["DOC_ASSODOC"]) == 0
+                    ? GateDb.Get(oTools, ref sErr, "SELECT FILE_ID, ORIGINAL_F_NAME FROM FILE_INDEX WHERE FILE_ID = {0}", GateDb.I(r["IDOC_ID"]))
+                    : GateDb.Get(oTools, ref sErr, "SELECT DI.FILE_ID, FI.ORIGINAL_F_NAME FROM DOC_INFO DI LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = {0}", GateDb.I(r["IDOC_ID"]));
                 if (oDoc == null || oDoc.Rows.Count == 0) continue;
                 string sPath = GateDb.FilePath(oTools, GateDb.I(oDoc.Rows[0][0]), ref sErr);
-                if (sPath.Length > 0 && System.IO.File.Exists(sPath)) oMsg.Attachments.Add(new Attachment(sPath));
+                if (sPath.Length > 0 && System.IO.File.Exists(sPath)) oMsg.Attachments.Add(new Attachment(sPath) { Name = GateDb.N(oDoc.Rows[0][1]) != null ? oDoc.Rows[0][1].ToString() : System.IO.Path.GetFileName(sPath) });
             }
             lock (oOutbox)
             {
@@ -170,7 +174,7 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>The SMTP client of SYS_CONFIG (server, port, sender and password when authentication is on).</summary>
-        private SmtpClient Smtp()
+        internal SmtpClient Smtp()
         {
             string sErr = string.Empty;
             DataTable oDt = GateDb.Get(oTools, ref sErr, "SELECT SMTP_SERVER_NAME, SMTP_PORT, SMTP_SENDER_ID, IS_SMTP_AUTH_ENABLED, EMAIL_PASSWORD FROM SYS_CONFIG");

@@ -26,7 +26,7 @@ namespace Nucleus_GateWay
         public RC GetSchema(Ops eOperation, ref DataSet roDs, ref string rsErr)
         {
             const string sFiles = "PROCESS_ID#,SUBMITTAL_FILE_ID,FILE_URL,SOURCE_LOCATION,FILE_NAME,IS_ENCRYPTED,REMARKS,SUBMITTAL_DOC_TYPE_ID,NEW_SUBMITTAL_FILE_ID";
-            roDs = GateDb.Schema(GateDb.T("INPUT_MAIN", "PROCESS_ID#,SUBMITTAL_ID#,SUBMITTAL_REF_NO,SUBMITTAL_DESC,EXT_AGENCY_TRN_NO,SUBMITTAL_TYPE,ORDER_ID,REPORT_FILE_URL,REPORT_FILE_NAME"),
+            roDs = GateDb.Schema(GateDb.T("INPUT_MAIN", "PROCESS_ID#,SUBMITTAL_ID#,SUBMITTAL_REF_NO,SUBMITTAL_DESC,EXT_AGENCY_TRN_NO,SUBMITTAL_TYPE,ORDER_ID,REPORT_FILE_URL,REPORT_FILE_NAME,REMOVE_REPORT#"),
                 GateDb.T("INPUT_SUBMITTAL_FILES_ADD", sFiles), GateDb.T("INPUT_SUBMITTAL_FILES_UPDATE", sFiles), GateDb.T("INPUT_SUBMITTAL_FILES_DETACH", "PROCESS_ID#,SUBMITTAL_FILE_ID"),
                 GateDb.T("INPUT_SUBMITTAL_RECIPIENTS_ADD", "PROCESS_ID#,LOGIN_NAME,RECIPIENT_TYPE"), GateDb.T("INPUT_SUBMITTAL_RECIPIENTS_REMOVE", "PROCESS_ID#,LOGIN_NAME,RECIPIENT_TYPE"),
                 GateDb.T("SUBMITTAL_CUSTOM_PROPERTY", "PROCESS_ID#,OBJECT_ID,OBJECT_TYPE#,CHAR_FIELD,CHAR_VALUE,LOV_ID"));
@@ -74,10 +74,12 @@ namespace Nucleus_GateWay
                             }
                             foreach (string sCol in new[] { "SUBMITTAL_DESC", "EXT_AGENCY_TRN_NO", "SUBMITTAL_TYPE" })
                                 if (oMain[sCol] != DBNull.Value)
-                                    lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_MST SET " + sCol + " = {0} WHERE SUBMITTAL_ID = {1}", sCol == "SUBMITTAL_TYPE" ? (object)GateDb.I(oMain[sCol]) : oMain[sCol].ToString(), iSubId));
+                                    lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_MST SET " + sCol + " = {0} WHERE SUBMITTAL_ID = {1}", oMain[sCol].ToString(), iSubId));
                             if (GateDb.N(oMain["REPORT_FILE_URL"]) != null)
                                 lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_MST SET REPORT_FILE_ID = {0} WHERE SUBMITTAL_ID = {1}",
                                     Register(oMain["REPORT_FILE_URL"].ToString(), oMain["REPORT_FILE_NAME"].ToString(), lsSql), iSubId));
+                            if (GateDb.I(oMain["REMOVE_REPORT"]) == 1)
+                                lsSql.Add(GateDb.Q("UPDATE SUBMITTAL_MST SET REPORT_FILE_ID = NULL WHERE SUBMITTAL_ID = {0}", iSubId));
                             Details(roDs, oPid, iSubId, lsSql);
                             break;
                     }
@@ -167,10 +169,14 @@ namespace Nucleus_GateWay
                 if (eProp == Props.FILE_DETAILS)
                 {
                     sName = "FILE_DETAILS";
+                    // the registered document of the file (SUBMITTAL_DET.FILE_ID in any of its revisions); its current file is the latest
+                    const string sDocs = "SELECT IDOC_ID FROM DOC_INFO WHERE FILE_ID = SFD.FILE_ID UNION SELECT IDOC_ID FROM DOC_INFO_REV WHERE FILE_ID = SFD.FILE_ID";
                     sSql = "SELECT 0 AS CHK, SFD.UPLOADED_BY, SFD.UPLOADED_ON, SFD.REPLACED_BY, SFD.REPLACED_ON, SFD.REGISTERED_BY, SFD.REGISTERED_ON, SFD.SUBMITTAL_FILE_ID,"
                         + " DI.IDOC_ID AS OBJECT_ID, 0 AS OBJECT_TYPE, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.SHEET_NO, DI.REV_NO_VALUE, DI.USER_REV_NO_VALUE, DI.CLIENT_DOC_NO, DI.VENDOR_DOC_NO,"
                         + " DI.VERSION_NO, SFD.FILE_ID, FI.FILE_TYPE, FI.ORIGINAL_F_NAME, '' AS FILE_URL, '' AS ROW_STATUS, SFD.IS_ENCRYPTED, SFD.SOURCE_LOCATION, SFD.REMARKS,"
-                        + " SFD.SUBMITTAL_DOC_TYPE_ID FROM SUBMITTAL_DET SFD LEFT JOIN FILE_INDEX FI ON SFD.SUBMITTAL_FILE_ID = FI.FILE_ID LEFT JOIN DOC_INFO DI ON SFD.FILE_ID = DI.FILE_ID"
+                        + " SFD.SUBMITTAL_DOC_TYPE_ID, SFD.SUBMITTAL_DOC_TYPE_ID AS DOC_TYPE_ID, SDT.DOC_TYPE, (SELECT MIN(R.IDOC_ID) FROM (" + sDocs + ") R) AS IDOC_ID,"
+                        + " (SELECT MIN(L.FILE_ID) FROM DOC_INFO L WHERE L.IDOC_ID IN (" + sDocs + ")) AS LATEST_FILE_ID FROM SUBMITTAL_DET SFD LEFT JOIN FILE_INDEX FI ON SFD.SUBMITTAL_FILE_ID = FI.FILE_ID"
+                        + " LEFT JOIN DOC_INFO DI ON SFD.FILE_ID = DI.FILE_ID LEFT JOIN SUBMITTAL_DOC_TYPE_MSTR SDT ON SDT.DOC_TYPE_ID = SFD.SUBMITTAL_DOC_TYPE_ID"
                         + " WHERE SFD.SUBMITTAL_ID = {0} ORDER BY SFD.SUBMITTAL_FILE_ID";
                 }
                 else if (eProp == Props.RECIPIENTS)
@@ -183,8 +189,8 @@ namespace Nucleus_GateWay
                 {
                     sName = "SUBMITTAL_HEADER";
                     sSql = "SELECT SM.SUBMITTAL_ID, SM.SUBMITTAL_REF_NO, SM.SUBMITTAL_DESC, SM.EXT_AGENCY_TRN_NO, SM.SUBMITTAL_TYPE, SM.ORDER_ID, OM.ORDER_NO, SM.STATUS AS SUBMITTAL_STATUS,"
-                        + " SM.CREATED_BY, SM.CREATED_ON, SM.SUBMITTED_BY, SM.SUBMITTED_ON, SM.COMPLETED_BY, SM.COMPLETED_ON, SM.REPORT_FILE_ID FROM SUBMITTAL_MST SM"
-                        + " LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = SM.ORDER_ID WHERE SM.SUBMITTAL_ID = {0}";
+                        + " SM.CREATED_BY, SM.CREATED_ON, SM.SUBMITTED_BY, SM.SUBMITTED_ON, SM.COMPLETED_BY, SM.COMPLETED_ON, SM.REPORT_FILE_ID, RF.ORIGINAL_F_NAME AS REPORT_FILE_NAME FROM SUBMITTAL_MST SM"
+                        + " LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = SM.ORDER_ID LEFT JOIN FILE_INDEX RF ON RF.FILE_ID = SM.REPORT_FILE_ID WHERE SM.SUBMITTAL_ID = {0}";
                 }
                 if (oDs.Tables.Contains(sName)) continue;
                 DataTable oDt = GateDb.Get(oTools, ref rsErr, sSql, iSubmittalId);

@@ -149,7 +149,8 @@ namespace Nucleus_GateWay
                     foreach (string sCol in new[] { "TRANS_REF_NO", "TRANS_CATEGORY", "TRANS_TYPE_CODE", "PROJECT_ID", "TRANS_DESC", "CREATED_ON", "LCS_CODE", "REMARKS", "DISTRIBUTION_LIST_ID" })
                         if (oMain.Table.Columns.Contains(sCol) && oMain[sCol] != DBNull.Value)
                             lsSql.Add(GateDb.Q("UPDATE TRANSMITTAL_MST SET " + sCol + " = {0} WHERE TRANS_ID = {1}", sCol == "CREATED_ON" ? GateDb.Date(oMain[sCol])
-                                : (sCol == "TRANS_CATEGORY" || sCol == "PROJECT_ID" || sCol == "DISTRIBUTION_LIST_ID") ? NI(oMain[sCol]) : Col(oMain, sCol), iTransId));
+                                : sCol == "PROJECT_ID" ? Math.Max(GateDb.I(oMain[sCol]), -1) // the window keeps "no project" (-1) as -2
+                                : (sCol == "TRANS_CATEGORY" || sCol == "DISTRIBUTION_LIST_ID") ? NI(oMain[sCol]) : Col(oMain, sCol), iTransId));
                     Details(oDs, oPid, iTransId, lsSql, false);
                     break;
                 case Ops.DELETE:
@@ -163,9 +164,19 @@ namespace Nucleus_GateWay
                     DataTable oDocs = GateDb.Get(oTools, ref sErr, "SELECT COUNT(*) AS CNT FROM TRANS_DOC_DET WHERE TRANS_ID = {0}", iTransId);
                     if (oDocs == null) throw new Exception(sErr);
                     if (GateDb.I(oDocs.Rows[0][0]) == 0) throw new Exception("Transmittal " + iTransId + " has no documents to release.");
-                    lsSql.Add(GateDb.Q("UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 1, RELEASED_ON = {0}, RELEASED_BY = {1} WHERE TRANS_ID = {2}",
-                        GateDb.Date(oMain["RELEASED_ON"]) ?? DateTime.Now, oTools.LoginName, iTransId));
-                    lsSql.Add(GateDb.Q("UPDATE DOC_INFO SET PREV_TRANS_ID = CUR_TRANS_ID, CUR_TRANS_ID = {0} WHERE IDOC_ID IN (SELECT IDOC_ID FROM TRANS_DOC_DET WHERE TRANS_ID = {0}) AND (CUR_TRANS_ID IS NULL OR CUR_TRANS_ID <> {0})", iTransId));
+                    object oRelOn = GateDb.Date(oMain["RELEASED_ON"]) ?? DateTime.Now;
+                    lsSql.Add(GateDb.Q("UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 1, RELEASED_ON = {0}, RELEASED_BY = {1} WHERE TRANS_ID = {2}", oRelOn, oTools.LoginName, iTransId));
+                    // each document keeps its previous revision and approval code on the transmittal, then takes the
+                    // transmittal's next revision and life-cycle status; its queue entry is sent and the releasing user's
+                    // open routing of the document's workflow run is completed
+                    lsSql.Add(GateDb.Q("UPDATE TRANS_DOC_DET SET PREV_REV_NO_VALUE = COALESCE(NULLIF(DI.USER_REV_NO_VALUE,''), DI.REV_NO_VALUE), PREV_CLIENT_APPROVAL_STATUS_CODE = DI.APP_STAT_CODE FROM DOC_INFO DI WHERE DI.IDOC_ID = TRANS_DOC_DET.IDOC_ID AND TRANS_DOC_DET.TRANS_ID = {0}", iTransId));
+                    lsSql.Add(GateDb.Q("UPDATE DOC_INFO SET PREV_TRANS_ID = CASE WHEN CUR_TRANS_ID = {0} THEN PREV_TRANS_ID ELSE CUR_TRANS_ID END, CUR_TRANS_ID = {0}, RELEASED_BY = {1}, RELEASED_ON = {2},"
+                        + " USER_REV_NO_VALUE = COALESCE(NULLIF(TDD.USER_REV_NO_VALUE,''), DOC_INFO.USER_REV_NO_VALUE), LCS_USER_REV_NO = COALESCE(NULLIF(TDD.USER_REV_NO_VALUE,''), DOC_INFO.LCS_USER_REV_NO),"
+                        + " LCS_CODE = COALESCE(NULLIF(TM.LCS_CODE,''), DOC_INFO.LCS_CODE) FROM TRANS_DOC_DET TDD INNER JOIN TRANSMITTAL_MST TM ON TM.TRANS_ID = TDD.TRANS_ID"
+                        + " WHERE TDD.IDOC_ID = DOC_INFO.IDOC_ID AND TDD.TRANS_ID = {0}", iTransId, oTools.LoginName, oRelOn));
+                    lsSql.Add(GateDb.Q("UPDATE TRANS_QUEUE SET STATUS = 2 WHERE QUEUE_ID IN (SELECT QUEUE_ID FROM TRANS_DOC_DET WHERE TRANS_ID = {0})", iTransId));
+                    lsSql.Add(GateDb.Q("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE STATUS = 0 AND SENT_TO = {1} AND RUN_ID IN (SELECT WR.RUN_ID FROM WF_RUN WR"
+                        + " INNER JOIN TRANS_DOC_DET TDD ON TDD.IDOC_ID = WR.OBJECT_ID AND WR.OBJECT_TYPE = 'DOC' WHERE TDD.TRANS_ID = {0})", iTransId, oTools.LoginName));
                     break;
                 case Ops.RemoveDocuments:
                     foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))
@@ -285,8 +296,10 @@ namespace Nucleus_GateWay
                                 + " TDD.INT_APPR_STATUS_CODE AS APP_STAT_CODE_CLIENT, DI.INT_APPR_STATUS_CODE, TDD.CLIENT_DOC_NO, TDD.VENDOR_DOC_NO, TDD.LAST_EDITED_BY, TDD.LAST_EDITED_ON,"
                                 + " TDD.QUEUE_ID, TDD.ROUTE_ON_RELEASE, TDD.ORIGIN_TYPE, TDD.ORIGIN_NAME, COALESCE(TDD.USER_REV_NO_STATUS,0) AS IS_LCS_USER_REV_NO_OVERRIDEN, TDD.USER_REV_NO_STATUS,"
                                 + " TDD.OVERRIDEN_BY, TDD.USER_REV_SERIES_ID, TDD.USER_REV_NO_INDEX, TDD.EXPECTED_RCPT_DATE, TDD.EXPECTED_RECEIVE_BACK_DATE, TDD.PREV_REV_NO_VALUE,"
-                                + " TDD.PREV_REV_NO_VALUE AS PREV_REL_REV_NO, TDD.PREV_CLIENT_APPROVAL_STATUS_CODE, DI.FILE_ID, FI.ORIGINAL_F_NAME, DI.EXT_AGENCY_TRN_NO, DI.EXT_AGENCY_TRN_RCPT_DATE, DI.ORDER_ID"
+                                + " TDD.PREV_REV_NO_VALUE AS PREV_REL_REV_NO, TDD.PREV_CLIENT_APPROVAL_STATUS_CODE, DI.FILE_ID, FI.ORIGINAL_F_NAME, DI.EXT_AGENCY_TRN_NO, DI.EXT_AGENCY_TRN_RCPT_DATE, DI.ORDER_ID,"
+                                + " DI.PREV_APP_STAT_CODE, TDD.PREV_CLIENT_APPROVAL_STATUS_CODE AS PREV_CLIENT_CODE, ASM.DESCRIPTION AS PREV_DESCRIPTION"
                                 + " FROM TRANS_DOC_DET TDD INNER JOIN DOC_INFO DI ON DI.IDOC_ID = TDD.IDOC_ID LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID"
+                                + " LEFT JOIN APPROV_STAT_MSTR ASM ON ASM.APP_STAT_CODE = DI.PREV_APP_STAT_CODE"
                                 + " LEFT JOIN DOC_SIZE_MSTR DSM ON DSM.SHT_SIZE = TDD.SHEET_SIZE WHERE TDD.TRANS_ID = {0} ORDER BY TDD.SL_NO";
                             break;
                     }

@@ -81,8 +81,10 @@ namespace Nucleus_GateWay
                                 continue;
                             }
                             lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES ({0},{1},{2})", iRunId, GateDb.I(r["STAGE_ID"]), sLogin));
+                            // the user joins the run's current routing (ids are unique over all runs) with the next sub id
                             lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, STATUS, ROUTE_SUB_TYPE, ROUTING_COMMENTS, SENT_BY, SENT_DATE)"
-                                + " SELECT {0}, COALESCE(MAX(ROUTING_ID),0) + 1, 1, {1}, {2}, 0, 0, {3}, {4}, {5} FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = {0}",
+                                + " SELECT {0}, R.RID, (SELECT COALESCE(MAX(ROUTING_SUB_ID),0) + 1 FROM WF_RUN_ROUTING_HISTORY WHERE ROUTING_ID = R.RID), {1}, {2}, 0, 0, {3}, {4}, {5}"
+                                + " FROM (SELECT COALESCE((SELECT MAX(ROUTING_ID) FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = {0}), (SELECT COALESCE(MAX(ROUTING_ID),0) + 1 FROM WF_RUN_ROUTING_HISTORY)) AS RID) R",
                                 iRunId, sLogin, GateDb.I(r["STAGE_ID"]), r["ROUTING_COMMENTS"].ToString(), oTools.LoginName, DateTime.Now));
                         }
                     }

@@ -33,13 +33,16 @@ namespace Search
             return Get_TransType(string.Empty, ref roDs, ref rsErr);
         }
 
-        /// <summary>Transmittal types of a project (ORDER_TRANSMITTAL_TYPES), or all types when sOrderId is not a project.</summary>
+        /// <summary>
+        /// Transmittal types with the projects (ORDER_TRANSMITTAL_TYPES) and life-cycle statuses (ORDER_LCS) they are set up
+        /// for, of project sOrderId, or of all projects (and types of none) when sOrderId is not a project: a row picks all three.
+        /// </summary>
         public int Get_TransType(string sOrderId, ref DataSet roDs, ref string rsErr)
         {
-            int iOrder = GateDb.I(sOrderId);
-            DataTable oDt = iOrder > 0
-                ? GateDb.Get(oTools, ref rsErr, "SELECT TTM.* FROM TRANSMITTAL_TYPE_MSTR TTM INNER JOIN ORDER_TRANSMITTAL_TYPES OTT ON OTT.TRANS_TYPE_CODE = TTM.TRANS_CODE WHERE OTT.ORDER_ID = {0} AND ({1} <= 0 OR TTM.CATEGORY = {1}) ORDER BY TTM.TRANS_CODE", iOrder, iTransCategory)
-                : GateDb.Get(oTools, ref rsErr, "SELECT TTM.* FROM TRANSMITTAL_TYPE_MSTR TTM WHERE ({0} <= 0 OR TTM.CATEGORY = {0}) ORDER BY TTM.TRANS_CODE", iTransCategory);
+            DataTable oDt = GateDb.Get(oTools, ref rsErr, "SELECT DISTINCT TTM.*, OM.ORDER_ID, OM.ORDER_NO, OL.STATUS_CODE, COALESCE(OL.STATUS_DESC, LSM.STATUS_DESC) AS STATUS_DESC, LSM.STATUS_TYPE"
+                + " FROM TRANSMITTAL_TYPE_MSTR TTM LEFT JOIN ORDER_TRANSMITTAL_TYPES OTT ON OTT.TRANS_TYPE_CODE = TTM.TRANS_CODE LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = OTT.ORDER_ID"
+                + " LEFT JOIN ORDER_LCS OL ON OL.ORDER_ID = OTT.ORDER_ID AND OL.TRANS_TYPE_CODE = OTT.TRANS_TYPE_CODE LEFT JOIN LIFECYCLE_STATUS_MASTER LSM ON LSM.STATUS_CODE = OL.STATUS_CODE"
+                + " WHERE ({0} <= 0 OR OTT.ORDER_ID = {0}) AND ({1} <= 0 OR TTM.CATEGORY = {1}) ORDER BY TTM.TRANS_CODE, OM.ORDER_NO, OL.STATUS_CODE", GateDb.I(sOrderId), iTransCategory);
             if (!bShowIntermediateUI && oDt != null && sTransCode.Length > 0)
             {
                 DataTable oOne = oDt.Clone();

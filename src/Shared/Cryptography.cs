@@ -32,6 +32,8 @@ namespace Shared
         {
             try
             {
+                // Nothing stored (no SMTP password, SYS_CONFIG.EMAIL_PASSWORD '') is no secret.
+                if (string.IsNullOrEmpty(sCipher)) { rsPlain = string.Empty; return 1; }
                 rsPlain = Encoding.UTF8.GetString(Transform(Convert.FromBase64String(sCipher ?? string.Empty), false));
                 return 1;
             }

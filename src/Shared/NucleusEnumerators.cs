@@ -81,7 +81,7 @@ namespace Shared
             /// <summary>RECIPIENT_DETAILS.RECIPIENT_TYPE: 0 To, other values copy.</summary>
             public enum Recipient { TO = 0 }
             public enum ObjectType { SUBMITTALS = 39 }
-            public enum ViewFileOption { VF_ATTRIBUTE = 1, VF_CACHE_ENABLED = 2, VF_LATEST_DOCUMENT = 3 }
+            public enum ViewFileOption { VF_CACHE_ENABLED = 1, VF_LATEST_DOCUMENT = 2, VF_ATTRIBUTE = 3 }
         }
         public static class Transmittal
         {

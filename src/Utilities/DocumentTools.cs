@@ -61,8 +61,9 @@ namespace Utilities
                 Directory.CreateDirectory(sFolder);
                 string sPath = Path.Combine(sFolder, iFileId + "_" + OriginalName(iFileId));
                 if (Copy_File(iFileId, ref sPath, ref rsErr) != 1) return -1;
-                Process.Start(new ProcessStartInfo(sPath) { UseShellExecute = true });
-                return 1;
+                Tools oT = oTools;
+                new FileManager.FileManager(ref oT).View(sPath, ref rsErr);
+                return rsErr.Length == 0 ? 1 : -1;
             }
             catch (Exception ex)
             {
@@ -161,8 +162,9 @@ namespace Utilities
                 ref oDsFiles, ref rsErr, oVersionNo == null ? new object[] { SpecterAssociation, iDocId, iRevNo } : new object[] { SpecterAssociation, iDocId, iRevNo, oVersionNo }) != 1) return -1;
             roDs = new DataSet();
             roDs.Tables.Add(oDsConfig.Tables[0].Copy());
-            roDs.Tables.Add(oDsFiles.Tables[0].Copy());
-            roDs.Tables[1].TableName = "SPECTER_FILES";
+            DataTable oDtFiles = oDsFiles.Tables[0].Copy();
+            oDtFiles.TableName = "SPECTER_FILES";
+            roDs.Tables.Add(oDtFiles);
             return 1;
         }
 
@@ -215,7 +217,7 @@ namespace Utilities
 
         /// <summary>
         /// Queues a PDF conversion (PDF_CONVERSION_REQUEST, STATUS 0) for each row of table 0: the file DOC_FILE_PATH, or the
-        /// stored FILE_ID; the object is the row's IDOC_ID, else the transmittal. QUEUE_ID and OUTPUT_PDF_PATH are set on the
+        /// stored FILE_ID; the object is the transmittal (OBJECT_TYPE 13 as frmTransmittal.19.cs:124 reads it), else the row's IDOC_ID. QUEUE_ID and OUTPUT_PDF_PATH are set on the
         /// rows, roDsOut gets the rows queued. 1, or -1 with the error.
         /// </summary>
         public int RaisePDFRequest(ref DataSet roDs, ref DataSet roDsOut, int iType, int iTransId, ref string rsErr)
@@ -235,8 +237,8 @@ namespace Utilities
                     if (oTools.GetNextID("NEXT_PDF_QUEUE_ID", "SYS_COUNTERS", ref iQueueId, ref rsErr) != 1) return -1;
                     string sPdf = Path.ChangeExtension(sPath, ".pdf");
                     if (oTools.ExecuteP("INSERT INTO PDF_CONVERSION_REQUEST (QUEUE_ID, OBJECT_ID, OBJECT_TYPE, OBJECT_ASSO_TYPE, PS_FILE_PATH, OUTPUT_PDF_PATH, STATUS, PRIORITY, REQUESTED_BY, REQUESTED_ON)"
-                        + " VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 0, '1', @p6, @p7)", ref rsErr, iQueueId, iDocId > 0 ? iDocId : iTransId,
-                        iDocId > 0 ? (int)NucleusEnumerators.Nucleus_Objects.DOCUMENT : (int)Enumerators.Objects.TRANSMITTAL, iType.ToString(), sPath, sPdf, oTools.LoginName, DateTime.Now) != 1) return -1;
+                        + " VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 0, '1', @p6, @p7)", ref rsErr, iQueueId, iTransId > 0 ? iTransId : iDocId,
+                        iTransId > 0 ? 13 : (int)NucleusEnumerators.Nucleus_Objects.DOCUMENT, iType.ToString(), sPath, sPdf, oTools.LoginName, DateTime.Now) != 1) return -1;
                     oDr["QUEUE_ID"] = iQueueId;
                     oDr["OUTPUT_PDF_PATH"] = sPdf;
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Net.Mail;
 using System.Text;
@@ -43,8 +42,8 @@ namespace Utilities
 
         /// <summary>
         /// Resolves a "; "-separated list (entries "login", "login(name)" or mail addresses): roDs gets one row per user
-        /// (LOGIN_NAME, USER_NAME, EXT_MAIL_ID, DISPLAY_NAME, USER_TYPE), rsExternal the mail addresses that are no
-        /// user. 1, or -1 when an entry is neither (rsErr names them, shown when bShowMessage).
+        /// (LOGIN_NAME, USER_NAME, EXT_MAIL_ID, DISPLAY_NAME, USER_TYPE, NO_OF_COPIES empty, USER_SL_NO its place in the list),
+        /// rsExternal the mail addresses that are no user. 1, or -1 when an entry is neither (rsErr names them, shown when bShowMessage).
         /// </summary>
         public int ValidateLoginAndMailIdInList(string sList, ref DataSet roDs, ref string rsExternal, int iUserType, string sFieldName, bool bShowMessage, ref string rsErr)
         {
@@ -53,7 +52,7 @@ namespace Utilities
             roDs = new DataSet();
             DataTable oDt = roDs.Tables.Add("USERS");
             foreach (string sCol in new string[] { "LOGIN_NAME", "USER_NAME", "EXT_MAIL_ID", "DISPLAY_NAME" }) oDt.Columns.Add(sCol, typeof(string));
-            oDt.Columns.Add("USER_TYPE", typeof(int));
+            foreach (string sCol in new string[] { "USER_TYPE", "NO_OF_COPIES", "USER_SL_NO" }) oDt.Columns.Add(sCol, typeof(int));
             foreach (string sEntry in Split(sList))
             {
                 string sLogin = LoginOf(sEntry);
@@ -62,7 +61,7 @@ namespace Utilities
                 if (aoUser.Length > 0)
                 {
                     if (oDt.Select("LOGIN_NAME = '" + sLogin.Replace("'", "''") + "'").Length == 0)
-                        oDt.Rows.Add(aoUser[0]["LOGIN_NAME"], aoUser[0]["USER_NAME"], aoUser[0]["EXT_MAIL_ID"], aoUser[0]["DISPLAY_NAME"], iUserType);
+                        oDt.Rows.Add(aoUser[0]["LOGIN_NAME"], aoUser[0]["USER_NAME"], aoUser[0]["EXT_MAIL_ID"], aoUser[0]["DISPLAY_NAME"], iUserType, null, oDt.Rows.Count + 1);
                 }
                 else if (oMailAddress.IsMatch(sEntry)) { if (!lstExternal.Contains(sEntry)) lstExternal.Add(sEntry); }
                 else lstInvalid.Add(sEntry);
@@ -288,8 +287,9 @@ namespace Utilities
         }
 
         /// <summary>
-        /// Opens the mail in the user's mail program as an unsent draft (.eml, X-Unsent) with the documents of table
-        /// ATTACHMENTS (named by document number when bDocNoAsFileName); sets Tools.bIsSendExternalOutlookMAilSuccess. 1, or -1 with rsErr.
+        /// Sends the mail from the user's own address, as the user's mail program would, through the SMTP server of SYS_CONFIG,
+        /// with the documents of table ATTACHMENTS (named by document number when bDocNoAsFileName); sets
+        /// Tools.bIsSendExternalOutlookMAilSuccess. 1, or -1 with rsErr.
         /// </summary>
         public int SendMailToOutlook(string sSender, DataSet oDsMail, string sSubject, string sMessage, int iPriority, ref string rsErr, bool bIsHtml)
         {
@@ -305,7 +305,6 @@ namespace Utilities
                     oMsg.Subject = sSubject;
                     oMsg.Body = sMessage;
                     oMsg.IsBodyHtml = bIsHtml;
-                    oMsg.Headers.Add("X-Unsent", "1");
                     MailAddressCollection[] aoTo = { oMsg.To, oMsg.CC, oMsg.Bcc };
                     for (int i = 0; i < 3; i++) foreach (string s in alst[i]) { string sAddr = AddressOf(s); if (sAddr.Length > 0) aoTo[i].Add(sAddr); }
                     DataTable oDtAttach = Attachments(oDsMail);
@@ -313,19 +312,18 @@ namespace Utilities
                         foreach (DataRow oDr in oDtAttach.Rows)
                         {
                             DataSet oDsDoc = null;
-                            if (oTools.GetDataP("SELECT DOC_NO, FILE_ID FROM DOC_INFO WHERE IDOC_ID = @p0", ref oDsDoc, ref rsErr, oDr["IDOC_ID"]) != 1 || oDsDoc.Tables[0].Rows.Count == 0) continue;
-                            string sPath = Nucleus_GateWay.GateDb.FilePath(oTools, oTools.ConvertToInt(oDsDoc.Tables[0].Rows[0]["FILE_ID"].ToString()), ref rsErr);
+                            if (oTools.GetDataP(IsFile(oDr) ? "SELECT '' AS DOC_NO, FILE_ID, ORIGINAL_F_NAME FROM FILE_INDEX WHERE FILE_ID = @p0"
+                                : "SELECT DI.DOC_NO, DI.FILE_ID, FI.ORIGINAL_F_NAME FROM DOC_INFO DI LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = @p0",
+                                ref oDsDoc, ref rsErr, oDr["IDOC_ID"]) != 1 || oDsDoc.Tables[0].Rows.Count == 0) continue;
+                            DataRow oDrDoc = oDsDoc.Tables[0].Rows[0];
+                            string sPath = Nucleus_GateWay.GateDb.FilePath(oTools, oTools.ConvertToInt(oDrDoc["FILE_ID"].ToString()), ref rsErr);
                             if (sPath.Length == 0 || !File.Exists(sPath)) continue;
-                            Attachment oAtt = new Attachment(sPath);
-                            if (bDocNoAsFileName) oAtt.Name = oDsDoc.Tables[0].Rows[0]["DOC_NO"] + Path.GetExtension(sPath);
+                            Attachment oAtt = new Attachment(sPath) { Name = oDrDoc["ORIGINAL_F_NAME"].ToString().Length > 0 ? oDrDoc["ORIGINAL_F_NAME"].ToString() : Path.GetFileName(sPath) };
+                            if (bDocNoAsFileName && oDrDoc["DOC_NO"].ToString().Length > 0) oAtt.Name = oDrDoc["DOC_NO"] + Path.GetExtension(sPath);
                             oMsg.Attachments.Add(oAtt);
                         }
-                    string sFolder = Path.Combine(oTools.LocalUserAppDataPath, "Drafts");
-                    Directory.CreateDirectory(sFolder);
-                    string[] asBefore = Directory.GetFiles(sFolder, "*.eml");
-                    using (SmtpClient oClient = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = sFolder }) oClient.Send(oMsg);
-                    foreach (string sFile in Directory.GetFiles(sFolder, "*.eml"))
-                        if (Array.IndexOf(asBefore, sFile) < 0) Process.Start(new ProcessStartInfo(sFile) { UseShellExecute = true });
+                    Tools oTls = oTools;
+                    using (SmtpClient oClient = new Nucleus_GateWay.cMail(ref oTls).Smtp()) oClient.Send(oMsg);
                 }
                 oTools.bIsSendExternalOutlookMAilSuccess = true;
                 return 1;
@@ -436,11 +434,18 @@ namespace Utilities
                     oAtt["PROCESS_ID"] = oMain["PROCESS_ID"];
                     oAtt["IDOC_ID"] = oDr["IDOC_ID"];
                     if (oDtAttach.Columns.Contains("INT_REV_NO")) oAtt["REV_NO"] = oDr["INT_REV_NO"];
+                    oAtt["DOC_ASSODOC"] = IsFile(oDr) ? 0 : 1;
                     oDs.Tables["INPUT_MAIL_ATTACHMENT"].Rows.Add(oAtt);
                 }
             if (oMail.MailOperations(MailOps.SendMail, ref oDs, ref asErr) != NucleusEnumerators.ReturnCode_Nucleus.Success) { rsErr = Last(oMail, asErr); return -1; }
             riMailId = oTools.ConvertToInt(oDs.Tables["INPUT_MAIN"].Rows[0]["MAIL_ID"].ToString());
             return 1;
+        }
+
+        /// <summary>An ATTACHMENTS row whose DOC_OR_FILE is 1 names a file (FILE_ID in IDOC_ID), else a document.</summary>
+        private static bool IsFile(DataRow oDr)
+        {
+            return oDr.Table.Columns.Contains("DOC_OR_FILE") && oDr["DOC_OR_FILE"].ToString() == "1";
         }
 
         private static string Last(Nucleus_GateWay.cMail oMail, string[] asErr)

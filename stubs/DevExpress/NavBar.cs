@@ -101,6 +101,8 @@ namespace DevExpress.XtraNavBar
 
         public void BeginInit() { initializing = true; SuspendLayout(); }
         public void EndInit() { initializing = false; ResumeLayout(true); }
+        /// <summary>Lays the groups out once the control exists, even when its size never changes after loading.</summary>
+        protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); PerformLayout(); }
 
         internal void OnGroupExpanded(NavBarGroup g)
         {

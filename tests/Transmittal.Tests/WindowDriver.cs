@@ -45,10 +45,21 @@ namespace Transmittal.Tests
             {
                 if (f == Window || !f.Visible || !f.Modal) continue;
                 string sText = f.GetType().GetField("msgbox_text", Any)?.GetValue(f) as string;
-                if (sText != null && !f.Tag?.Equals("seen") == true) { Messages.Add(sText); f.Tag = "seen"; }
+                if (sText != null && !"seen".Equals(f.Tag)) { Messages.Add(sText); f.Tag = "seen"; }
                 DialogResult? r = Answer(f);
                 if (r.HasValue) f.DialogResult = r.Value;
             }
+        }
+
+        /// <summary>Answers a list dialog (Nucleus_GateWay.GridDialog) as a user does: types the filter, selects the rows left and presses OK.</summary>
+        public static DialogResult? Pick(Form f, string sFilter)
+        {
+            var aControls = f.Controls.Cast<Control>().ToList();
+            aControls.OfType<TextBox>().First().Text = sFilter;
+            DataGridView oGrid = aControls.OfType<DataGridView>().First();
+            foreach (DataGridViewRow r in oGrid.Rows) r.Selected = true;
+            aControls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+            return null;
         }
 
         public T Get<T>(string sField) => (T)Window.GetType().GetField(sField, Any).GetValue(Window);
@@ -68,9 +79,50 @@ namespace Transmittal.Tests
         public void Click(string sControl)
         {
             object o = Window.GetType().GetField(sControl, Any).GetValue(Window);
-            if (o is ToolStripItem ti) ti.PerformClick();
+            if (o is ToolStripSplitButton sb) sb.PerformButtonClick();
+            else if (o is ToolStripItem ti) ti.PerformClick();
             else ((Button)o).PerformClick();
             Pump();
+        }
+
+        /// <summary>Opens a context menu of the window (its Opening handler sets its items) and clicks an item it offers.</summary>
+        public void ClickMenu(string sMenu, string sItem)
+        {
+            ContextMenuStrip m = Get<ContextMenuStrip>(sMenu);
+            m.Show(Window, new System.Drawing.Point(10, 10));
+            Pump();
+            bool bOffered = m.Visible && Get<ToolStripItem>(sItem).Enabled;
+            m.Close();
+            Pump();
+            if (!bOffered) throw new InvalidOperationException(sMenu + " does not offer " + sItem);
+            Click(sItem);
+        }
+
+        static readonly Dictionary<Form, DateTime> dFileDialogShown = new Dictionary<Form, DateTime>();
+
+        /// <summary>Answers an open or save file dialog with a path (as typed into its file name box and confirmed, once it has
+        /// listed its folder); false for any other form.</summary>
+        public static bool AnswerFileDialog(Form f, string sPath)
+        {
+            if (!(f.GetType().GetField("owner", Any)?.GetValue(f) is FileDialog oDlg)) return false;
+            if (!dFileDialogShown.ContainsKey(f)) dFileDialogShown[f] = DateTime.Now;
+            if (DateTime.Now - dFileDialogShown[f] < TimeSpan.FromSeconds(1)) return true;
+            dFileDialogShown.Remove(f);
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(oDlg)).Text = sPath;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(oDlg)).PerformClick();
+            return true;
+        }
+
+        /// <summary>Answers a folder browser dialog with a folder (as chosen and confirmed, once it is shown); false for any other form.</summary>
+        public static bool AnswerFolderDialog(Form f, string sFolder)
+        {
+            if (!(f.GetType().GetField("owner", Any)?.GetValue(f) is FolderBrowserDialog oDlg)) return false;
+            if (!dFileDialogShown.ContainsKey(f)) dFileDialogShown[f] = DateTime.Now;
+            if (DateTime.Now - dFileDialogShown[f] < TimeSpan.FromSeconds(1)) return true;
+            dFileDialogShown.Remove(f);
+            typeof(FolderBrowserDialog).GetField("selectedPath", Any).SetValue(oDlg, sFolder);
+            ((Button)typeof(FolderBrowserDialog).GetField("okButton", Any).GetValue(oDlg)).PerformClick();
+            return true;
         }
 
         /// <summary>Types into a text box (or sets a control's Text).</summary>

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Transmittal.Tests
+{
+    /// <summary>
+    /// A local SMTP sink on 127.0.0.1 with a port of its own: keeps each message (sender, recipients, raw text). While it
+    /// runs, SYS_CONFIG (the SMTP host and port the program reads) points at it.
+    /// </summary>
+    public sealed class SmtpSink : IDisposable
+    {
+        public sealed class Mail { public string From, Data, Password; public List<string> To = new List<string>(); }
+        public readonly List<Mail> Mails = new List<Mail>();
+        readonly TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
+        readonly Shared.Tools oTools;
+        readonly object oPort, oPassword;
+
+        /// <summary>Starts the sink; SYS_CONFIG gets its port and the password given, stored as the program stores it (Encrypt_String).</summary>
+        public SmtpSink(Shared.Tools roTools, string sPassword = "")
+        {
+            oTools = roTools;
+            oListener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+            DataRow r = TestData.Query(oTools, "SELECT SMTP_PORT, EMAIL_PASSWORD FROM SYS_CONFIG").Rows[0];
+            oPort = r[0];
+            oPassword = r[1];
+            string sCipher = string.Empty, sErr = string.Empty;
+            if (sPassword.Length > 0) Shared.Cryptography.Encrypt_String(sPassword, ref sCipher, ref sErr);
+            TestData.Execute(oTools, "UPDATE SYS_CONFIG SET SMTP_SERVER_NAME = '127.0.0.1', SMTP_PORT = @p0, EMAIL_PASSWORD = @p1", ((IPEndPoint)oListener.LocalEndpoint).Port, sCipher);
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                    using (TcpClient c = oListener.AcceptTcpClient())
+                    using (StreamReader r = new StreamReader(c.GetStream(), Encoding.ASCII))
+                    using (StreamWriter w = new StreamWriter(c.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" })
+                    {
+                        Mail m = new Mail();
+                        w.WriteLine("220 sink");
+                        for (string s; (s = r.ReadLine()) != null;)
+                        {
+                            string sCmd = s.ToUpperInvariant();
+                            if (sCmd.StartsWith("EHLO")) { w.WriteLine("250-sink"); w.WriteLine("250 AUTH LOGIN PLAIN"); continue; }
+                            if (sCmd.StartsWith("AUTH PLAIN ")) m.Password = Decode(s.Substring(11)).Split('\0').Last();
+                            else if (sCmd == "AUTH LOGIN")
+                            {
+                                w.WriteLine("334 VXNlcm5hbWU6");
+                                r.ReadLine();
+                                w.WriteLine("334 UGFzc3dvcmQ6");
+                                m.Password = Decode(r.ReadLine());
+                            }
+                            if (sCmd.StartsWith("AUTH")) { w.WriteLine("235 ok"); continue; }
+                            if (sCmd.StartsWith("MAIL FROM:")) m.From = s.Substring(10).Trim(' ', '<', '>');
+                            else if (sCmd.StartsWith("RCPT TO:")) m.To.Add(s.Substring(8).Trim(' ', '<', '>'));
+                            else if (sCmd == "DATA")
+                            {
+                                w.WriteLine("354 go on");
+                                StringBuilder sb = new StringBuilder();
+                                for (string l; (l = r.ReadLine()) != null && l != ".";) sb.Append(l).Append("\r\n");
+                                m.Data = sb.ToString();
+                                lock (Mails) Mails.Add(m);
+                                m = new Mail { Password = m.Password };
+                            }
+                            else if (sCmd == "QUIT") { w.WriteLine("221 bye"); break; }
+                            w.WriteLine("250 ok");
+                        }
+                    }
+            }
+            catch (Exception) { }
+        }
+
+        static string Decode(string s) => Encoding.UTF8.GetString(Convert.FromBase64String(s.Trim()));
+
+        /// <summary>Waits until the sink holds iCount messages (at most 5 s).</summary>
+        public SmtpSink WaitFor(int iCount)
+        {
+            for (int i = 0; i < 100 && Mails.Count < iCount; i++) Thread.Sleep(50);
+            return this;
+        }
+
+        public void Dispose()
+        {
+            TestData.Execute(oTools, "UPDATE SYS_CONFIG SET SMTP_PORT = @p0, EMAIL_PASSWORD = @p1", oPort, oPassword);
+            oListener.Stop();
+        }
+    }
+
+    /// <summary>
+    /// Mailing a released transmittal from the transmittal window (Send Mail), the mail window (frmMailTransmittalUI: a new
+    /// transmittal for one document, released and mailed) and a submittal (cSubmittal.SendSubmittalMail).
+    /// </summary>
+    [Collection("Windows")]
+    public class MailTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        static T F<T>(object o, string sField) => (T)o.GetType().GetField(sField, Any).GetValue(o);
+
+        /// <summary>The transmittal number in a mail's web link (TransId, Encrypt_QueryString), decrypted.</summary>
+        static string LinkedNumber(string sData)
+        {
+            string sId = Regex.Match(sData, @"frmTransmittal\.aspx\?TransId=([\w-]+)").Groups[1].Value.Replace('-', '+').Replace('_', '/');
+            string sNo = string.Empty, sErr = string.Empty;
+            Shared.Cryptography.Decrypt_String(sId.PadRight(sId.Length + (4 - sId.Length % 4) % 4, '='), ref sNo, ref sErr);
+            return sNo;
+        }
+
+        [Fact]
+        public void SendMailMailsTheReleasedTransmittalWithItsReportToItsRecipients()
+        {
+            using (WindowDriver w = new WindowDriver())
+            using (SmtpSink oSink = new SmtpSink(w.Tools))
+            {
+                string sTo = TestData.User(w.Tools, "To user"), sCc = TestData.User(w.Tools, "CC user"), sType = TestData.TransmittalType(w.Tools, 0), sDocNo = TestData.Unique("DOC-");
+                int iTransId = TestData.Transmittal(w.Tools, sType, new[] { sTo }, new[] { sCc }, sDocNo);
+                string sReport = Path.Combine(Path.GetTempPath(), TestData.Unique("report") + ".xlsx");
+                File.WriteAllText(sReport, "report");
+                TestData.Execute(w.Tools, "UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 1, RELEASED_BY = 'admin', RELEASED_ON = @p0, REPORT_FILE_ID = @p1 WHERE TRANS_ID = @p2",
+                    new DateTime(2026, 3, 16, 10, 0, 0), TestData.StoredFile(w.Tools, sReport), iTransId);
+                string sNo = w.Query("SELECT TRANS_REF_NO FROM TRANSMITTAL_MST WHERE TRANS_ID = @p0", iTransId).Rows[0][0].ToString();
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, sNo) : DialogResult.OK;
+                w.Click("cmdTN");
+                Assert.Equal("RELEASED", w.Get<TextBox>("txtStatus").Text);
+                Assert.Contains(sTo, w.Get<Control>("txtToUers").Text);
+                Assert.Contains(sCc, w.Get<Control>("txtCCUsers").Text);
+                Assert.True(w.Get<ToolStripItem>("sendMailToolStripMenuItem").Enabled);
+
+                w.Click("sendMailToolStripMenuItem");
+
+                Assert.Empty(w.Messages);
+                SmtpSink.Mail m = Assert.Single(oSink.WaitFor(1).Mails);
+                Assert.Equal(new[] { sTo + "@localhost", sCc + "@localhost" }.OrderBy(s => s), m.To.OrderBy(s => s));
+                Assert.Equal("transmittal@localhost", m.From);
+                Assert.Contains("Subject: Transmittal " + sNo + " (" + sType + ") is released", m.Data);
+                Assert.Contains("Cc: " + sCc + "@localhost", m.Data);
+                Assert.Contains("Transmittal " + sNo + " of type " + sType + " is released by admin.", m.Data);
+                Assert.Contains(sDocNo + " Rev", m.Data);
+                Assert.Equal(sNo, LinkedNumber(m.Data));
+                Assert.Contains("content-disposition: attachment; filename=" + Path.GetFileName(sReport), m.Data);
+            }
+        }
+
+        /// <summary>A project with one transmittal type and a document of it with a stored file; returns the document's id.</summary>
+        static int ProjectDocument(Shared.Tools oTools, out TestData.Project p, out string sFileName)
+        {
+            p = TestData.ProjectWithType(oTools, 3);
+            int iGeno = Convert.ToInt32(TestData.Query(oTools, "INSERT INTO GENEALOGY (GENEALOGY_STRING) VALUES ('G') RETURNING GENO_KEY").Rows[0][0]);
+            string sFile = Path.Combine(Path.GetTempPath(), TestData.Unique("doc") + ".txt");
+            File.WriteAllText(sFile, "document");
+            sFileName = Path.GetFileName(sFile);
+            int iDocId = TestData.NextId(oTools, "NEXT_DOC_ID", "SYS_COUNTERS");
+            TestData.Execute(oTools, "INSERT INTO DOC_INFO (IDOC_ID, DOC_NO, DOC_DESCRIPTION, INT_REV_NO, REV_NO_VALUE, DOC_STATUS, FILE_ID, ORDER_ID, GENO_KEY, CREATED_BY, CREATED_ON) VALUES (@p0, @p1, 'Drawing', 1, 'A', 1, @p2, @p3, @p4, 'admin', @p5)",
+                iDocId, TestData.Unique("DOC-"), TestData.StoredFile(oTools, sFile), p.OrderId, iGeno, DateTime.Now);
+            return iDocId;
+        }
+
+        /// <summary>Opens the mail window as its callers do (document, project), types the recipients, presses OK.</summary>
+        static frmMailTransmittalUI MailWindow(WindowDriver w, int iDocId, int iOrderId, string sTo, string sCc, string sDist)
+        {
+            Shared.Tools oTools = w.Tools;
+            frmMailTransmittalUI oFrm = new frmMailTransmittalUI(ref oTools, iDocId, iOrderId.ToString());
+            w.Answer = f =>
+            {
+                if (!(f is frmMailTransmittalUI)) return DialogResult.OK;
+                if (w.Messages.Count > 0) return DialogResult.Cancel;
+                if ("filled".Equals(f.Tag)) return null;
+                f.Tag = "filled";
+                f.BeginInvoke((Action)(() =>
+                {
+                    F<Control>(f, "txtToUers").Text = sTo;
+                    F<Control>(f, "txtCCUsers").Text = sCc;
+                    F<Control>(f, "txtDisUser").Text = sDist;
+                    F<Button>(f, "btnok").PerformClick();
+                }));
+                return null;
+            };
+            oFrm.ShowDialog();
+            return oFrm;
+        }
+
+        [Fact]
+        public void MailWindowReleasesANewTransmittalOfTheDocumentAndMailsItsRecipients()
+        {
+            using (WindowDriver w = new WindowDriver())
+            using (SmtpSink oSink = new SmtpSink(w.Tools, "s3cret"))
+            {
+                string sTo = TestData.User(w.Tools, "To user"), sCc = TestData.User(w.Tools, "CC user"), sDist = TestData.User(w.Tools, "Dist user");
+                int iDocId = ProjectDocument(w.Tools, out TestData.Project p, out string sFileName);
+
+                frmMailTransmittalUI oFrm = MailWindow(w, iDocId, p.OrderId, sTo, sCc, sDist);
+
+                string sNo = F<TextBox>(oFrm, "txtTN").Text;
+                Assert.Equal(p.TypeCode, F<TextBox>(oFrm, "txtTT").Text);
+                Assert.Equal(p.OrderNo + "-T-001", sNo);
+                Assert.Equal(new[] { "M_4238" }, w.Messages);
+                DataRow oTm = w.Query("SELECT TRANS_ID, TRANS_STATUS, PROJECT_ID, TRANS_TYPE_CODE FROM TRANSMITTAL_MST WHERE TRANS_REF_NO = @p0", sNo).Rows.Cast<DataRow>().Single();
+                Assert.Equal(new object[] { 1, p.OrderId, p.TypeCode }, oTm.ItemArray.Skip(1).ToArray());
+                Assert.Equal(iDocId, w.Query("SELECT IDOC_ID FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", oTm[0]).Rows[0][0]);
+
+                oSink.WaitFor(2);
+                SmtpSink.Mail m = oSink.Mails.Single(x => x.From == "admin@localhost");
+                Assert.Equal(new[] { sTo + "@localhost", sCc + "@localhost" }.OrderBy(s => s), m.To.OrderBy(s => s));
+                Assert.Contains("Subject: Transmittal " + sNo + " (" + p.TypeCode + ") is released", m.Data);
+                Assert.Equal(sNo, LinkedNumber(m.Data));
+                Assert.Contains("content-disposition: attachment; filename=" + sFileName, m.Data);
+                SmtpSink.Mail mDist = oSink.Mails.Single(x => x.From == "transmittal@localhost");
+                Assert.Equal(new[] { sDist + "@localhost" }, mDist.To);
+                Assert.Equal("s3cret", mDist.Password);
+                Assert.Contains("Subject: Trasmittal Released: " + sNo, mDist.Data);
+                Assert.Equal(sNo, LinkedNumber(mDist.Data));
+            }
+        }
+
+        [Fact]
+        public void MailWindowWithoutToRecipientIsRefused()
+        {
+            using (WindowDriver w = new WindowDriver())
+            using (SmtpSink oSink = new SmtpSink(w.Tools))
+            {
+                int iDocId = ProjectDocument(w.Tools, out TestData.Project p, out _);
+
+                MailWindow(w, iDocId, p.OrderId, "", TestData.User(w.Tools, "CC user"), "");
+
+                Assert.Equal(new[] { "Mandatory Fields not entered" }, w.Messages);
+                Assert.Empty(w.Query("SELECT TRANS_ID FROM TRANSMITTAL_MST WHERE PROJECT_ID = @p0", p.OrderId).Rows);
+                Thread.Sleep(300);
+                Assert.Empty(oSink.Mails);
+            }
+        }
+
+        [Fact]
+        public void SubmittedAndCompletedSubmittalIsMailedToItsRecipients()
+        {
+            using (WindowDriver w = new WindowDriver("submittal"))
+            using (SmtpSink oSink = new SmtpSink(w.Tools))
+            {
+                string sTo = TestData.User(w.Tools, "To user"), sCc = TestData.User(w.Tools, "CC user"), sRef = TestData.Unique("SUB-");
+                int iId = TestData.NextId(w.Tools, "NEXT_SUBMITTAL_ID", "SYS_COUNTERS");
+                TestData.Execute(w.Tools, "INSERT INTO SUBMITTAL_MST (SUBMITTAL_ID, SUBMITTAL_REF_NO, SUBMITTAL_DESC, SUBMITTAL_TYPE, EXT_AGENCY_TRN_NO, STATUS, ORDER_ID, CREATED_BY, CREATED_ON) VALUES (@p0, @p1, 'Pump data', 'ST', 'EXT-9', 0, -1, 'admin', @p2)",
+                    iId, sRef, DateTime.Now);
+                foreach (object[] a in new[] { new object[] { sTo, "0" }, new object[] { "vendor@example.org", "0" }, new object[] { sCc, "1" } })
+                    TestData.Execute(w.Tools, "INSERT INTO SUBMITTAL_RECIPIENTS (SUBMITTAL_ID, LOGIN_NAME, RECIPIENT_TYPE) VALUES (@p0, @p1, @p2)", iId, a[0], a[1]);
+                w.Set("iSubmittalID", iId);
+                w.Call("DisplaySubmittal");
+
+                w.Click("tsbSubmit");
+
+                Assert.Equal(new[] { "M_9261 " }, w.Messages);
+                oSink.WaitFor(2);
+                SmtpSink.Mail mAction = oSink.Mails.Single(m => m.To.Contains(sTo + "@localhost"));
+                Assert.Equal(new[] { sTo + "@localhost", "vendor@example.org" }, mAction.To);
+                Assert.Contains("Subject: Submittal " + sRef + " (ST) is submitted\r\n", mAction.Data);
+                Assert.Contains("Submittal " + sRef + " of type ST is submitted.\r\nDescription: Pump data", mAction.Data);
+                SmtpSink.Mail mInfo = oSink.Mails.Single(m => m != mAction);
+                Assert.Equal(new[] { sCc + "@localhost" }, mInfo.To);
+                Assert.Contains("Subject: Submittal " + sRef + " has been sent for your Information.", mInfo.Data);
+                Assert.Contains("External Agency Transmittal Number    : EXT-9", mInfo.Data);
+
+                w.Click("tsbComplete");
+
+                Assert.Equal("M_9262 ", w.Messages.Last());
+                SmtpSink.Mail mDone = oSink.WaitFor(3).Mails.Last();
+                Assert.Equal(new[] { sTo + "@localhost", "vendor@example.org", sCc + "@localhost" }.OrderBy(s => s), mDone.To.OrderBy(s => s));
+                Assert.Contains("Subject: Submittal " + sRef + " has been completed.", mDone.Data);
+            }
+        }
+    }
+}
