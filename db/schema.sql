@@ -227,6 +227,7 @@ create table doc_info (
   released_by citext,
   released_on timestamp,
   rev_no_value varchar,
+  revision_no int,
   rev_req varchar,
   rev_req_ext_agency int,
   rev_req_internal int,

@@ -254,7 +254,6 @@ namespace Transmittal
             Search.CommomSearch oSearch = new Search.CommomSearch(ref oTools);
             DataSet oDsType = new DataSet();
             DataSet oDsTemplate = new DataSet();
-            string[] sQuery = new string[1];
             string sErr = string.Empty;
             try
             {
@@ -278,9 +277,8 @@ namespace Transmittal
                 btnClearSubType.Enabled = true;
 
                 // Numbering template assigned to this type on the order.
-                sQuery[0] = "*,SELECT OTT.NUM_TEMPLATE_ID, NTM.TEMPLATE_DESC FROM ORDER_TRANSMITTAL_TYPES OTT INNER JOIN TRANSMITTAL_TYPE_MSTR TM ON TM.TRANS_CODE=OTT.TRANS_TYPE_CODE " +
-                            "INNER JOIN NGEN_TEMPLATE_MASTER NTM ON NTM.TEMPLATE_ID=OTT.NUM_TEMPLATE_ID WHERE OTT.ORDER_ID=" + iOrderID.ToString() + " AND TM.TRANS_TYPE_ID=" + iTypeId.ToString();
-                if (oTools.GetData(oTools.Native, sQuery, ref oDsTemplate, ref sErr) < 1) throw new Exception(sErr);
+                if (oTools.GetDataP("SELECT OTT.NUM_TEMPLATE_ID, NTM.TEMPLATE_DESC FROM ORDER_TRANSMITTAL_TYPES OTT INNER JOIN TRANSMITTAL_TYPE_MSTR TM ON TM.TRANS_CODE=OTT.TRANS_TYPE_CODE " +
+                    "INNER JOIN NGEN_TEMPLATE_MASTER NTM ON NTM.TEMPLATE_ID=OTT.NUM_TEMPLATE_ID WHERE OTT.ORDER_ID=@p0 AND TM.TRANS_TYPE_ID=@p1", ref oDsTemplate, ref sErr, iOrderID, iTypeId) < 1) throw new Exception(sErr);
                 if (oDsTemplate != null && oDsTemplate.Tables.Count > 0 && oDsTemplate.Tables[0].Rows.Count > 0)
                 {
                     iNumberingTemplateId = oTools.ConvertToInt(oDsTemplate.Tables[0].Rows[0]["NUM_TEMPLATE_ID"].ToString());
@@ -383,11 +381,11 @@ namespace Transmittal
 
         private int GetSubmittalTypeId(string sTypeCode)
         {
-            string sR = string.Empty;
+            DataSet oDs = null;
             string sErr = string.Empty;
             if (sTypeCode.Trim().Length == 0) return -1;
-            oTools.GetFieldValue("SELECT TRANS_TYPE_ID FROM TRANSMITTAL_TYPE_MSTR WHERE CATEGORY=1 AND TRANS_CODE=N'" + oTools.CompileSQL(sTypeCode) + "'", ref sR, ref sErr);
-            return oTools.ConvertToInt(sR);
+            if (oTools.GetDataP("SELECT TRANS_TYPE_ID FROM TRANSMITTAL_TYPE_MSTR WHERE CATEGORY=1 AND TRANS_CODE=@p0", ref oDs, ref sErr, sTypeCode) != 1 || oDs.Tables[0].Rows.Count == 0) return -1;
+            return oTools.ConvertToInt(oDs.Tables[0].Rows[0][0].ToString());
         }
 
         /// <summary>

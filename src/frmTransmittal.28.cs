@@ -244,6 +244,7 @@ namespace Transmittal
             try
             {
                 if (CollectTransmittalDetails(ref sErr) != 1 && sErr.Length > 0) MsgBox(sErr);
+                btnClearTransType.Enabled = true;
                 txtToUers.Text = string.Empty;
                 txtCCUsers.Text = string.Empty;
                 txtDisUser.Text = string.Empty;
@@ -472,7 +473,6 @@ namespace Transmittal
                 oDsMail.Tables.Add(oDv.ToTable("TO"));
                 oDv.RowFilter = "CC<>" + (int)Shared.Tools.MailRecepientType.To + sKind;
                 oDsMail.Tables.Add(oDv.ToTable("CC"));
-                if (oDsMail.Tables["TO"].Rows.Count + oDsMail.Tables["CC"].Rows.Count == 0) return 1;
                 DataTable oDtAttach = new DataTable("ATTACHMENTS");
                 oDtAttach.Columns.Add("IDOC_ID", typeof(int));
                 oDtAttach.Columns.Add("INT_REV_NO", typeof(int));

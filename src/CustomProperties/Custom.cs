@@ -47,6 +47,7 @@ namespace CustomProperties
         {
             if (LoadCustomCharValues(iObjTypeId, iObjectId, iObjType, iOrderId, ref roDs, iMode, iFlag, bReadOnly, ref rsErr, true, false) != 1) return -1;
             DataTable oDt = roDs.Tables[0];
+            if (oDt.Rows.Count == 0) return 1; // a type without custom properties has nothing to enter
             using (Form f = new Form { Text = "Custom Properties", Width = 600, Height = 400, StartPosition = FormStartPosition.CenterParent })
             {
                 DataGridView g = new DataGridView { Dock = DockStyle.Fill, DataSource = oDt, AllowUserToAddRows = false, ReadOnly = bReadOnly };

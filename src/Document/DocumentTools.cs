@@ -23,7 +23,7 @@ namespace Document
         }
 
         private const string sDocCols = "DI.IDOC_ID, DI.INT_REV_NO, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.SHEET_NO, DI.REV_NO_VALUE, DI.USER_REV_NO_VALUE, DI.VERSION_NO, DI.DOC_STATUS,"
-            + " DI.CLIENT_DOC_NO, DI.VENDOR_DOC_NO, DI.ORDER_ID, OM.ORDER_NO, DI.FILE_ID, FI.ORIGINAL_F_NAME, DI.USER_REV_SERIES_ID, DI.USER_REV_NO_INDEX";
+            + " DI.CLIENT_DOC_NO, DI.VENDOR_DOC_NO, DI.ORDER_ID, OM.ORDER_NO, DI.FILE_ID, FI.ORIGINAL_F_NAME, DI.USER_REV_SERIES_ID, DI.USER_REV_NO_INDEX, DI.USER_REV_NO_STATUS";
 
         /// <summary>The document search: documents of project sOrderNo (all when empty), minus those already in roDsCurrent; picked rows go to roDs. 1 when some were picked.</summary>
         public int Get_Documents(Enumerators.Document.CorrespondenceDisplayMode eMode, string sOrderNo, ref DataSet roDsCurrent, ref DataSet roDs, bool bMulti, ref string rsErr)

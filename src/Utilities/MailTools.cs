@@ -13,7 +13,7 @@ namespace Utilities
 {
     /// <summary>
     /// Recipients typed in the To / CC / distribution boxes, the texts of transmittal and submittal mails and their sending
-    /// through the mail gateway (Nucleus_GateWay.cMail) or, for the user's own mail program, as an unsent .eml draft.
+    /// through the mail gateway (Nucleus_GateWay.cMail) or from the user's own address (SendMailToOutlook), both to the SMTP server of SYS_CONFIG.
     /// </summary>
     public class MailTools
     {
@@ -175,7 +175,7 @@ namespace Utilities
         {
             DataSet oDs = null;
             string sErr = string.Empty;
-            if (oTools.GetDataP("SELECT SUBMITTAL_REF_NO, DESCRIPTION FROM SUBMITTAL_MST WHERE SUBMITTAL_ID = @p0", ref oDs, ref sErr, iSubmittalId) != 1)
+            if (oTools.GetDataP("SELECT SUBMITTAL_REF_NO, SUBMITTAL_DESC FROM SUBMITTAL_MST WHERE SUBMITTAL_ID = @p0", ref oDs, ref sErr, iSubmittalId) != 1)
             {
                 rsSignature = sErr;
                 return -1;
@@ -184,7 +184,7 @@ namespace Utilities
             string sAction = iOperation == 4 ? "completed" : iOperation == 3 ? "submitted" : "updated";
             rsSubject = "Submittal " + sRef + " (" + sSubmittalType + ") is " + sAction;
             rsBody = "Submittal " + sRef + " of type " + sSubmittalType + " is " + sAction + "."
-                + (oDs.Tables[0].Rows.Count > 0 && oDs.Tables[0].Rows[0]["DESCRIPTION"].ToString().Length > 0 ? "\r\nDescription: " + oDs.Tables[0].Rows[0]["DESCRIPTION"] : string.Empty);
+                + (oDs.Tables[0].Rows.Count > 0 && oDs.Tables[0].Rows[0]["SUBMITTAL_DESC"].ToString().Length > 0 ? "\r\nDescription: " + oDs.Tables[0].Rows[0]["SUBMITTAL_DESC"] : string.Empty);
             rsSignature = "\r\n\r\nRegards,\r\n" + oTools.UserName;
             return 1;
         }

@@ -126,6 +126,8 @@ namespace Transmittal.Tests
             {
                 string sTo = TestData.User(w.Tools, "To user"), sCc = TestData.User(w.Tools, "CC user"), sType = TestData.TransmittalType(w.Tools, 0), sDocNo = TestData.Unique("DOC-");
                 int iTransId = TestData.Transmittal(w.Tools, sType, new[] { sTo }, new[] { sCc }, sDocNo);
+                string sDist = TestData.User(w.Tools, "Dist user");
+                TestData.Execute(w.Tools, "INSERT INTO TRANS_TO_CC_DL_DET (TRANS_ID, USER_ID, TO_CC_DL, NO_OF_COPIES) VALUES (@p0, @p1, 2, 1)", iTransId, sDist);
                 string sReport = Path.Combine(Path.GetTempPath(), TestData.Unique("report") + ".xlsx");
                 File.WriteAllText(sReport, "report");
                 TestData.Execute(w.Tools, "UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 1, RELEASED_BY = 'admin', RELEASED_ON = @p0, REPORT_FILE_ID = @p1 WHERE TRANS_ID = @p2",
@@ -141,7 +143,8 @@ namespace Transmittal.Tests
                 w.Click("sendMailToolStripMenuItem");
 
                 Assert.Empty(w.Messages);
-                SmtpSink.Mail m = Assert.Single(oSink.WaitFor(1).Mails);
+                oSink.WaitFor(2);
+                SmtpSink.Mail m = oSink.Mails.Single(x => x.To.Count == 2);
                 Assert.Equal(new[] { sTo + "@localhost", sCc + "@localhost" }.OrderBy(s => s), m.To.OrderBy(s => s));
                 Assert.Equal("transmittal@localhost", m.From);
                 Assert.Contains("Subject: Transmittal " + sNo + " (" + sType + ") is released", m.Data);
@@ -150,6 +153,11 @@ namespace Transmittal.Tests
                 Assert.Contains(sDocNo + " Rev", m.Data);
                 Assert.Equal(sNo, LinkedNumber(m.Data));
                 Assert.Contains("content-disposition: attachment; filename=" + Path.GetFileName(sReport), m.Data);
+                // the distribution users get the notice through SMTP (SYS_CONFIG, no password stored)
+                SmtpSink.Mail mDist = oSink.Mails.Single(x => x != m);
+                Assert.Equal(new[] { sDist + "@localhost" }, mDist.To);
+                Assert.Contains("Subject: Transmittal Released", mDist.Data);
+                Assert.Equal(sNo, LinkedNumber(mDist.Data));
             }
         }
 

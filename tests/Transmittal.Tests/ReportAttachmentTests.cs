@@ -250,6 +250,7 @@ namespace Transmittal.Tests
                     return null;
                 };
                 w.ClickMenu("cmnuAttachment", "tsmiAttach");
+                Assert.True(w.Window.Enabled);
                 DataTable oDt = Attachments(w, iTransId);
                 Assert.Single(oDt.Rows);
                 Assert.Equal(Path.GetFileName(sFile), oDt.Rows[0]["ORIGINAL_F_NAME"]);

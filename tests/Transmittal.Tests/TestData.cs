@@ -159,5 +159,13 @@ namespace Transmittal.Tests
             foreach (string s in saUsers) Execute(oTools, "INSERT INTO DISTRIBUTION_LIST_USERS (DIST_LIST_ID, LOGIN_NAME, USER_TYPE) VALUES (@p0, @p1, @p2)", iId, s, iUserType);
             return sCode;
         }
+
+        /// <summary>A document type of submittal files (SUBMITTAL_DOC_TYPE_MSTR); returns its name, riId gets its id.</summary>
+        public static string SubmittalDocType(Tools oTools, out int riId)
+        {
+            riId = int.Parse(Unique(""));
+            Execute(oTools, "INSERT INTO SUBMITTAL_DOC_TYPE_MSTR (DOC_TYPE_ID, DOC_TYPE) VALUES (@p0, @p1)", riId, "Doc type " + riId);
+            return "Doc type " + riId;
+        }
     }
 }

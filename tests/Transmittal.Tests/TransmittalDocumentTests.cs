@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
 using Shared;
@@ -77,20 +78,90 @@ namespace Transmittal.Tests
                 gv.SetRowCellValue(iRow, "REMARKS", "for review");
                 Select(gv, sD1);
                 w.ClickMenu("mnuDocDet", "mnuUpdateReceiptDetailsToolStripMenuItem");
-                Select(gv, sD2);
+                Select(gv, sD3);
                 w.Answer = PickIn(sCode);
                 w.Call("rpiInternalStatusCode_ButtonClick", null, null);
-                Select(gv, sD3);
+                Select(gv, sD2);
                 w.Answer = f => DialogResult.Yes;
                 w.Click("cmdDI");
                 Assert.Equal(2, gv.RowCount);
                 w.Click("cmdSave");
                 Assert.Equal("M_4240", w.Messages.Last());
-                DataTable oDt = TestData.Query(oTools, "SELECT IDOC_ID, COPIES, PRINT_SIZE, REMARKS, EXPECTED_RECEIVE_BACK_DATE, INT_APPR_STATUS_CODE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0 ORDER BY SL_NO", iTrans);
-                Assert.Equal(new[] { iDoc1, iDoc2 }, oDt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["IDOC_ID"])));
+                DataTable oDt = TestData.Query(oTools, "SELECT IDOC_ID, COPIES, PRINT_SIZE, REMARKS, EXPECTED_RECEIVE_BACK_DATE, INT_APPR_STATUS_CODE, QUEUE_ID FROM TRANS_DOC_DET WHERE TRANS_ID = @p0 ORDER BY SL_NO", iTrans);
+                Assert.Equal(new[] { iDoc3, iDoc1 }, oDt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["IDOC_ID"])));
+                Assert.Equal(new object[] { sCode, iQueue }, new[] { oDt.Rows[0]["INT_APPR_STATUS_CODE"], oDt.Rows[0]["QUEUE_ID"] });
                 Assert.Equal(new object[] { 3, "A3", "for review", new DateTime(2026, 3, 24) },
-                    new[] { Convert.ToInt32(oDt.Rows[0]["COPIES"]), oDt.Rows[0]["PRINT_SIZE"], oDt.Rows[0]["REMARKS"], ((DateTime)oDt.Rows[0]["EXPECTED_RECEIVE_BACK_DATE"]).Date });
-                Assert.Equal(sCode, oDt.Rows[1]["INT_APPR_STATUS_CODE"]);
+                    new[] { Convert.ToInt32(oDt.Rows[1]["COPIES"]), oDt.Rows[1]["PRINT_SIZE"], oDt.Rows[1]["REMARKS"], ((DateTime)oDt.Rows[1]["EXPECTED_RECEIVE_BACK_DATE"]).Date });
+            }
+        }
+
+        [Fact]
+        public void FromTheWorkspaceOnlyDocumentsQueuedByTheirWorkflowAreAdded()
+        {
+            string sAnn = TestData.User(oTools, "Ann");
+            TestData.Project p = TestData.ProjectWithType(oTools, 2, sAnn);
+            int iTrans = TestData.Transmittal(oTools, p.TypeCode, new[] { sAnn }, new string[0]);
+            TestData.Execute(oTools, "UPDATE TRANSMITTAL_MST SET TRANS_CATEGORY = 2, PROJECT_ID = @p1 WHERE TRANS_ID = @p0", iTrans, p.OrderId);
+            string sPfx = TestData.Unique("W");
+            int iQueued = TestData.Document(oTools, sPfx + "-1", p.OrderId), iUnqueued = TestData.Document(oTools, sPfx + "-2", p.OrderId);
+            TestData.Document(oTools, sPfx + "-3", p.OrderId);
+            int iQueue = TestData.QueueEntry(oTools, iQueued, 1, "admin");
+            foreach (int i in new[] { iQueued, iUnqueued }) TestData.Execute(oTools, "INSERT INTO WF_RUN (OBJECT_ID, OBJECT_TYPE) VALUES (@p0, 'DOC')", i);
+            using (var w = new WindowDriver())
+            {
+                OpenForEdit(w, iTrans);
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, f.Text == "Documents" ? sPfx : p.TypeCode) : DialogResult.Yes;
+                w.Click("cmdFromWorkspace");
+                GridView gv = w.Get<GridView>("gvTransmittalDocs");
+                Assert.Equal(new object[] { sPfx + "-1", iQueue }, new[] { gv.GetDataRow(0)["DOC_NO"], gv.GetDataRow(0)["QUEUE_ID"] });
+                Assert.Equal(1, gv.RowCount);
+            }
+        }
+
+        [Fact]
+        public void NewSingleMultipleAndSearchedDocumentsAreAddedToATransmittalToReceiveBack()
+        {
+            string sAnn = TestData.User(oTools, "Ann"), sPfx = TestData.Unique("N");
+            int iTrans = TestData.Transmittal(oTools, TestData.TransmittalType(oTools, 0), new[] { sAnn }, new string[0]);
+            TestData.Execute(oTools, "UPDATE TRANSMITTAL_MST SET TRANS_CATEGORY = 1 WHERE TRANS_ID = @p0", iTrans);
+            string sSingle = Path.Combine(Path.GetTempPath(), sPfx + "-single.txt"), sMulti = Path.Combine(Path.GetTempPath(), sPfx + "-multi.txt");
+            File.WriteAllText(sSingle, "single");
+            File.WriteAllText(sMulti, "multi");
+            TestData.Document(oTools, sPfx + "-found", -1);
+            const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
+            Action<Form, string> Press = (f, s) => ((FlowLayoutPanel)typeof(Document.DocForm).GetField("oButtons", Any).GetValue(f)).Controls.OfType<Button>().First(b => b.Text == s).PerformClick();
+            using (var w = new WindowDriver())
+            {
+                OpenForEdit(w, iTrans);
+                w.Answer = f =>
+                {
+                    if (f is Document.frmAddDocument && f.Tag == null)
+                    {
+                        f.Tag = "filled";
+                        ((TextBox)typeof(Document.frmAddDocument).GetField("txtFile", Any).GetValue(f)).Text = sSingle;
+                        ((TextBox)typeof(Document.frmAddDocument).GetField("txtNo", Any).GetValue(f)).Text = sPfx + "-single";
+                        Press(f, "Register");
+                    }
+                    if (f is Document.frmBulkDocumentHandling && f.Tag == null)
+                    {
+                        f.Tag = "filled";
+                        ((DataTable)typeof(Document.frmBulkDocumentHandling).GetField("oRows", Any).GetValue(f)).Rows.Add(sMulti, null, null, sPfx + "-multi", "", "0", null);
+                        Press(f, "Register");
+                    }
+                    return f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, sPfx + "-found") : f is Document.DocForm ? null : (DialogResult?)DialogResult.Yes;
+                };
+                w.Click("cmdSingleDoc");
+                w.Click("cmdMultipleDoc");
+                w.Click("cmdExtFromWrench");
+                GridView gv = w.Get<GridView>("gvTransmittalDocs");
+                Assert.Equal(new[] { "-single", "-multi", "-found" }.Select(s => sPfx + s), Enumerable.Range(0, gv.RowCount).Select(i => gv.GetDataRow(i)["DOC_NO"].ToString()));
+                gv.FocusedRowHandle = 2;
+                gv.SetRowCellValue(2, "EXPECTED_RCPT_DATE", new DateTime(2026, 4, 1));
+                w.Answer = f => DialogResult.Yes;
+                w.Click("cmdSave");
+                DataTable oDt = TestData.Query(oTools, "SELECT DI.DOC_NO, TDD.EXPECTED_RCPT_DATE FROM TRANS_DOC_DET TDD INNER JOIN DOC_INFO DI ON DI.IDOC_ID = TDD.IDOC_ID WHERE TDD.TRANS_ID = @p0 ORDER BY TDD.SL_NO", iTrans);
+                Assert.Equal(new[] { "-single", "-multi", "-found" }.Select(s => sPfx + s), oDt.Rows.Cast<DataRow>().Select(r => r["DOC_NO"].ToString()));
+                Assert.Equal(new DateTime(2026, 4, 1), oDt.Rows[2]["EXPECTED_RCPT_DATE"]);
             }
         }
 

@@ -37,6 +37,7 @@ namespace Transmittal.Tests
         public void Pump()
         {
             for (int i = 0; i < 20; i++) Application.DoEvents();
+            Application.RaiseIdle(EventArgs.Empty); // the program's message loop goes idle (Program hooks Idle)
         }
 
         void AnswerDialogs()
@@ -145,8 +146,10 @@ namespace Transmittal.Tests
         {
             oTimer.Stop();
             Answer = f => DialogResult.No;
+            Shared.Tools oTools = Tools;
             Window.Dispose();
             Pump();
+            oTools.Native.Close();  // each window's Tools holds one connection of the server's limited number
         }
     }
 }
