@@ -96,6 +96,34 @@ namespace Transmittal.Tests
         }
 
         [Fact]
+        public void QueuedDocumentsStartANewTransmittalOfTheirProject()
+        {
+            string sAnn = TestData.User(oTools, "Ann");
+            TestData.Project p = TestData.ProjectWithType(oTools, 2, sAnn);
+            int iDoc = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId);
+            int iQueue = TestData.QueueEntry(oTools, iDoc, 1, "admin");
+            using (var w = new WindowDriver())
+            {
+                Tools oT = w.Tools;
+                DataSet oDsQueue = new DataSet();
+                string sObjType = "DOC", sErr = string.Empty;
+                new cTrans(ref oT).GetTransObjects(ref oDsQueue, ref sObjType, ref sErr);
+                foreach (DataRow r in oDsQueue.Tables[0].Select("QUEUE_ID <> " + iQueue)) oDsQueue.Tables[0].Rows.Remove(r);
+                new cTrans(ref oT).CreateNewTrans(oDsQueue, "DOC", p.OrderId, 1);
+                w.Pump();
+                Assert.Equal(new object[] { p.OrderNo, 1, 1, false }, new object[] { w.Get<Control>("txtON").Text, w.Get<ComboBox>("cboTC").SelectedIndex, w.Get<GridView>("gvTransmittalDocs").RowCount, w.Get<ToolStripItem>("cmdCreate").Enabled });
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.TypeCode) : DialogResult.Yes;
+                w.Click("cmdTT");
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.LcsCode) : DialogResult.Yes;
+                w.Click("btnLCS");
+                w.Type("txtToUers", sAnn);
+                w.Click("cmdSave");
+                Assert.Equal(iQueue, Convert.ToInt32(TestData.Query(oTools, "SELECT TDD.QUEUE_ID FROM TRANS_DOC_DET TDD INNER JOIN TRANSMITTAL_MST TM ON TM.TRANS_ID = TDD.TRANS_ID WHERE TDD.IDOC_ID = @p0 AND TM.TRANS_REF_NO = @p1",
+                    iDoc, w.Get<Control>("txtTN").Text).Rows[0][0]));
+            }
+        }
+
+        [Fact]
         public void FromTheWorkspaceOnlyDocumentsQueuedByTheirWorkflowAreAdded()
         {
             string sAnn = TestData.User(oTools, "Ann");
