@@ -4,7 +4,7 @@ set -uo pipefail
 cd "$(dirname "$0")"
 dotnet build tests/Transmittal.Tests/Transmittal.Tests.csproj -nologo -v q || exit 1
 out=tests/Transmittal.Tests/bin/Debug/net48
-MONO_IOMAP=all mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe "$out/Transmittal.Tests.dll" -noshadow -xml "$out/results.xml"
+MONO_IOMAP=all timeout 1800 mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe "$out/Transmittal.Tests.dll" -noshadow -xml "$out/results.xml"
 rc=$?
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as E
