@@ -12,7 +12,6 @@ using WMsg;
 using Document;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Utils;
-using DevExpress.Utils.Controls;
 using DevExpress.XtraNavBar;
 using System.Diagnostics;
 

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout;
 using Shared;
 using SpreadsheetGear;
 using CustomizedControls;

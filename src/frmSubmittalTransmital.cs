@@ -11,13 +11,11 @@ using NumberGenerator;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout;
 using System.ComponentModel.Design;
 using Utilities;
 using System.IO;
 using System.Threading;
 using SpreadsheetGear;
-using DevExpress.ClipboardSource.SpreadsheetML;
 
 namespace Transmittal
 {

@@ -15,9 +15,7 @@ using DevExpress.XtraGrid.Views;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraGrid.Views.BandedGrid;
 
 using SpreadsheetGear;
 #endregion

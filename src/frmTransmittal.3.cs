@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Nodes.Operations;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 using SpreadsheetGear;
 using Nucleus_GateWay;
 using DevExpress.Data;

@@ -17,9 +17,7 @@ using SpreadsheetGear;
 using DevExpress.Data;
 using Shared;
 using System.Linq;
-using SpreadsheetGear.Charts;
 using Document;
-using DevExpress.XtraGrid.Views.Layout;
 
 namespace Transmittal
 {

@@ -8,7 +8,6 @@ using System.Net.NetworkInformation;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraGrid.Views.Layout;
 using WSecurity;
 using Tools = Shared.Tools;
 using Shared;

@@ -82,9 +82,3 @@ namespace SpreadsheetGear
         }
     }
 }
-
-namespace SpreadsheetGear.Charts
-{
-    // frmTransmittal.6.cs names this namespace in a `using` line only and uses no type from it.
-    internal static class NamespaceMarker { }
-}
