@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace Transmittal
 {
     /// <summary>
-    /// The start: reads the settings through Shared.Tools and opens the transmittal window, or the
-    /// submittal window when started with the argument "submittal".
+    /// The start: reads the settings through Shared.Tools and opens the transmittal window, the
+    /// submittal window when started with the argument "submittal", or the mail window for one document
+    /// when started with "mail", the document's id and its project's order id.
     /// </summary>
     public static class Program
     {
@@ -25,6 +26,8 @@ namespace Transmittal
             Shared.Tools oTools = new Shared.Tools();
             if (args.Length > 0 && args[0] == "submittal")
                 return new frmSubmittalTransmital(ref oTools);
+            if (args.Length > 2 && args[0] == "mail")
+                return new frmMailTransmittalUI(ref oTools, int.Parse(args[1]), args[2]);
             return new frmTransmittal(1, ref oTools);
         }
 

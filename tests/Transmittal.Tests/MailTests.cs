@@ -106,9 +106,6 @@ namespace Transmittal.Tests
     [Collection("Windows")]
     public class MailTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        static T F<T>(object o, string sField) => (T)o.GetType().GetField(sField, Any).GetValue(o);
-
         /// <summary>The transmittal number in a mail's web link (TransId, Encrypt_QueryString), decrypted.</summary>
         static string LinkedNumber(string sData)
         {
@@ -175,43 +172,29 @@ namespace Transmittal.Tests
             return iDocId;
         }
 
-        /// <summary>Opens the mail window as its callers do (document, project), types the recipients, presses OK.</summary>
-        static frmMailTransmittalUI MailWindow(WindowDriver w, int iDocId, int iOrderId, string sTo, string sCc, string sDist)
+        /// <summary>Opens the mail window as the program does (`mail`, document, project), types the recipients, presses OK.</summary>
+        static WindowDriver MailWindow(int iDocId, int iOrderId, string sTo, string sCc, string sDist)
         {
-            Shared.Tools oTools = w.Tools;
-            frmMailTransmittalUI oFrm = new frmMailTransmittalUI(ref oTools, iDocId, iOrderId.ToString());
-            w.Answer = f =>
-            {
-                if (!(f is frmMailTransmittalUI)) return DialogResult.OK;
-                if (w.Messages.Count > 0) return DialogResult.Cancel;
-                if ("filled".Equals(f.Tag)) return null;
-                f.Tag = "filled";
-                f.BeginInvoke((Action)(() =>
-                {
-                    F<Control>(f, "txtToUers").Text = sTo;
-                    F<Control>(f, "txtCCUsers").Text = sCc;
-                    F<Control>(f, "txtDisUser").Text = sDist;
-                    F<Button>(f, "btnok").PerformClick();
-                }));
-                return null;
-            };
-            oFrm.ShowDialog();
-            return oFrm;
+            WindowDriver w = new WindowDriver("mail", iDocId.ToString(), iOrderId.ToString()) { Answer = f => DialogResult.OK };
+            w.Type("txtToUers", sTo);
+            w.Type("txtCCUsers", sCc);
+            w.Type("txtDisUser", sDist);
+            w.Click("btnok");
+            return w;
         }
 
         [Fact]
         public void MailWindowReleasesANewTransmittalOfTheDocumentAndMailsItsRecipients()
         {
-            using (WindowDriver w = new WindowDriver())
-            using (SmtpSink oSink = new SmtpSink(w.Tools, "s3cret"))
+            Shared.Tools oTools = new Shared.Tools();
+            using (SmtpSink oSink = new SmtpSink(oTools, "s3cret"))
             {
-                string sTo = TestData.User(w.Tools, "To user"), sCc = TestData.User(w.Tools, "CC user"), sDist = TestData.User(w.Tools, "Dist user");
-                int iDocId = ProjectDocument(w.Tools, out TestData.Project p, out string sFileName);
+                string sTo = TestData.User(oTools, "To user"), sCc = TestData.User(oTools, "CC user"), sDist = TestData.User(oTools, "Dist user");
+                int iDocId = ProjectDocument(oTools, out TestData.Project p, out string sFileName);
 
-                frmMailTransmittalUI oFrm = MailWindow(w, iDocId, p.OrderId, sTo, sCc, sDist);
-
-                string sNo = F<TextBox>(oFrm, "txtTN").Text;
-                Assert.Equal(p.TypeCode, F<TextBox>(oFrm, "txtTT").Text);
+                using WindowDriver w = MailWindow(iDocId, p.OrderId, sTo, sCc, sDist);
+                string sNo = w.Get<TextBox>("txtTN").Text;
+                Assert.Equal(p.TypeCode, w.Get<TextBox>("txtTT").Text);
                 Assert.Equal(p.OrderNo + "-T-001", sNo);
                 Assert.Equal(new[] { "M_4238" }, w.Messages);
                 DataRow oTm = w.Query("SELECT TRANS_ID, TRANS_STATUS, PROJECT_ID, TRANS_TYPE_CODE FROM TRANSMITTAL_MST WHERE TRANS_REF_NO = @p0", sNo).Rows.Cast<DataRow>().Single();
@@ -235,13 +218,12 @@ namespace Transmittal.Tests
         [Fact]
         public void MailWindowWithoutToRecipientIsRefused()
         {
-            using (WindowDriver w = new WindowDriver())
-            using (SmtpSink oSink = new SmtpSink(w.Tools))
+            Shared.Tools oTools = new Shared.Tools();
+            using (SmtpSink oSink = new SmtpSink(oTools))
             {
-                int iDocId = ProjectDocument(w.Tools, out TestData.Project p, out _);
+                int iDocId = ProjectDocument(oTools, out TestData.Project p, out _);
 
-                MailWindow(w, iDocId, p.OrderId, "", TestData.User(w.Tools, "CC user"), "");
-
+                using WindowDriver w = MailWindow(iDocId, p.OrderId, "", TestData.User(oTools, "CC user"), "");
                 Assert.Equal(new[] { "Mandatory Fields not entered" }, w.Messages);
                 Assert.Empty(w.Query("SELECT TRANS_ID FROM TRANSMITTAL_MST WHERE PROJECT_ID = @p0", p.OrderId).Rows);
                 Thread.Sleep(300);
