@@ -3344,7 +3344,7 @@ namespace Transmittal
 
         #endregion
 
-        private int Route_On_Release(DataSet oDsDoc, ref string sErr)
+        internal int Route_On_Release(DataSet oDsDoc, ref string sErr)
         {
             // Routes the rows of oDsDoc flagged ROUTE_ON_RELEASE = 1. When any of them, or a
             // document sharing a correspondence with them, is linked to a WBS task, Route_Tasks

@@ -1585,6 +1585,9 @@ namespace Transmittal
                                 datatablegvTransmittalDocs.AcceptChanges();
                                 gcTransDocs.DataSource = datatablegvTransmittalDocs.DefaultView;
                                 gcTransDocs.RefreshDataSource();
+                                // The grid then holds the lines as stored (LAST_EDITED_ON for the release's check).
+                                string sRefreshErr = string.Empty;
+                                RefreshTransDocGrid(ref sRefreshErr);
                             }
                             if (bDocSave)
                             {

@@ -189,13 +189,10 @@ namespace Transmittal
             }
         }
 
-        /// <summary>After a life cycle status is chosen, the recipients are taken from its distribution.</summary>
+        /// <summary>After a life cycle status is chosen, its distribution's recipients are added (FillUsersList).</summary>
         private void FillUsersListBasedOnLCS()
         {
             if (txtLCS.Tag == null || txtLCS.Tag.ToString().Trim().Length == 0) return;
-            txtToUers.Text = string.Empty;
-            txtCCUsers.Text = string.Empty;
-            txtDisUser.Text = string.Empty;
             FillUsersList();
         }
 
@@ -237,7 +234,7 @@ namespace Transmittal
             }
         }
 
-        /// <summary>After a type is chosen: its settings and the recipients of its distribution.</summary>
+        /// <summary>After a type is chosen: its settings, and the recipients of its distribution added (FillUsersList).</summary>
         private void FillDetailsBasedOnTransmittlType(DataSet oDsTransType)
         {
             string sErr = string.Empty;
@@ -245,9 +242,6 @@ namespace Transmittal
             {
                 if (CollectTransmittalDetails(ref sErr) != 1 && sErr.Length > 0) MsgBox(sErr);
                 btnClearTransType.Enabled = true;
-                txtToUers.Text = string.Empty;
-                txtCCUsers.Text = string.Empty;
-                txtDisUser.Text = string.Empty;
                 FillUsersList();
             }
             catch (Exception ex)
@@ -535,29 +529,13 @@ namespace Transmittal
         #region Routing
 
         /// <summary>
-        /// General transmittal released: the workflow tasks of the documents marked "route on
-        /// release" are routed on (Route_Tasks). 1, or the routing result with rsErr.
+        /// General transmittal released: the documents marked "route on release" are routed on, or
+        /// their workflow tasks when they are linked to any, as the mail window routes them.
         /// </summary>
         private int Route_On_Release(DataSet oDsDoc, ref string rsErr)
         {
-            DataSet oDsTasks = new DataSet();
-            try
-            {
-                List<string> lstIds = new List<string>();
-                foreach (DataRow oDr in oDsDoc.Tables[0].Select("ROUTE_ON_RELEASE = 1")) lstIds.Add(oTools.ConvertToInt(oDr["IDOC_ID"].ToString()).ToString());
-                if (lstIds.Count == 0) return 1;
-                string[] sSql = new string[] { "*,SELECT 0 AS DUMMY", "*,SELECT 0 AS DUMMY",
-                    "*,SELECT DISTINCT TASK_ID FROM WBS_OBJECTS WHERE OBJECT_TYPE = 0 AND LINK_TYPE = 0 AND OBJECT_ID IN (" + string.Join(",", lstIds.ToArray()) + ")" };
-                if (oTools.GetData(oTools.Native, sSql, ref oDsTasks, ref rsErr) != 1) return -1;
-                if (oDsTasks.Tables[2].Rows.Count == 0) return 1;
-                return Route_Tasks(oDsTasks, oDsDoc, ref rsErr);
-            }
-            catch (Exception ex)
-            {
-                rsErr = ex.Message;
-                oTools.ErrorLog(ex.ToString(), ex.Message, "Route_On_Release", this.Name, "Transmittal");
-                return -1;
-            }
+            using (frmMailTransmittalUI oFrm = new frmMailTransmittalUI(ref oTools))
+                return oFrm.Route_On_Release(oDsDoc, ref rsErr);
         }
 
         /// <summary>Shows the documents selected for routing (ROUTE_ON_RELEASE) after a failed route.</summary>
@@ -711,11 +689,16 @@ namespace Transmittal
             }
         }
 
-        /// <summary>After a document's internal status code changed, the saved transmittal line takes it over.</summary>
+        /// <summary>After a document's internal status code changed, its grid line and its saved transmittal line take it over.</summary>
         private void UpdateInternalStatCode(int iDocId, ref string rsErr)
         {
+            DataSet oDs = new DataSet();
             try
             {
+                if (oTools.GetDataP("SELECT INT_APPR_STATUS_CODE FROM DOC_INFO WHERE IDOC_ID = @p0", ref oDs, ref rsErr, iDocId) != 1) return;
+                if (gcTransDocs.DataSource is DataView && oDs.Tables[0].Rows.Count > 0)
+                    foreach (DataRow oDr in ((DataView)gcTransDocs.DataSource).Table.Select("IDOC_ID = " + iDocId.ToString()))
+                        oDr["APP_STAT_CODE_CLIENT"] = oDr["INT_APPR_STATUS_CODE"] = oDs.Tables[0].Rows[0][0];
                 if (TransIdShown() <= 0) return;
                 oTools.ExecuteP("UPDATE TRANS_DOC_DET SET INT_APPR_STATUS_CODE = (SELECT INT_APPR_STATUS_CODE FROM DOC_INFO WHERE IDOC_ID = @p0) WHERE TRANS_ID = @p1 AND IDOC_ID = @p2",
                     ref rsErr, iDocId, TransIdShown(), iDocId);

@@ -205,17 +205,14 @@ namespace Transmittal
                             if (ds_to_cc_details.Tables[0].Rows.Count >= 0 || ds_to_cc_details.Tables[1].Rows.Count >= 0)
                             {
                                 // The user is asked only when a box holds more than one character,
-                                // so a lone separator does not trigger the prompt. Either answer
-                                // empties all three boxes. No then stops without refilling them.
+                                // so a lone separator does not trigger the prompt. Yes empties all
+                                // three boxes for the refill; No keeps them and stops.
                                 if (!(this.txtToUers.Text.ToString().Length <= 1 && this.txtCCUsers.Text.ToString().Length <= 1)
                                     || this.txtDisUser.Text.ToString().Length > 1)
                                 {
                                     DialogResult dlgResult = MessageBox.Show(MsgManager.GetMessage("M_17488"), oTools.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
                                     if (dlgResult == DialogResult.No)
                                     {
-                                        this.txtToUers.Text = string.Empty;
-                                        this.txtCCUsers.Text = string.Empty;
-                                        this.txtDisUser.Text = string.Empty;
                                         return;
                                     }
                                     if (dlgResult == DialogResult.Yes)

@@ -40,13 +40,14 @@ namespace Document
             MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
 
-        /// <summary>A new document (DOC_INFO, revision 0, version 1) on stored file iFileId; its IDOC_ID, or -1 with rsErr.</summary>
-        internal static int Register(Tools oTools, string sDocNo, string sTitle, string sRevNo, int iOrderId, int iFileId, ref string rsErr)
+        /// <summary>A new document (DOC_INFO, revision 0, version 1) on stored file iFileId, or on local file sFilePath stored once the entry is accepted; its IDOC_ID, or -1 with rsErr.</summary>
+        internal static int Register(Tools oTools, string sDocNo, string sTitle, string sRevNo, int iOrderId, int iFileId, ref string rsErr, string sFilePath = "")
         {
             if (sDocNo.Trim().Length == 0) { rsErr = "The document number is empty."; return -1; }
             DataTable oDup = GateDb.Get(oTools, ref rsErr, "SELECT IDOC_ID FROM DOC_INFO WHERE DOC_NO = {0}", sDocNo.Trim());
             if (oDup == null) return -1;
             if (oDup.Rows.Count > 0) { rsErr = "Document " + sDocNo + " already exists."; return -1; }
+            if (iFileId <= 0 && sFilePath.Length > 0 && (iFileId = Store(oTools, sFilePath, ref rsErr)) < 0) return -1;
             int iDocId = GateDb.NextId(oTools, "NEXT_DOC_ID", "SYS_COUNTERS", ref rsErr);
             GateDb.Stmt sSql = GateDb.Q("INSERT INTO DOC_INFO (IDOC_ID, INT_REV_NO, VERSION_NO, DOC_NO, DOC_DESCRIPTION, REV_NO_VALUE, ORDER_ID, FILE_ID, DOC_STATUS, CREATED_BY, CREATED_ON)"
                 + " VALUES ({0},0,1,{1},{2},{3},{4},{5},0,{6},{7})", iDocId, sDocNo.Trim(), sTitle, sRevNo, iOrderId > 0 ? (object)iOrderId : null, iFileId > 0 ? (object)iFileId : null, oTools.LoginName, DateTime.Now);

@@ -33,8 +33,7 @@ namespace Document
         private void Save()
         {
             string sErr = string.Empty;
-            int iFileId = txtFile.Text.Trim().Length > 0 ? Store(oTools, txtFile.Text.Trim(), ref sErr) : 0;
-            int iDocId = iFileId < 0 ? -1 : Register(oTools, txtNo.Text, txtTitle.Text, txtRev.Text, OrderID, iFileId, ref sErr);
+            int iDocId = Register(oTools, txtNo.Text, txtTitle.Text, txtRev.Text, OrderID, 0, ref sErr, txtFile.Text.Trim());
             if (iDocId < 0) { Fail(sErr); return; }
             DocumentID = iDocId;
             oTools.DOC_OPERATION = "SUCCESS";

@@ -27,7 +27,7 @@ namespace Search
             oDsExternalRes.Tables.Add(GateDb.T("EXTERNAL_RESOURCES", "LOGIN_NAME,EXT_MAIL_ID,CC"));
         }
 
-        /// <summary>Transmittal types of the category (iTransCategory when set); without the window when sTransCode names one.</summary>
+        /// <summary>Transmittal types of the category (iTransCategory when set); without the window when bShowIntermediateUI is off.</summary>
         public int Get_TransType(ref DataSet roDs, ref string rsErr)
         {
             return Get_TransType(string.Empty, ref roDs, ref rsErr);
@@ -36,6 +36,7 @@ namespace Search
         /// <summary>
         /// Transmittal types with the projects (ORDER_TRANSMITTAL_TYPES) and life-cycle statuses (ORDER_LCS) they are set up
         /// for, of project sOrderId, or of all projects (and types of none) when sOrderId is not a project: a row picks all three.
+        /// Without the intermediate window (bShowIntermediateUI off) the rows found are returned, those of sTransCode when set.
         /// </summary>
         public int Get_TransType(string sOrderId, ref DataSet roDs, ref string rsErr)
         {
@@ -43,10 +44,10 @@ namespace Search
                 + " FROM TRANSMITTAL_TYPE_MSTR TTM LEFT JOIN ORDER_TRANSMITTAL_TYPES OTT ON OTT.TRANS_TYPE_CODE = TTM.TRANS_CODE LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = OTT.ORDER_ID"
                 + " LEFT JOIN ORDER_LCS OL ON OL.ORDER_ID = OTT.ORDER_ID AND OL.TRANS_TYPE_CODE = OTT.TRANS_TYPE_CODE LEFT JOIN LIFECYCLE_STATUS_MASTER LSM ON LSM.STATUS_CODE = OL.STATUS_CODE"
                 + " WHERE ({0} <= 0 OR OTT.ORDER_ID = {0}) AND ({1} <= 0 OR TTM.CATEGORY = {1}) ORDER BY TTM.TRANS_CODE, OM.ORDER_NO, OL.STATUS_CODE", GateDb.I(sOrderId), iTransCategory);
-            if (!bShowIntermediateUI && oDt != null && sTransCode.Length > 0)
+            if (!bShowIntermediateUI && oDt != null)
             {
                 DataTable oOne = oDt.Clone();
-                foreach (DataRow r in oDt.Select("TRANS_CODE = '" + sTransCode.Replace("'", "''") + "'")) oOne.ImportRow(r);
+                foreach (DataRow r in oDt.Select(sTransCode.Length > 0 ? "TRANS_CODE = '" + sTransCode.Replace("'", "''") + "'" : string.Empty)) oOne.ImportRow(r);
                 return Result(oOne, ref roDs);
             }
             return Pick("Transmittal Types", oDt, false, ref roDs);

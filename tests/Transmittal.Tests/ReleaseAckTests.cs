@@ -35,24 +35,45 @@ namespace Transmittal.Tests
         static bool Enabled(WindowDriver w, string sButton) => w.Get<ToolStripItem>(sButton).Enabled;
 
         [Fact]
-        public void ReleasedTransmittalIsMarkedAndItsDocumentsQueueAndRoutingMoveOn()
+        public void SavedTransmittalIsReleasedInTheSameWindowAndItsDocumentsQueueAndRoutingMoveOn()
         {
-            using (WindowDriver w = Open(out int iTransId, out int iDocId))
+            using (WindowDriver w = new WindowDriver())
+            using (SmtpSink oSink = new SmtpSink(w.Tools))
             {
-                string sLcs = TestData.Unique("L");
-                TestData.Execute(w.Tools, "INSERT INTO LIFECYCLE_STATUS_MASTER (STATUS_CODE, STATUS_DESC, STATUS_TYPE) VALUES (@p0, @p0, 0)", sLcs);
-                TestData.Execute(w.Tools, "UPDATE TRANSMITTAL_MST SET LCS_CODE = @p0 WHERE TRANS_ID = @p1", sLcs, iTransId);
-                int iQueue = Convert.ToInt32(w.Query("INSERT INTO TRANS_QUEUE (OBJECT_ID, OBJECT_TYPE, QUEUE_TYPE, STATUS) VALUES (@p0, 'DOC', 1, 1) RETURNING QUEUE_ID", iDocId).Rows[0][0]);
-                TestData.Execute(w.Tools, "UPDATE TRANS_DOC_DET SET QUEUE_ID = @p0 WHERE TRANS_ID = @p1", iQueue, iTransId);
-                int iRun = Convert.ToInt32(w.Query("INSERT INTO WF_RUN (OBJECT_ID, OBJECT_TYPE) VALUES (@p0, 'DOC') RETURNING RUN_ID", iDocId).Rows[0][0]);
+                string sTo = TestData.User(w.Tools, "To user"), sFilter = null, sSearch = TestData.Unique("S");
+                TestData.Project p = TestData.ProjectWithType(w.Tools, 1, sTo);
+                int[] aDoc = Enumerable.Range(1, 3).Select(i => TestData.Document(w.Tools, sSearch + "-" + i, p.OrderId)).ToArray();
+                int iQueue = TestData.QueueEntry(w.Tools, aDoc[0], 1, "admin");
+                // the third document's workflow waits for the user: the release routes it on (Route On Release)
+                int iRun = Convert.ToInt32(w.Query("INSERT INTO WF_RUN (OBJECT_ID, OBJECT_TYPE) VALUES (@p0, 'DOC') RETURNING RUN_ID", aDoc[2]).Rows[0][0]);
                 TestData.Execute(w.Tools, "INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, STATUS, ROUTE_SUB_TYPE) VALUES (@p0, @p0, 1, 'admin', 0, 0)", iRun);
-                w.Call("ShowTransmittal", iTransId);
-                Assert.True(Enabled(w, "cmdRelease"));
-                Assert.False(Enabled(w, "cmdAck"));
+                TestData.Execute(w.Tools, "INSERT INTO WF_RUN_STAGE_STATUS (RUN_ID, ROUTING_ID, STAGE_ID, STATUS) VALUES (@p0, @p0, 1, 0)", iRun);
+                // the documents' type brings no recipients: the ones picked are kept (No to M_17488)
+                w.Answer = f => f is GridDialog ? WindowDriver.Pick(f, sFilter) : w.Messages.LastOrDefault() == "M_17488" ? DialogResult.No : DialogResult.Yes;
+                w.Get<ComboBox>("cboTC").SelectedValue = 1;
+                sFilter = p.TypeCode;
+                w.Click("cmdTT");
+                sFilter = sTo;
+                w.Click("cmdTo");
+                // the documents go to the empty grid; a next revision is typed on each
+                sFilter = sSearch;
+                w.Click("cmdDocSearch");
+                DevExpress.XtraGrid.Views.Grid.GridView gv = w.Get<DevExpress.XtraGrid.Views.Grid.GridView>("gvTransmittalDocs");
+                Assert.Equal(3, gv.RowCount);
+                for (int i = 0; i < 3; i++)
+                {
+                    gv.FocusedRowHandle = i;
+                    gv.SetRowCellValue(i, "USER_REV_NO_VALUE", "B");
+                }
+                gv.SetRowCellValue(Enumerable.Range(0, 3).First(i => Convert.ToInt32(gv.GetDataRow(i)["IDOC_ID"]) == aDoc[2]), "ROUTE_ON_RELEASE", 1);
+                w.Click("cmdSave");
+                Assert.Equal("M_4240", w.Messages.Last());
+                int iTransId = Convert.ToInt32(w.Get<TextBox>("txtTN").Tag);
+                Assert.Equal(new[] { "B", "B", "B" }, w.Query("SELECT USER_REV_NO_VALUE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", iTransId).Rows.Cast<DataRow>().Select(r => r[0]));
 
                 w.Click("cmdRelease");
 
-                Assert.Equal(new[] { "M_9308", "M_4238" }, w.Messages.Take(2).ToArray());
+                Assert.Equal(new[] { "M_9308", "M_4238" }, w.Messages.SkipWhile(m => m != "M_4240").Skip(1).Take(2).ToArray());
                 Assert.Equal("RELEASED", Status(w));
                 Assert.Equal("admin", w.Get<TextBox>("txtRB").Text);
                 Assert.False(Enabled(w, "cmdRelease"));
@@ -60,10 +81,12 @@ namespace Transmittal.Tests
                 DataRow oTm = w.Query("SELECT TRANS_STATUS, RELEASED_BY, RELEASED_ON FROM TRANSMITTAL_MST WHERE TRANS_ID = @p0", iTransId).Rows[0];
                 Assert.Equal(new object[] { 1, "admin" }, oTm.ItemArray.Take(2).ToArray());
                 Assert.Equal(DateTime.Today, Convert.ToDateTime(oTm[2]).Date);
-                Assert.Equal(new object[] { "B", "B", sLcs, iTransId }, w.Query("SELECT USER_REV_NO_VALUE, LCS_USER_REV_NO, LCS_CODE, CUR_TRANS_ID FROM DOC_INFO WHERE IDOC_ID = @p0", iDocId).Rows[0].ItemArray);
-                Assert.Equal("A", w.Query("SELECT PREV_REV_NO_VALUE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", iTransId).Rows[0][0]);
+                foreach (int iDocId in aDoc)
+                    Assert.Equal(new object[] { "B", "B", p.LcsCode, iTransId }, w.Query("SELECT USER_REV_NO_VALUE, LCS_USER_REV_NO, LCS_CODE, CUR_TRANS_ID FROM DOC_INFO WHERE IDOC_ID = @p0", iDocId).Rows[0].ItemArray);
+                Assert.Equal(new object[] { "A", "A", "A" }, w.Query("SELECT PREV_REV_NO_VALUE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", iTransId).Rows.Cast<DataRow>().Select(r => r[0]));
                 Assert.Equal(2, w.Query("SELECT STATUS FROM TRANS_QUEUE WHERE QUEUE_ID = @p0", iQueue).Rows[0][0]);
                 Assert.Equal(1, w.Query("SELECT STATUS FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = @p0", iRun).Rows[0][0]);
+                Assert.Contains(oSink.WaitFor(2).Mails, m => m.Data.Contains("Subject: Transmittal " + w.Get<TextBox>("txtTN").Text + " (" + p.TypeCode + ") is released"));
             }
         }
 

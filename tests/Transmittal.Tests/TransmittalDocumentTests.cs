@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -39,59 +40,67 @@ namespace Transmittal.Tests
         }
 
         [Fact]
-        public void DocumentsAreAddedFromSearchAndQueueEditedRemovedAndSaved()
+        public void DocumentsAreAddedFromSearchAndSingleEditedRemovedAndSaved()
         {
-            string sAnn = TestData.User(oTools, "Ann");
-            TestData.Project p = TestData.ProjectWithType(oTools, 2, sAnn);
-            TestData.Execute(oTools, "UPDATE ORDER_MASTER SET AGING_DAYS = 10 WHERE ORDER_ID = @p0", p.OrderId);
-            int iTrans = TestData.Transmittal(oTools, p.TypeCode, new[] { sAnn }, new string[0]);
-            TestData.Execute(oTools, "UPDATE TRANSMITTAL_MST SET TRANS_CATEGORY = 2, PROJECT_ID = @p1, LCS_CODE = @p2 WHERE TRANS_ID = @p0", iTrans, p.OrderId, p.LcsCode);
-            string sSearch = TestData.Unique("S"), sD1 = sSearch + "-1", sD2 = sSearch + "-2", sD3 = TestData.Unique("Q");
-            int iDoc1 = TestData.Document(oTools, sD1, p.OrderId), iDoc2 = TestData.Document(oTools, sD2, p.OrderId), iDoc3 = TestData.Document(oTools, sD3, p.OrderId);
-            string sCode = TestData.Unique("IS");
-            TestData.Execute(oTools, "INSERT INTO INT_STAT_MSTR (INTR_STAT_CODE, INTR_STAT_DESC) VALUES (@p0, 'Reviewed')", sCode);
-            int iQueue = TestData.QueueEntry(oTools, iDoc3, 1, "admin");
+            string sAnn = TestData.User(oTools, "Ann"), sBob = TestData.User(oTools, "Bob");
+            TestData.Project p = TestData.ProjectWithType(oTools, 1, sAnn, sBob);
+            string sSearch = TestData.Unique("S"), sD1 = sSearch + "-1", sD2 = sSearch + "-2", sSingle = TestData.Unique("N");
+            TestData.Document(oTools, sD1, p.OrderId);
+            TestData.Document(oTools, sD2, p.OrderId);
+            string sFile = Path.Combine(Path.GetTempPath(), sSingle + ".txt");
+            File.WriteAllText(sFile, "single");
+            const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
+            Func<Form, string, TextBox> Box = (f, s) => (TextBox)typeof(Document.frmAddDocument).GetField(s, Any).GetValue(f);
             using (var w = new WindowDriver())
             {
-                // The user's queued document goes to the transmittal picked in the window.
-                Tools oT = w.Tools;
-                DataSet oDsQueue = new DataSet();
-                string sObjType = "DOC", sErr = string.Empty;
-                Assert.Equal(1, new cTrans(ref oT).GetTransObjects(ref oDsQueue, ref sObjType, ref sErr));
-                foreach (DataRow r in oDsQueue.Tables[0].Select("QUEUE_ID <> " + iQueue)) oDsQueue.Tables[0].Rows.Remove(r);
-                w.Answer = PickIn(TestData.Query(oTools, "SELECT TRANS_REF_NO FROM TRANSMITTAL_MST WHERE TRANS_ID = @p0", iTrans).Rows[0][0].ToString());
-                new cTrans(ref oT).AddToTrans(oDsQueue, "DOC", p.OrderId, 1);
-                w.Pump();
-                GridView gv = w.Get<GridView>("gvTransmittalDocs");
-                Assert.Equal(new[] { sD3 }, Enumerable.Range(0, gv.RowCount).Select(i => gv.GetDataRow(i)["DOC_NO"].ToString()));
-                Assert.Equal(iQueue, Convert.ToInt32(gv.GetDataRow(0)["QUEUE_ID"]));
-                // Two from the document search; the first documents of the project ask for its transmittal type, whose
-                // recipients (none) replace the ones shown: To again.
-                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, f.Text == "Documents" ? sSearch : p.TypeCode) : DialogResult.Yes;
+                string sFilter = null;
+                List<string> lPickers = new List<string>();
+                w.Answer = f => { if (f is Nucleus_GateWay.GridDialog) { lPickers.Add(f.Text); return WindowDriver.Pick(f, sFilter); } return w.Messages.LastOrDefault() == "M_17488" ? DialogResult.No : DialogResult.Yes; };
+                // Create: Receive Back, project, its type, To and CC users
+                w.Get<ComboBox>("cboTC").SelectedValue = 1;
+                foreach (string[] a in new[] { new[] { "cmdON", p.OrderNo }, new[] { "cmdTT", p.TypeCode }, new[] { "cmdTo", sAnn }, new[] { "cmdCC", sBob } })
+                {
+                    sFilter = a[1];
+                    w.Click(a[0]);
+                }
+                // two documents from the search into the empty grid: no type picker; the recipients are kept (No to M_17488)
+                lPickers.Clear();
+                sFilter = sSearch;
                 w.Click("cmdDocSearch");
-                Assert.Equal(3, gv.RowCount);
-                w.Type("txtToUers", sAnn);
-                // Copies, print size, remarks and the expected receipt date (created on + the project's 10 aging days).
+                Assert.Equal(new[] { "Documents" }, lPickers);
+                Assert.Equal(new[] { sAnn, sBob }, new[] { "txtToUers", "txtCCUsers" }.Select(s => w.Get<Control>(s).Text.Split('(')[0]));
+                // Single Document: an empty number is refused and stores no file, then the document is registered
+                long lFiles = Convert.ToInt64(TestData.Query(oTools, "SELECT COUNT(*) FROM FILE_INDEX").Rows[0][0]);
+                w.Answer = f =>
+                {
+                    if (!(f is Document.frmAddDocument)) return DialogResult.OK;
+                    if (f.Tag == null || ("empty".Equals(f.Tag) && w.Messages.Contains("The document number is empty.")))
+                    {
+                        Box(f, "txtFile").Text = sFile;
+                        Box(f, "txtNo").Text = f.Tag == null ? "" : sSingle;
+                        f.Tag = f.Tag == null ? "empty" : "filled";
+                        f.BeginInvoke((Action)(() => ((FlowLayoutPanel)typeof(Document.DocForm).GetField("oButtons", Any).GetValue(f)).Controls.OfType<Button>().First(b => b.Text == "Register").PerformClick()));
+                    }
+                    return null;
+                };
+                w.Click("cmdSingleDoc");
+                Assert.Equal(lFiles + 1, Convert.ToInt64(TestData.Query(oTools, "SELECT COUNT(*) FROM FILE_INDEX").Rows[0][0]));
+                GridView gv = w.Get<GridView>("gvTransmittalDocs");
+                Assert.Equal(new[] { sD1, sD2, sSingle }, Enumerable.Range(0, gv.RowCount).Select(i => gv.GetDataRow(i)["DOC_NO"].ToString()));
+                // Copies, print size and remarks; one document removed
+                w.Answer = f => DialogResult.Yes;
                 int iRow = Select(gv, sD1);
                 gv.SetRowCellValue(iRow, "COPIES", 3);
                 gv.SetRowCellValue(iRow, "PRINT_SIZE", "A3");
                 gv.SetRowCellValue(iRow, "REMARKS", "for review");
-                Select(gv, sD1);
-                w.ClickMenu("mnuDocDet", "mnuUpdateReceiptDetailsToolStripMenuItem");
-                Select(gv, sD3);
-                w.Answer = PickIn(sCode);
-                w.Call("rpiInternalStatusCode_ButtonClick", null, null);
                 Select(gv, sD2);
-                w.Answer = f => DialogResult.Yes;
                 w.Click("cmdDI");
-                Assert.Equal(2, gv.RowCount);
                 w.Click("cmdSave");
                 Assert.Equal("M_4240", w.Messages.Last());
-                DataTable oDt = TestData.Query(oTools, "SELECT IDOC_ID, COPIES, PRINT_SIZE, REMARKS, EXPECTED_RECEIVE_BACK_DATE, INT_APPR_STATUS_CODE, QUEUE_ID FROM TRANS_DOC_DET WHERE TRANS_ID = @p0 ORDER BY SL_NO", iTrans);
-                Assert.Equal(new[] { iDoc3, iDoc1 }, oDt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["IDOC_ID"])));
-                Assert.Equal(new object[] { sCode, iQueue }, new[] { oDt.Rows[0]["INT_APPR_STATUS_CODE"], oDt.Rows[0]["QUEUE_ID"] });
-                Assert.Equal(new object[] { 3, "A3", "for review", new DateTime(2026, 3, 24) },
-                    new[] { Convert.ToInt32(oDt.Rows[1]["COPIES"]), oDt.Rows[1]["PRINT_SIZE"], oDt.Rows[1]["REMARKS"], ((DateTime)oDt.Rows[1]["EXPECTED_RECEIVE_BACK_DATE"]).Date });
+                int iTrans = Convert.ToInt32(w.Get<TextBox>("txtTN").Tag);
+                DataTable oDt = TestData.Query(oTools, "SELECT DI.DOC_NO, TDD.COPIES, TDD.PRINT_SIZE, TDD.REMARKS FROM TRANS_DOC_DET TDD INNER JOIN DOC_INFO DI ON DI.IDOC_ID = TDD.IDOC_ID WHERE TDD.TRANS_ID = @p0 ORDER BY TDD.SL_NO", iTrans);
+                Assert.Equal(new[] { sD1 + ":3:A3:for review", sSingle + ":1::" }, oDt.Rows.Cast<DataRow>().Select(r => string.Join(":", r.ItemArray)));
+                Assert.Equal(new[] { sAnn + ":0", sBob + ":1" }, TestData.Query(oTools, "SELECT USER_ID, TO_CC_DL FROM TRANS_TO_CC_DL_DET WHERE TRANS_ID = @p0 ORDER BY TO_CC_DL", iTrans).Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
             }
         }
 
@@ -100,15 +109,17 @@ namespace Transmittal.Tests
         {
             string sAnn = TestData.User(oTools, "Ann");
             TestData.Project p = TestData.ProjectWithType(oTools, 2, sAnn);
-            int iDoc = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId);
-            int iQueue = TestData.QueueEntry(oTools, iDoc, 1, "admin");
+            int iDoc = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId), iDoc2 = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId);
+            int iQueue = TestData.QueueEntry(oTools, iDoc, 1, "admin"), iQueue2 = TestData.QueueEntry(oTools, iDoc2, 1, "admin");
             using (var w = new WindowDriver())
             {
                 Tools oT = w.Tools;
                 DataSet oDsQueue = new DataSet();
                 string sObjType = "DOC", sErr = string.Empty;
                 new cTrans(ref oT).GetTransObjects(ref oDsQueue, ref sObjType, ref sErr);
+                DataSet oDsQueue2 = oDsQueue.Copy();
                 foreach (DataRow r in oDsQueue.Tables[0].Select("QUEUE_ID <> " + iQueue)) oDsQueue.Tables[0].Rows.Remove(r);
+                foreach (DataRow r in oDsQueue2.Tables[0].Select("QUEUE_ID <> " + iQueue2)) oDsQueue2.Tables[0].Rows.Remove(r);
                 new cTrans(ref oT).CreateNewTrans(oDsQueue, "DOC", p.OrderId, 1);
                 w.Pump();
                 Assert.Equal(new object[] { p.OrderNo, 1, 1, false }, new object[] { w.Get<Control>("txtON").Text, w.Get<ComboBox>("cboTC").SelectedIndex, w.Get<GridView>("gvTransmittalDocs").RowCount, w.Get<ToolStripItem>("cmdCreate").Enabled });
@@ -118,8 +129,16 @@ namespace Transmittal.Tests
                 w.Click("btnLCS");
                 w.Type("txtToUers", sAnn);
                 w.Click("cmdSave");
-                Assert.Equal(iQueue, Convert.ToInt32(TestData.Query(oTools, "SELECT TDD.QUEUE_ID FROM TRANS_DOC_DET TDD INNER JOIN TRANSMITTAL_MST TM ON TM.TRANS_ID = TDD.TRANS_ID WHERE TDD.IDOC_ID = @p0 AND TM.TRANS_REF_NO = @p1",
-                    iDoc, w.Get<Control>("txtTN").Text).Rows[0][0]));
+                // the user's other queued document goes to the transmittal picked, in the cleared window, and is saved with it
+                string sNo = w.Get<Control>("txtTN").Text;
+                w.Click("cmdClear");
+                w.Answer = PickIn(sNo);
+                new cTrans(ref oT).AddToTrans(oDsQueue2, "DOC", p.OrderId, 1);
+                w.Pump();
+                w.Answer = f => DialogResult.Yes;
+                w.Click("cmdSave");
+                Assert.Equal(new[] { iQueue, iQueue2 }, TestData.Query(oTools, "SELECT TDD.QUEUE_ID FROM TRANS_DOC_DET TDD INNER JOIN TRANSMITTAL_MST TM ON TM.TRANS_ID = TDD.TRANS_ID WHERE TM.TRANS_REF_NO = @p0 ORDER BY TDD.SL_NO",
+                    sNo).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])));
             }
         }
 
@@ -216,6 +235,8 @@ namespace Transmittal.Tests
                 // The document's internal status code changed elsewhere is taken over by the transmittal line.
                 TestData.Execute(oTools, "UPDATE DOC_INFO SET INT_APPR_STATUS_CODE = 'X9' WHERE DOC_NO = @p0", sDoc);
                 w.ClickMenu("mnuDocDet", "mnuUpdateInternalStatusCode");
+                Assert.Equal("X9", TestData.Query(oTools, "SELECT INT_APPR_STATUS_CODE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", iTrans).Rows[0][0]);
+                w.Click("cmdSave");
                 Assert.Equal("X9", TestData.Query(oTools, "SELECT INT_APPR_STATUS_CODE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", iTrans).Rows[0][0]);
                 // A file missing from the vault is reported, nothing is opened.
                 File.Delete(TestData.Query(oTools, "SELECT FI.VAULT_PATH FROM FILE_INDEX FI INNER JOIN DOC_INFO DI ON DI.FILE_ID = FI.FILE_ID WHERE DI.DOC_NO = @p0", sDoc).Rows[0][0].ToString());
