@@ -17,8 +17,8 @@ namespace FileManager
             oTools = roTools;
         }
 
-        /// <summary>Copies stored file iFileId to sTarget (a folder: the file keeps its original name); rsPath gets the copy. 1, or -1 with rsPath holding the error.</summary>
-        public int Copy(int iFileId, string sTarget, ref string rsPath, int iOverwrite)
+        /// <summary>Copies stored file iFileId to sTarget (a folder: the file keeps its original name). 1, or -1 with rsErr.</summary>
+        public int Copy(int iFileId, string sTarget, ref string rsErr, int iOverwrite)
         {
             string sErr = string.Empty;
             try
@@ -32,12 +32,11 @@ namespace FileManager
                     sDest = Path.Combine(sTarget, oDt.Rows[0][0].ToString());
                 }
                 File.Copy(sSource, sDest, iOverwrite != 0);
-                rsPath = sDest;
                 return 1;
             }
             catch (Exception ex)
             {
-                rsPath = ex.Message;
+                rsErr = ex.Message;
                 return -1;
             }
         }
@@ -61,10 +60,9 @@ namespace FileManager
         {
             string sDir = Path.Combine(Path.GetTempPath(), "transmittal_view", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sDir);
-            string sCopy = string.Empty;
-            if (Copy(iFileId, sDir, ref sCopy, 1) != 1) { rsErr = sCopy; return -1; }
+            if (Copy(iFileId, sDir, ref rsErr, 1) != 1) return -1;
             rsErr = string.Empty;
-            View(sCopy, ref rsErr);
+            View(Directory.GetFiles(sDir)[0], ref rsErr);   // the new folder holds only the copy
             return rsErr.Length == 0 ? 1 : -1;
         }
     }

@@ -111,8 +111,10 @@ namespace Transmittal.Tests
                 Assert.Contains("M_1745", w.Messages);
 
                 iOpened = TestData.OpenedCount();
+                int iMessages = w.Messages.Count;
                 w.ClickMenu("mnuReport", "tsmiCheckOutToVerify");
                 string sOut = TestData.Opened(iOpened);
+                Assert.Equal(iMessages, w.Messages.Count);
                 Assert.Equal(Path.Combine(w.Tools.LocalUserAppDataPath, "CheckOut", iTransId.ToString(), sNo + ".xlsx"), sOut);
                 using (var oBook = new XLWorkbook(sOut)) { oBook.Worksheet("Report").Cell("D1").Value = "Verified"; oBook.Save(); }
                 w.ClickMenu("mnuReport", "tsmiCheckinVerifiedReport");
