@@ -160,6 +160,7 @@ namespace Transmittal
                     txtTN.Text = sNumber.Trim();
                     txtTN.ReadOnly = true;
                     iSavePending = 1;
+                    oDsUpdateNumGenFlag = null;   // the number updates queued by the last Generate are not this number's
                 }
             }
             catch (Exception ex)

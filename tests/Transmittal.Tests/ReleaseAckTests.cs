@@ -139,42 +139,51 @@ namespace Transmittal.Tests
             }
         }
 
-        /// <summary>A new transmittal in the window of a project type numbered by a template, with a To user; the filter answers the lists.</summary>
-        static WindowDriver NewOfNumberedType(out TestData.Project p)
+        /// <summary>A new transmittal in the window of a project type numbered by a template, with a To user; the filter answers the lists. Fill fills it again.</summary>
+        static WindowDriver NewOfNumberedType(out TestData.Project p, out Action Fill)
         {
             WindowDriver w = new WindowDriver();
             string sTo = TestData.User(w.Tools, "To user"), sFilter = null;
-            p = TestData.ProjectWithType(w.Tools, 3, sTo);
+            TestData.Project q = p = TestData.ProjectWithType(w.Tools, 3, sTo);
             w.Answer = f => f is GridDialog ? WindowDriver.Pick(f, sFilter) : DialogResult.Yes;
-            w.Get<ComboBox>("cboTC").SelectedValue = 3;
-            Assert.False(w.Get<ToolStripItem>("mnuUseDeletedNos").Enabled);
-            sFilter = p.TypeCode;
-            w.Click("cmdTT");
-            sFilter = sTo;
-            w.Click("cmdTo");
-            w.Type("txtDescription", "Reissue");
+            Fill = () =>
+            {
+                w.Get<ComboBox>("cboTC").SelectedValue = 3;
+                Assert.False(w.Get<ToolStripItem>("mnuUseDeletedNos").Enabled);
+                sFilter = q.TypeCode;
+                w.Click("cmdTT");
+                sFilter = sTo;
+                w.Click("cmdTo");
+                w.Type("txtDescription", "Reissue");
+            };
+            Fill();
             return w;
         }
 
         [Fact]
         public void DeletedNumberOfTheTemplateIsReusedBySave()
         {
-            using (WindowDriver w = NewOfNumberedType(out TestData.Project p))
+            using (WindowDriver w = NewOfNumberedType(out TestData.Project p, out Action Fill))
             {
-                string sNo = p.OrderNo + "-T-007";
-                TestData.Execute(w.Tools, "INSERT INTO NGEN_GENERATED_NUMBERS (TEMPLATE_ID, GENERATED_NO, GENERATED_BY, GENERATED_ON, IS_DELETED) VALUES (@p0, @p1, 'admin', @p2, 1)", p.TemplateId, sNo, DateTime.Now);
+                string sNo = p.OrderNo + "-T-001";
+                w.Click("btnGenerateTrnNo");
+                w.Click("cmdSave");
+                w.Click("cmdDelete");
+                w.Click("cmdCreate");
+                Fill();
                 w.Click("mnuUseDeletedNos");
                 Assert.Equal(sNo, w.Get<TextBox>("txtTN").Text);
                 w.Click("cmdSave");
                 object oId = w.Query("SELECT TRANS_ID FROM TRANSMITTAL_MST WHERE TRANS_REF_NO = @p0", sNo).Rows[0][0];
-                Assert.Equal(new object[] { 0, oId }, w.Query("SELECT IS_DELETED, OBJECT_ID FROM NGEN_GENERATED_NUMBERS WHERE GENERATED_NO = @p0", sNo).Rows[0].ItemArray);
+                // only the number taken changes: the save runs no number updates of the Generate before
+                Assert.Equal(new object[] { sNo, 0, oId }, w.Query("SELECT GENERATED_NO, IS_DELETED, OBJECT_ID FROM NGEN_GENERATED_NUMBERS WHERE TEMPLATE_ID = @p0", p.TemplateId).Rows.Cast<DataRow>().Single().ItemArray);
             }
         }
 
         [Fact]
         public void WithoutDeletedNumbersTheNumberStaysEmpty()
         {
-            using (WindowDriver w = NewOfNumberedType(out _))
+            using (WindowDriver w = NewOfNumberedType(out _, out _))
             {
                 w.Click("mnuUseDeletedNos");
                 Assert.Equal("There are no deleted numbers for this numbering template.", w.Messages.Last());
