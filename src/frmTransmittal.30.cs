@@ -542,7 +542,6 @@ namespace Transmittal
             {
                 // The link names the next action: "Show" shows the bottom header details, "Hide" hides them.
                 bool bShow = lnkShowHide.Text.Equals("Show Header Details");
-                gpboxTransDetailsBottom.Visible = bShow;
                 lnkShowHide.Text = bShow ? "Hide Header Details" : "Show Header Details";
                 ShowHideHeaderDetails();
             }

@@ -112,10 +112,12 @@ namespace Transmittal
                 // "Show", the details are hidden, so the created-on label is hidden as well.
                 if (lnkShowHide.Text.Equals("Show Header Details"))//Show
                 {
+                    gpboxTransDetailsBottom.Visible = false;
                     lblCreatedOn.Visible = false;
                 }
                 else if (lnkShowHide.Text.Equals("Hide Header Details"))//Hide
                 {
+                    gpboxTransDetailsBottom.Visible = true;
                     // When the details are shown, the created-on label appears only if its Tag was
                     // set to "1".
                     if (lblCreatedOn.Tag != null && lblCreatedOn.Tag.ToString() == "1")
