@@ -863,6 +863,7 @@ namespace Transmittal
                     // Writes the id returned by the upload back into the row before the grid binds
                     // to it.
                     oDsFile.Tables[0].Rows[0]["FILE_ID"] = iFileID;
+                    oDsFile.Tables[0].Rows[0]["ORIGINAL_F_NAME"] = Path.GetFileName(sFileName);   // the list shows the stored file's name, not the path uploaded
                     oDsFile.AcceptChanges();
                     // Clearing DataSource first makes the tree rebind even though the view object
                     // doesn't change.
