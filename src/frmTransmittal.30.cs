@@ -160,6 +160,7 @@ namespace Transmittal
                     txtTN.Text = sNumber.Trim();
                     txtTN.ReadOnly = true;
                     iSavePending = 1;
+                    oDsUpdateNumGenFlag = null;   // the number updates queued by the last Generate are not this number's
                 }
             }
             catch (Exception ex)
@@ -541,7 +542,6 @@ namespace Transmittal
             {
                 // The link names the next action: "Show" shows the bottom header details, "Hide" hides them.
                 bool bShow = lnkShowHide.Text.Equals("Show Header Details");
-                gpboxTransDetailsBottom.Visible = bShow;
                 lnkShowHide.Text = bShow ? "Hide Header Details" : "Show Header Details";
                 ShowHideHeaderDetails();
             }
