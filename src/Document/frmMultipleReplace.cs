@@ -24,7 +24,7 @@ namespace Document
             iSubmittalId = iSubmittal;
             if (roDsFiles != null && roDsFiles.Tables.Count > 0)
                 foreach (DataRow r in roDsFiles.Tables[0].Rows)
-                    oRows.Rows.Add(GateDb.I(r["SUBMITTAL_FILE_ID"]), r.Table.Columns.Contains("ORIGINAL_F_NAME") ? r["ORIGINAL_F_NAME"].ToString() : string.Empty, null, null);
+                    oRows.Rows.Add(GateDb.I(r["FILE_ID"]), r["FILE_NAME"].ToString(), null, null);
             oGrid.DataSource = oRows;
             oGrid.ReadOnly = true;
             AddButton("Cancel", (s, e) => Close());

@@ -23,7 +23,7 @@ namespace Transmittal.Tests
         readonly string[] asNames = { "a.txt", "b.txt", "c.txt" };
         readonly HashSet<Form> oAnswered = new HashSet<Form>();
         TestData.Project p;
-        string sTo, sDocType, sFileAnswer, sFolderAnswer;
+        string sTo, sDocType, sDocNo, sFileAnswer, sFolderAnswer;
         Action<Form> ReplaceAnswer;
 
         WindowDriver Open()
@@ -36,10 +36,10 @@ namespace Transmittal.Tests
             sDocType = TestData.SubmittalDocType(w.Tools, out _);
             w.Answer = f =>
             {
-                if (f is GridDialog) return WindowDriver.Pick(f, f.Text == "Projects" ? p.OrderNo : f.Text == "Transmittal Types" ? p.TypeCode : sDocType);
-                if (f is frmSubmittalFileProperties || f is frmReplaceMultipleFiles)
+                if (f is GridDialog) return WindowDriver.Pick(f, f.Text == "Projects" ? p.OrderNo : f.Text == "Transmittal Types" ? p.TypeCode : f.Text == "Documents" ? sDocNo : sDocType);
+                if (f is frmSubmittalFileProperties || f is frmReplaceMultipleFiles || f is Document.DocForm)
                 {
-                    if (oAnswered.Add(f)) f.BeginInvoke(f is frmReplaceMultipleFiles ? ReplaceAnswer : x => { Press(x, "btnDocumentType"); Press(x, "btnOk"); }, f);
+                    if (oAnswered.Add(f)) f.BeginInvoke(!(f is frmSubmittalFileProperties) ? ReplaceAnswer : x => { Press(x, "btnDocumentType"); Press(x, "btnOk"); }, f);
                     return null;
                 }
                 if (sFileAnswer != null && WindowDriver.AnswerFileDialog(f, sFileAnswer)) return null;
@@ -49,7 +49,10 @@ namespace Transmittal.Tests
             return w;
         }
 
-        static void Press(Form f, string sButton) => ((Button)f.Controls.Find(sButton, true)[0]).PerformClick();
+        /// <summary>Clicks a button of a dialog, found by its name or its text.</summary>
+        static void Press(Form f, string sButton) => ((Button)Find(f, sButton)).PerformClick();
+
+        static Control Find(Control c, string s) => c.Name == s || c is Button && c.Text == s ? c : c.Controls.Cast<Control>().Select(x => Find(x, s)).FirstOrDefault(x => x != null);
 
         /// <summary>Clicks a tool strip item as a user can: only when it is enabled.</summary>
         static void Press(WindowDriver w, string sItem)
@@ -231,6 +234,26 @@ namespace Transmittal.Tests
                 w.Click("tsbViewWrenchDoc");
                 w.Click("tsbWrenchDocDetails");
                 Assert.Equal(new[] { "M_9271", "M_9277", "M_9277" }, w.Messages);
+            }
+        }
+
+        [Fact]
+        public void ReplaceExistingDocumentMakesTheCheckedFileTheChosenDocumentsNewVersion()
+        {
+            using (WindowDriver w = Open())
+            {
+                int iId = Create(w);
+                sDocNo = TestData.Unique("REPL-") + "-X";
+                int iDoc = TestData.Document(w.Tools, sDocNo, p.OrderId);
+                Press(w, "tsbEdit");
+                Grid(w).SetRowCellValue(1, "CHK", 1);
+                ReplaceAnswer = f => { Press(f, "Pick document..."); Press(f, "Replace"); f.Close(); };
+                Press(w, "tsbRegister");
+                Press(w, "tsbReplaceExistingDocument");
+                DataRow r = w.Query("SELECT D.VERSION_NO, D.FILE_ID, F.VAULT_PATH FROM DOC_INFO D JOIN FILE_INDEX F ON F.FILE_ID = D.FILE_ID WHERE D.IDOC_ID = @p0", iDoc).Rows[0];
+                object oFileId = w.Query("SELECT D.SUBMITTAL_FILE_ID FROM SUBMITTAL_DET D JOIN FILE_INDEX F ON F.FILE_ID = D.SUBMITTAL_FILE_ID WHERE D.SUBMITTAL_ID = @p0 AND F.ORIGINAL_F_NAME = 'b.txt'", iId).Rows[0][0];
+                Assert.Equal(new object[] { 2, oFileId, "first b.txt" }, new[] { r[0], r[1], File.ReadAllText(r[2].ToString()) });
+                Assert.Equal(new[] { "M_9271" }, w.Messages);
             }
         }
     }
