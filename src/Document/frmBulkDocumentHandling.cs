@@ -11,7 +11,7 @@ namespace Document
 {
     /// <summary>
     /// Registers several documents at once: from files picked on disk (ShowWindow) or from the files of a submittal
-    /// (constructor with the submittal's rows: SUBMITTAL_FILE_ID, ORIGINAL_F_NAME). Number, title and revision are
+    /// (constructor with the submittal's rows: FILE_ID, FILE_NAME, ORDER_ID). Number, title and revision are
     /// edited in the grid; registered submittal files get their document (SUBMITTAL_DET.FILE_ID, REGISTERED_BY/ON).
     /// </summary>
     public class frmBulkDocumentHandling : DocForm
@@ -42,8 +42,9 @@ namespace Document
             if (roDsFiles != null && roDsFiles.Tables.Count > 0)
                 foreach (DataRow r in roDsFiles.Tables[0].Rows)
                 {
-                    int iFile = GateDb.I(r.Table.Columns.Contains("SUBMITTAL_FILE_ID") ? r["SUBMITTAL_FILE_ID"] : r["FILE_ID"]);
-                    string sName = r.Table.Columns.Contains("ORIGINAL_F_NAME") ? r["ORIGINAL_F_NAME"].ToString() : string.Empty;
+                    int iFile = GateDb.I(r["FILE_ID"]);
+                    string sName = r["FILE_NAME"].ToString();
+                    iOrderId = GateDb.I(r["ORDER_ID"]);
                     string sNo = r.Table.Columns.Contains("DOC_NO") && GateDb.N(r["DOC_NO"]) != null ? r["DOC_NO"].ToString() : Path.GetFileNameWithoutExtension(sName);
                     oRows.Rows.Add(sName, iFile, iFile, sNo, string.Empty, sExplExternalRevNo.Length > 0 ? sExplExternalRevNo : "0", null);
                 }

@@ -256,5 +256,31 @@ namespace Transmittal.Tests
                 Assert.Equal(new[] { "M_9271" }, w.Messages);
             }
         }
+
+        [Fact]
+        public void RegisterNewDocumentShowsTheCheckedFilesAndRegistersThemInTheSubmittalsOrder()
+        {
+            using (WindowDriver w = Open())
+            {
+                int iId = Create(w);
+                Press(w, "tsbEdit");
+                Grid(w).SetRowCellValue(0, "CHK", 1);
+                Grid(w).SetRowCellValue(2, "CHK", 1);
+                string sPfx = TestData.Unique("REG-"), sShown = null;
+                ReplaceAnswer = f =>
+                {
+                    DataGridViewRow[] aRows = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().ToArray();
+                    sShown = string.Join(" ", aRows.Select(x => x.Cells["FILE_PATH"].FormattedValue + ":" + x.Cells["DOC_NO"].FormattedValue));
+                    foreach (DataGridViewRow x in aRows) x.Cells["DOC_NO"].Value = sPfx + x.Cells["DOC_NO"].Value;
+                    Press(f, "Register");
+                    f.Close();
+                };
+                Press(w, "tsbRegister");
+                Press(w, "tsbRegisterNewDocument");
+                Assert.Equal("a.txt:a c.txt:c", sShown);
+                Assert.Equal(new[] { sPfx + "a:a.txt:" + p.OrderId, sPfx + "c:c.txt:" + p.OrderId }, w.Query("SELECT D.DOC_NO, F.ORIGINAL_F_NAME, D.ORDER_ID FROM DOC_INFO D JOIN FILE_INDEX F ON F.FILE_ID = D.FILE_ID"
+                    + " JOIN SUBMITTAL_DET S ON S.FILE_ID = D.FILE_ID WHERE S.SUBMITTAL_ID = @p0 ORDER BY 1", iId).Rows.Cast<DataRow>().Select(x => x[0] + ":" + x[1] + ":" + x[2]));
+            }
+        }
     }
 }
