@@ -13,9 +13,10 @@ namespace Nucleus_GateWay
 {
     /// <summary>
     /// Mail gateway. SendMail composes one mail per INPUT_MAIN row (internal recipients by login, external by
-    /// address, attachments by document), keeps it in the outbox of this process under a MAIL_ID and sends it
-    /// through the SMTP server of SYS_CONFIG. SendReceiveMail sends the outbox mails named by MAIL_ID that are not
-    /// sent yet; SENDMAILBULKASYN sends every unsent mail of a BATCH_MAIL_ID.
+    /// address, attachments by document, a submittal's files when OPERATION_ID is SUBMITTAL_WITH_ATTACHMENTS), keeps
+    /// it in the outbox of this process under a MAIL_ID and sends it through the SMTP server of SYS_CONFIG.
+    /// SendReceiveMail sends the outbox mails named by MAIL_ID that are not sent yet; SENDMAILBULKASYN sends every
+    /// unsent mail of a BATCH_MAIL_ID.
     /// </summary>
     public class cMail
     {
@@ -146,8 +147,16 @@ namespace Nucleus_GateWay
                     ? GateDb.Get(oTools, ref sErr, "SELECT FILE_ID, ORIGINAL_F_NAME FROM FILE_INDEX WHERE FILE_ID = {0}", GateDb.I(r["IDOC_ID"]))
                     : GateDb.Get(oTools, ref sErr, "SELECT DI.FILE_ID, FI.ORIGINAL_F_NAME FROM DOC_INFO DI LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = {0}", GateDb.I(r["IDOC_ID"]));
                 if (oDoc == null || oDoc.Rows.Count == 0) continue;
-                string sPath = GateDb.FilePath(oTools, GateDb.I(oDoc.Rows[0][0]), ref sErr);
-                if (sPath.Length > 0 && System.IO.File.Exists(sPath)) oMsg.Attachments.Add(new Attachment(sPath) { Name = GateDb.N(oDoc.Rows[0][1]) != null ? oDoc.Rows[0][1].ToString() : System.IO.Path.GetFileName(sPath) });
+                Attach(oMsg, oDoc.Rows[0]);
+            }
+            // a submittal's mail with attachments (cSubmittal.SendSubmittalMail) carries the submittal's files
+            if (GateDb.I(oMain["OBJECT_TYPE"]) == (int)global::Shared.NucleusEnumerators.Document.OBJECTS.SUBMITTAL
+                && GateDb.I(oMain["OPERATION_ID"]) == (int)global::Shared.NucleusEnumerators.Mail.MailOperations.SUBMITTAL_WITH_ATTACHMENTS)
+            {
+                DataTable oFiles = GateDb.Get(oTools, ref sErr, "SELECT FI.FILE_ID, FI.ORIGINAL_F_NAME FROM SUBMITTAL_DET SD INNER JOIN FILE_INDEX FI ON FI.FILE_ID = SD.SUBMITTAL_FILE_ID"
+                    + " WHERE SD.SUBMITTAL_ID = {0} ORDER BY SD.SUBMITTAL_FILE_ID", GateDb.I(oMain["OBJECT_ID"]));
+                if (oFiles == null) throw new Exception(sErr);
+                foreach (DataRow r in oFiles.Rows) Attach(oMsg, r);
             }
             lock (oOutbox)
             {
@@ -155,6 +164,14 @@ namespace Nucleus_GateWay
                 oOutbox[iMailId] = new OutMail { Message = oMsg, BatchId = GateDb.I(oMain["BATCH_MAIL_ID"]) };
                 return iMailId;
             }
+        }
+
+        /// <summary>Attaches the stored file of a row (FILE_ID, ORIGINAL_F_NAME) under its original name, when the vault holds it.</summary>
+        private void Attach(MailMessage oMsg, DataRow r)
+        {
+            string sErr = string.Empty;
+            string sPath = GateDb.FilePath(oTools, GateDb.I(r[0]), ref sErr);
+            if (sPath.Length > 0 && System.IO.File.Exists(sPath)) oMsg.Attachments.Add(new Attachment(sPath) { Name = GateDb.N(r[1]) != null ? r[1].ToString() : System.IO.Path.GetFileName(sPath) });
         }
 
         private static void AddRecipient(MailMessage oMsg, string sAddress, int iMode)

@@ -282,5 +282,18 @@ namespace Transmittal.Tests
                     + " JOIN SUBMITTAL_DET S ON S.FILE_ID = D.FILE_ID WHERE S.SUBMITTAL_ID = @p0 ORDER BY 1", iId).Rows.Cast<DataRow>().Select(x => x[0] + ":" + x[1] + ":" + x[2]));
             }
         }
+
+        [Fact]
+        public void SubmitMailsTheSubmittalsFilesAsAttachments()
+        {
+            using (WindowDriver w = Open())
+            using (SmtpSink oSink = new SmtpSink(w.Tools))
+            {
+                Create(w);
+                Press(w, "tsbSubmit");
+                string sData = oSink.WaitFor(1).Mails.Single().Data;
+                Assert.All(asNames, s => Assert.Contains("filename=" + s + "\r\n\r\n" + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("first " + s)), sData));
+            }
+        }
     }
 }
