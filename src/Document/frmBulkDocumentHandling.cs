@@ -70,8 +70,8 @@ namespace Document
             string sErr = string.Empty;
             foreach (DataRow r in oRows.Rows.Cast<DataRow>().Where(r => GateDb.I(r["IDOC_ID"]) <= 0))
             {
-                int iFileId = GateDb.I(r["FILE_ID"]) > 0 ? GateDb.I(r["FILE_ID"]) : Store(oTools, r["FILE_PATH"].ToString(), ref sErr);
-                int iDocId = iFileId < 0 ? -1 : Register(oTools, r["DOC_NO"].ToString(), r["DOC_DESCRIPTION"].ToString(), r["REV_NO_VALUE"].ToString(), iOrderId, iFileId, ref sErr);
+                int iFileId = GateDb.I(r["FILE_ID"]);
+                int iDocId = Register(oTools, r["DOC_NO"].ToString(), r["DOC_DESCRIPTION"].ToString(), r["REV_NO_VALUE"].ToString(), iOrderId, iFileId, ref sErr, r["FILE_PATH"].ToString());
                 if (iDocId < 0) { Fail(r["DOC_NO"] + ": " + sErr); return; }
                 r["IDOC_ID"] = iDocId;
                 if (iSubmittalId > 0 && GateDb.I(r["SUBMITTAL_FILE_ID"]) > 0)
