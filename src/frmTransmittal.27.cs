@@ -385,6 +385,7 @@ namespace Transmittal
                         gcTransDocs.DataSource = oDsEmpty.Tables[0].DefaultView;
                 }
                 oDtTransDocs = new DataTable();
+                oDS = null;
                 xtlReport.DataSource = null;
                 xtlAttachment.DataSource = null;
                 xtlReport.ClearNodes();

@@ -47,14 +47,14 @@ namespace Transmittal
                 + " WHERE TDD.TRANS_ID = " + iTransId.ToString() + " ORDER BY TDD.SL_NO";
         }
 
-        /// <summary>Current revisions of documents (IDOC_IDs, comma separated) with the columns of the document grid (those of GetTransmittalDocDetailsQuery).</summary>
+        /// <summary>Current revisions of documents (IDOC_IDs, comma separated) with the columns of the document grid (those of GetTransmittalDocDetailsQuery, of the same types).</summary>
         private string GetNewDocRowsQuery(string sDocIds)
         {
             return "*,SELECT DI.IDOC_ID, DI.INT_REV_NO, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.REV_NO_VALUE, DI.REV_NO_VALUE AS USER_REV_NO, DI.USER_REV_NO_VALUE, DI.VERSION_NO, DI.DOC_STATUS, '' AS DOC_STATUS_DESC,"
                 + " 1 AS COPIES, '' AS REMARKS, DI.SHEET_NO, DI.SHEET_SIZE, DI.NO_OF_SHEETS, DSM.SHT_DESC AS SHEET_DESC, DI.APR_REQ_CODE, DI.INT_APPR_STATUS_CODE AS APP_STAT_CODE_CLIENT,"
                 + " DI.INT_APPR_STATUS_CODE, DI.CLIENT_DOC_NO, DI.VENDOR_DOC_NO, DI.USER_REV_NO_STATUS, ISNULL(DI.USER_REV_NO_STATUS,0) AS IS_LCS_USER_REV_NO_OVERRIDEN, DI.OVERRIDEN_BY,"
                 + " DI.USER_REV_SERIES_ID, DI.USER_REV_NO_INDEX, DI.REV_SERIES_ID, DI.EXPECTED_RCPT_DATE, DI.FILE_ID, FI.ORIGINAL_F_NAME, DI.EXT_AGENCY_TRN_NO, DI.EXT_AGENCY_TRN_RCPT_DATE, DI.ORDER_ID,"
-                + " NULL AS PRINT_SIZE, NULL AS EXPECTED_RECEIVE_BACK_DATE, NULL AS LAST_EDITED_BY, NULL AS LAST_EDITED_ON, NULL AS ORIGIN_TYPE, NULL AS ORIGIN_NAME,"
+                + " NULL AS PRINT_SIZE, CAST(NULL AS DATETIME) AS EXPECTED_RECEIVE_BACK_DATE, NULL AS LAST_EDITED_BY, CAST(NULL AS DATETIME) AS LAST_EDITED_ON, NULL AS ORIGIN_TYPE, NULL AS ORIGIN_NAME,"
                 + " NULL AS PREV_REV_NO_VALUE, NULL AS PREV_REL_REV_NO, NULL AS PREV_CLIENT_APPROVAL_STATUS_CODE, NULL AS PREV_CLIENT_CODE"
                 + " FROM DOC_INFO DI LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID LEFT JOIN DOC_SIZE_MSTR DSM ON DSM.SHT_SIZE = DI.SHEET_SIZE"
                 + " WHERE DI.IDOC_ID IN (" + sDocIds + ")";

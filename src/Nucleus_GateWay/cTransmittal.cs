@@ -168,7 +168,8 @@ namespace Nucleus_GateWay
                     lsSql.Add(GateDb.Q("UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 1, RELEASED_ON = {0}, RELEASED_BY = {1} WHERE TRANS_ID = {2}", oRelOn, oTools.LoginName, iTransId));
                     // each document keeps its previous revision and approval code on the transmittal, then takes the
                     // transmittal's next revision and life-cycle status; its queue entry is sent and the releasing user's
-                    // open routing of the queue entry's workflow run is completed
+                    // open routing of the queue entry's workflow run is completed, unless the window routes it on (a General
+                    // transmittal's line marked Route On Release)
                     lsSql.Add(GateDb.Q("UPDATE TRANS_DOC_DET SET PREV_REV_NO_VALUE = COALESCE(NULLIF(DI.USER_REV_NO_VALUE,''), DI.REV_NO_VALUE), PREV_CLIENT_APPROVAL_STATUS_CODE = DI.APP_STAT_CODE FROM DOC_INFO DI WHERE DI.IDOC_ID = TRANS_DOC_DET.IDOC_ID AND TRANS_DOC_DET.TRANS_ID = {0}", iTransId));
                     lsSql.Add(GateDb.Q("UPDATE DOC_INFO SET PREV_TRANS_ID = CASE WHEN CUR_TRANS_ID = {0} THEN PREV_TRANS_ID ELSE CUR_TRANS_ID END, CUR_TRANS_ID = {0}, RELEASED_BY = {1}, RELEASED_ON = {2},"
                         + " USER_REV_NO_VALUE = COALESCE(NULLIF(TDD.USER_REV_NO_VALUE,''), DOC_INFO.USER_REV_NO_VALUE), LCS_USER_REV_NO = COALESCE(NULLIF(TDD.USER_REV_NO_VALUE,''), DOC_INFO.LCS_USER_REV_NO),"
@@ -176,7 +177,8 @@ namespace Nucleus_GateWay
                         + " WHERE TDD.IDOC_ID = DOC_INFO.IDOC_ID AND TDD.TRANS_ID = {0}", iTransId, oTools.LoginName, oRelOn));
                     lsSql.Add(GateDb.Q("UPDATE TRANS_QUEUE SET STATUS = 2 WHERE QUEUE_ID IN (SELECT QUEUE_ID FROM TRANS_DOC_DET WHERE TRANS_ID = {0})", iTransId));
                     lsSql.Add(GateDb.Q("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE STATUS = 0 AND SENT_TO = {1} AND RUN_ID IN (SELECT TQ.RUN_ID FROM TRANS_QUEUE TQ"
-                        + " INNER JOIN TRANS_DOC_DET TDD ON TDD.QUEUE_ID = TQ.QUEUE_ID WHERE TDD.TRANS_ID = {0})", iTransId, oTools.LoginName));
+                        + " INNER JOIN TRANS_DOC_DET TDD ON TDD.QUEUE_ID = TQ.QUEUE_ID INNER JOIN TRANSMITTAL_MST TM ON TM.TRANS_ID = TDD.TRANS_ID"
+                        + " WHERE TDD.TRANS_ID = {0} AND NOT (TM.TRANS_CATEGORY = {2} AND COALESCE(TDD.ROUTE_ON_RELEASE,0) = 1))", iTransId, oTools.LoginName, (int)global::Shared.Enumerators.TransType.General));
                     break;
                 case Ops.RemoveDocuments:
                     foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))

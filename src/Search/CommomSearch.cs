@@ -36,7 +36,8 @@ namespace Search
         /// <summary>
         /// Transmittal types with the projects (ORDER_TRANSMITTAL_TYPES) and life-cycle statuses (ORDER_LCS) they are set up
         /// for, of project sOrderId, or of all projects (and types of none) when sOrderId is not a project: a row picks all three.
-        /// Without the intermediate window (bShowIntermediateUI off) the rows found are returned, those of sTransCode when set.
+        /// Without the intermediate window (bShowIntermediateUI off) the row found is returned, of sTransCode when set, and
+        /// none when several are found (the type is not picked for the user).
         /// </summary>
         public int Get_TransType(string sOrderId, ref DataSet roDs, ref string rsErr)
         {
@@ -47,7 +48,8 @@ namespace Search
             if (!bShowIntermediateUI && oDt != null)
             {
                 DataTable oOne = oDt.Clone();
-                foreach (DataRow r in oDt.Select(sTransCode.Length > 0 ? "TRANS_CODE = '" + sTransCode.Replace("'", "''") + "'" : string.Empty)) oOne.ImportRow(r);
+                DataRow[] oRows = oDt.Select(sTransCode.Length > 0 ? "TRANS_CODE = '" + sTransCode.Replace("'", "''") + "'" : string.Empty);
+                if (oRows.Length == 1) oOne.ImportRow(oRows[0]);
                 return Result(oOne, ref roDs);
             }
             return Pick("Transmittal Types", oDt, false, ref roDs);

@@ -47,10 +47,13 @@ namespace Workflow
                         + " WHERE WL.WF_TEAM_ID = {1} AND WL.SOURCE_STAGE_ID = {2} AND WL.LINK_TYPE = 0", GateDb.I(r["RUN_ID"]), GateDb.I(r["WF_TEAM_ID"]), GateDb.I(r["SENT_TO_STAGE_ID"]));
                     if (oNext == null) { oErr.Rows.Add(iObjectId, null, null, sErr); continue; }
                     int iSub = 0;
+                    // the next stage's users share one new routing id (unique over all runs), each with its sub id
+                    DataTable oId = GateDb.Get(oTools, ref sErr, "SELECT COALESCE(MAX(ROUTING_ID),0) + 1 FROM WF_RUN_ROUTING_HISTORY");
+                    if (oId == null) { oErr.Rows.Add(iObjectId, null, null, sErr); continue; }
                     foreach (DataRow n in oNext.Rows)
                         lsSql.Add(GateDb.Q("INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, STATUS, ROUTE_SUB_TYPE, SENT_BY, SENT_DATE)"
-                            + " SELECT {0}, COALESCE(MAX(ROUTING_ID),0) + 1, {1}, {2}, {3}, 0, {4}, {5}, {6} FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = {0}",
-                            GateDb.I(r["RUN_ID"]), ++iSub, n["LOGIN_NAME"].ToString(), GateDb.I(n["DESTINATION_STAGE_ID"]), (int)RouteActionType.Normal, oTools.LoginName, DateTime.Now));
+                            + " VALUES ({0}, {7}, {1}, {2}, {3}, 0, {4}, {5}, {6})",
+                            GateDb.I(r["RUN_ID"]), ++iSub, n["LOGIN_NAME"].ToString(), GateDb.I(n["DESTINATION_STAGE_ID"]), (int)RouteActionType.Normal, oTools.LoginName, DateTime.Now, GateDb.I(oId.Rows[0][0])));
                     if (GateDb.Exec(oTools, lsSql, ref sErr) != 1) { oErr.Rows.Add(iObjectId, null, null, sErr); continue; }
                     iDone++;
                 }

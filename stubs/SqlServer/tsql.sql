@@ -6,6 +6,9 @@ CREATE EXTENSION IF NOT EXISTS citext;  -- for columns compared without regard t
 CREATE OR REPLACE FUNCTION tsql_concat(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1 || $2';
 CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = tsql_concat);
 
+-- the DATETIME type (CAST(NULL AS DATETIME))
+CREATE DOMAIN datetime AS timestamp;
+
 CREATE OR REPLACE FUNCTION isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
 CREATE OR REPLACE FUNCTION getdate() RETURNS timestamp LANGUAGE sql VOLATILE AS 'SELECT clock_timestamp()::timestamp(3)';
 -- STUFF(s, start, length, insert)

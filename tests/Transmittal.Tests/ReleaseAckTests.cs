@@ -43,11 +43,16 @@ namespace Transmittal.Tests
                 string sTo = TestData.User(w.Tools, "To user"), sFilter = null, sSearch = TestData.Unique("S");
                 TestData.Project p = TestData.ProjectWithType(w.Tools, 1, sTo);
                 int[] aDoc = Enumerable.Range(1, 3).Select(i => TestData.Document(w.Tools, sSearch + "-" + i, p.OrderId)).ToArray();
+                // the third document waits for the user at the first stage of a two-stage workflow (its queue entry): the release
+                // routes it on to the next stage's user (Route On Release); its routing id + 1 is the first document's
+                string sNext = TestData.User(w.Tools, "Next stage user");
+                int iRun = Convert.ToInt32(w.Query("SELECT RUN_ID FROM TRANS_QUEUE WHERE QUEUE_ID = @p0", TestData.QueueEntry(w.Tools, aDoc[2], 1, "admin")).Rows[0][0]);
                 int iQueue = TestData.QueueEntry(w.Tools, aDoc[0], 1, "admin");
-                // the third document's workflow waits for the user: the release routes it on (Route On Release)
-                int iRun = Convert.ToInt32(w.Query("INSERT INTO WF_RUN (OBJECT_ID, OBJECT_TYPE) VALUES (@p0, 'DOC') RETURNING RUN_ID", aDoc[2]).Rows[0][0]);
-                TestData.Execute(w.Tools, "INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, ROUTING_ID, ROUTING_SUB_ID, SENT_TO, STATUS, ROUTE_SUB_TYPE) VALUES (@p0, @p0, 1, 'admin', 0, 0)", iRun);
+                TestData.Execute(w.Tools, "INSERT INTO WF_RUN (RUN_ID, OBJECT_ID, OBJECT_TYPE, WF_TEAM_ID) VALUES (@p0, @p1, 'DOC', @p0)", iRun, aDoc[2]);
+                TestData.Execute(w.Tools, "UPDATE WF_RUN_ROUTING_HISTORY SET SENT_TO_STAGE_ID = 1 WHERE RUN_ID = @p0", iRun);
                 TestData.Execute(w.Tools, "INSERT INTO WF_RUN_STAGE_STATUS (RUN_ID, ROUTING_ID, STAGE_ID, STATUS) VALUES (@p0, @p0, 1, 0)", iRun);
+                TestData.Execute(w.Tools, "INSERT INTO WF_TEAM_LINK_DET (WF_TEAM_ID, SOURCE_STAGE_ID, DESTINATION_STAGE_ID, LINK_TYPE) VALUES (@p0, 1, 2, 0)", iRun);
+                TestData.Execute(w.Tools, "INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES (@p0, 2, @p1)", iRun, sNext);
                 // the documents' type brings no recipients: the ones picked are kept (No to M_17488)
                 w.Answer = f => f is GridDialog ? WindowDriver.Pick(f, sFilter) : w.Messages.LastOrDefault() == "M_17488" ? DialogResult.No : DialogResult.Yes;
                 w.Get<ComboBox>("cboTC").SelectedValue = 1;
@@ -85,7 +90,9 @@ namespace Transmittal.Tests
                     Assert.Equal(new object[] { "B", "B", p.LcsCode, iTransId }, w.Query("SELECT USER_REV_NO_VALUE, LCS_USER_REV_NO, LCS_CODE, CUR_TRANS_ID FROM DOC_INFO WHERE IDOC_ID = @p0", iDocId).Rows[0].ItemArray);
                 Assert.Equal(new object[] { "A", "A", "A" }, w.Query("SELECT PREV_REV_NO_VALUE FROM TRANS_DOC_DET WHERE TRANS_ID = @p0", iTransId).Rows.Cast<DataRow>().Select(r => r[0]));
                 Assert.Equal(2, w.Query("SELECT STATUS FROM TRANS_QUEUE WHERE QUEUE_ID = @p0", iQueue).Rows[0][0]);
-                Assert.Equal(1, w.Query("SELECT STATUS FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = @p0", iRun).Rows[0][0]);
+                Assert.Equal(new[] { "admin/1/1", sNext + "/2/0" }, w.Query("SELECT SENT_TO, SENT_TO_STAGE_ID, STATUS FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = @p0 ORDER BY ROUTING_ID", iRun)
+                    .Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1] + "/" + r[2]));
+                Assert.Equal(1, w.Query("SELECT STATUS FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = (SELECT RUN_ID FROM TRANS_QUEUE WHERE QUEUE_ID = @p0)", iQueue).Rows[0][0]);
                 Assert.Contains(oSink.WaitFor(2).Mails, m => m.Data.Contains("Subject: Transmittal " + w.Get<TextBox>("txtTN").Text + " (" + p.TypeCode + ") is released"));
             }
         }

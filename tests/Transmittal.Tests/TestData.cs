@@ -139,16 +139,23 @@ namespace Transmittal.Tests
         /// </summary>
         public static Project ProjectWithType(Tools oTools, int iCategory, params string[] saTeam)
         {
-            Project p = new Project { OrderNo = Unique("P"), TypeCode = Unique("TT"), LcsCode = Unique("L") };
-            p.LcsDesc = "Status " + p.LcsCode;
+            Project p = new Project { OrderNo = Unique("P") };
             p.OrderId = Convert.ToInt32(Query(oTools, "INSERT INTO ORDER_MASTER (ORDER_NO, ORDER_DESCRIPTION) VALUES (@p0, @p0) RETURNING ORDER_ID", p.OrderNo).Rows[0][0]);
-            p.TemplateId = Convert.ToInt32(Query(oTools, "INSERT INTO NGEN_TEMPLATE_MASTER (MODULE_ID, TEMPLATE_DESC, TEMPLATE_FORMAT) VALUES (23, @p0, '[PROJ_NO]-T-[SEQ:3]') RETURNING TEMPLATE_ID", "Numbers " + p.TypeCode).Rows[0][0]);
-            Execute(oTools, "INSERT INTO TRANSMITTAL_TYPE_MSTR (TRANS_CODE, TRANS_DESC, CATEGORY) VALUES (@p0, @p1, @p2)", p.TypeCode, "Type " + p.TypeCode, iCategory);
-            Execute(oTools, "INSERT INTO ORDER_TRANSMITTAL_TYPES (ORDER_ID, TRANS_TYPE_CODE, NUM_TEMPLATE_ID) VALUES (@p0, @p1, @p2)", p.OrderId, p.TypeCode, p.TemplateId);
-            Execute(oTools, "INSERT INTO LIFECYCLE_STATUS_MASTER (STATUS_CODE, STATUS_DESC, STATUS_TYPE) VALUES (@p0, @p1, 0)", p.LcsCode, p.LcsDesc);
-            Execute(oTools, "INSERT INTO ORDER_LCS (ORDER_ID, STATUS_CODE, TRANS_TYPE_CODE, STATUS_DESC) VALUES (@p0, @p1, @p2, @p3)", p.OrderId, p.LcsCode, p.TypeCode, p.LcsDesc);
+            p.TemplateId = Convert.ToInt32(Query(oTools, "INSERT INTO NGEN_TEMPLATE_MASTER (MODULE_ID, TEMPLATE_DESC, TEMPLATE_FORMAT) VALUES (23, @p0, '[PROJ_NO]-T-[SEQ:3]') RETURNING TEMPLATE_ID", "Numbers " + p.OrderNo).Rows[0][0]);
             foreach (string s in saTeam) Execute(oTools, "INSERT INTO ORDER_RES_GROUP (ORDER_ID, USER_GROUP_ID, LOGIN_NAME) VALUES (@p0, 1, @p1)", p.OrderId, s);
-            return p;
+            return OtherType(oTools, p, iCategory);
+        }
+
+        /// <summary>The project of p with another transmittal type of the category set up for it (p's numbering template, a life-cycle status of its own).</summary>
+        public static Project OtherType(Tools oTools, Project p, int iCategory)
+        {
+            Project t = new Project { OrderId = p.OrderId, OrderNo = p.OrderNo, TemplateId = p.TemplateId, TypeCode = Unique("TT"), LcsCode = Unique("L") };
+            t.LcsDesc = "Status " + t.LcsCode;
+            Execute(oTools, "INSERT INTO TRANSMITTAL_TYPE_MSTR (TRANS_CODE, TRANS_DESC, CATEGORY) VALUES (@p0, @p1, @p2)", t.TypeCode, "Type " + t.TypeCode, iCategory);
+            Execute(oTools, "INSERT INTO ORDER_TRANSMITTAL_TYPES (ORDER_ID, TRANS_TYPE_CODE, NUM_TEMPLATE_ID) VALUES (@p0, @p1, @p2)", t.OrderId, t.TypeCode, t.TemplateId);
+            Execute(oTools, "INSERT INTO LIFECYCLE_STATUS_MASTER (STATUS_CODE, STATUS_DESC, STATUS_TYPE) VALUES (@p0, @p1, 0)", t.LcsCode, t.LcsDesc);
+            Execute(oTools, "INSERT INTO ORDER_LCS (ORDER_ID, STATUS_CODE, TRANS_TYPE_CODE, STATUS_DESC) VALUES (@p0, @p1, @p2, @p3)", t.OrderId, t.LcsCode, t.TypeCode, t.LcsDesc);
+            return t;
         }
 
         /// <summary>A distribution list (DISTRIBUTION_LIST_MSTR) with users of a user type (0 To, 1 CC, 2 distribution); returns its code.</summary>

@@ -43,7 +43,8 @@ namespace Transmittal.Tests
         public void DocumentsAreAddedFromSearchAndSingleEditedRemovedAndSaved()
         {
             string sAnn = TestData.User(oTools, "Ann"), sBob = TestData.User(oTools, "Bob");
-            TestData.Project p = TestData.ProjectWithType(oTools, 1, sAnn, sBob);
+            // the project has two types of the category: the second one is picked
+            TestData.Project p = TestData.OtherType(oTools, TestData.ProjectWithType(oTools, 1, sAnn, sBob), 1);
             string sSearch = TestData.Unique("S"), sD1 = sSearch + "-1", sD2 = sSearch + "-2", sSingle = TestData.Unique("N");
             TestData.Document(oTools, sD1, p.OrderId);
             TestData.Document(oTools, sD2, p.OrderId);
@@ -63,11 +64,12 @@ namespace Transmittal.Tests
                     sFilter = a[1];
                     w.Click(a[0]);
                 }
-                // two documents from the search into the empty grid: no type picker; the recipients are kept (No to M_17488)
+                // two documents from the search into the empty grid: no type picker; the type, its status and the recipients are kept
                 lPickers.Clear();
                 sFilter = sSearch;
                 w.Click("cmdDocSearch");
                 Assert.Equal(new[] { "Documents" }, lPickers);
+                Assert.Equal(new[] { p.TypeCode, p.LcsDesc }, new[] { "txtTT", "txtLCS" }.Select(s => w.Get<TextBox>(s).Text));
                 Assert.Equal(new[] { sAnn, sBob }, new[] { "txtToUers", "txtCCUsers" }.Select(s => w.Get<Control>(s).Text.Split('(')[0]));
                 // Single Document: an empty number is refused and stores no file, then the document is registered
                 long lFiles = Convert.ToInt64(TestData.Query(oTools, "SELECT COUNT(*) FROM FILE_INDEX").Rows[0][0]);
@@ -101,6 +103,20 @@ namespace Transmittal.Tests
                 DataTable oDt = TestData.Query(oTools, "SELECT DI.DOC_NO, TDD.COPIES, TDD.PRINT_SIZE, TDD.REMARKS FROM TRANS_DOC_DET TDD INNER JOIN DOC_INFO DI ON DI.IDOC_ID = TDD.IDOC_ID WHERE TDD.TRANS_ID = @p0 ORDER BY TDD.SL_NO", iTrans);
                 Assert.Equal(new[] { sD1 + ":3:A3:for review", sSingle + ":1::" }, oDt.Rows.Cast<DataRow>().Select(r => string.Join(":", r.ItemArray)));
                 Assert.Equal(new[] { sAnn + ":0", sBob + ":1" }, TestData.Query(oTools, "SELECT USER_ID, TO_CC_DL FROM TRANS_TO_CC_DL_DET WHERE TRANS_ID = @p0 ORDER BY TO_CC_DL", iTrans).Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
+                Assert.Equal(new object[] { p.TypeCode, p.LcsCode }, TestData.Query(oTools, "SELECT TRANS_TYPE_CODE, LCS_CODE FROM TRANSMITTAL_MST WHERE TRANS_ID = @p0", iTrans).Rows[0].ItemArray);
+                // Edit after the save: a remark changed and saved
+                w.Click("btnEdit");
+                gv.SetRowCellValue(Select(gv, sSingle), "REMARKS", "edited");
+                w.Click("cmdSave");
+                Assert.Equal(new[] { "M_4240", "M_4240" }, w.Messages.SkipWhile(m => m != "M_4240"));
+                Assert.Equal("edited", TestData.Query(oTools, "SELECT TDD.REMARKS FROM TRANS_DOC_DET TDD INNER JOIN DOC_INFO DI ON DI.IDOC_ID = TDD.IDOC_ID WHERE TDD.TRANS_ID = @p0 AND DI.DOC_NO = @p1", iTrans, sSingle).Rows[0][0]);
+                // Clear, then Create: the next transmittal starts with no document
+                w.Click("cmdClear");
+                w.Click("cmdCreate");
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.TypeCode) : DialogResult.Yes;
+                w.Click("cmdTT");
+                Assert.Equal(p.TypeCode, w.Get<TextBox>("txtTT").Text);
+                Assert.Equal(0, w.Get<GridView>("gvTransmittalDocs").RowCount);
             }
         }
 
