@@ -476,6 +476,9 @@ namespace Transmittal
             xtlAttachment.DataSource = oDsTranAttach.Tables[0].DefaultView;
             xtlAttachment.KeyFieldName = "FILE_ID";
             xtlAttachment.Enabled = true;
+            // The attachment group is sized for its rows as the display of a transmittal sizes it.
+            nbgTransmittalAttachments.GroupClientHeight = xtlAttachment.Nodes.Count > 1 ? 73 : 52;
+            AutoAdjustHegihtBasedOnExpandedandCollpsed();
         }
 
         /// <summary>File id of the attachment selected in the list, -1 when none.</summary>

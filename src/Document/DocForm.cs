@@ -49,9 +49,15 @@ namespace Document
             if (oDup.Rows.Count > 0) { rsErr = "Document " + sDocNo + " already exists."; return -1; }
             if (iFileId <= 0 && sFilePath.Length > 0 && (iFileId = Store(oTools, sFilePath, ref rsErr)) < 0) return -1;
             int iDocId = GateDb.NextId(oTools, "NEXT_DOC_ID", "SYS_COUNTERS", ref rsErr);
-            GateDb.Stmt sSql = GateDb.Q("INSERT INTO DOC_INFO (IDOC_ID, INT_REV_NO, VERSION_NO, DOC_NO, DOC_DESCRIPTION, REV_NO_VALUE, ORDER_ID, FILE_ID, DOC_STATUS, CREATED_BY, CREATED_ON)"
-                + " VALUES ({0},0,1,{1},{2},{3},{4},{5},0,{6},{7})", iDocId, sDocNo.Trim(), sTitle, sRevNo, iOrderId > 0 ? (object)iOrderId : null, iFileId > 0 ? (object)iFileId : null, oTools.LoginName, DateTime.Now);
-            return GateDb.Exec(oTools, new List<GateDb.Stmt> { sSql }, ref rsErr) == 1 ? iDocId : -1;
+            // The windows join DOC_INFO.GENO_KEY to GENEALOGY and read REVISION_NO (the INT_REV_NO) of a versioned document:
+            // the document goes into its project's genealogy (GENEALOGY_STRING the order number), made on first use.
+            DataTable oOrder = GateDb.Get(oTools, ref rsErr, "SELECT ORDER_NO FROM ORDER_MASTER WHERE ORDER_ID = {0}", iOrderId);
+            if (oOrder == null) return -1;
+            string sGeno = oOrder.Rows.Count > 0 ? oOrder.Rows[0][0].ToString() : string.Empty;
+            GateDb.Stmt sGenoSql = GateDb.Q("INSERT INTO GENEALOGY (GENEALOGY_STRING) SELECT {0} WHERE NOT EXISTS (SELECT 1 FROM GENEALOGY WHERE GENEALOGY_STRING = {1})", sGeno, sGeno);
+            GateDb.Stmt sSql = GateDb.Q("INSERT INTO DOC_INFO (IDOC_ID, INT_REV_NO, REVISION_NO, VERSION_NO, DOC_NO, DOC_DESCRIPTION, REV_NO_VALUE, ORDER_ID, FILE_ID, DOC_STATUS, CREATED_BY, CREATED_ON, GENO_KEY)"
+                + " VALUES ({0},0,0,1,{1},{2},{3},{4},{5},0,{6},{7},(SELECT MIN(GENO_KEY) FROM GENEALOGY WHERE GENEALOGY_STRING = {8}))", iDocId, sDocNo.Trim(), sTitle, sRevNo, iOrderId > 0 ? (object)iOrderId : null, iFileId > 0 ? (object)iFileId : null, oTools.LoginName, DateTime.Now, sGeno);
+            return GateDb.Exec(oTools, new List<GateDb.Stmt> { sGenoSql, sSql }, ref rsErr) == 1 ? iDocId : -1;
         }
 
         /// <summary>Puts a local file into the vault and FILE_INDEX; its FILE_ID, or -1 with rsErr.</summary>

@@ -158,18 +158,15 @@ namespace Transmittal.Tests
             }
         }
 
-        /// <summary>A project with one transmittal type and a document of it with a stored file; returns the document's id.</summary>
+        /// <summary>A project with one transmittal type and a document of it with a file, registered as Single Document registers it; returns the document's id.</summary>
         static int ProjectDocument(Shared.Tools oTools, out TestData.Project p, out string sFileName)
         {
             p = TestData.ProjectWithType(oTools, 3);
-            int iGeno = Convert.ToInt32(TestData.Query(oTools, "INSERT INTO GENEALOGY (GENEALOGY_STRING) VALUES ('G') RETURNING GENO_KEY").Rows[0][0]);
             string sFile = Path.Combine(Path.GetTempPath(), TestData.Unique("doc") + ".txt");
             File.WriteAllText(sFile, "document");
             sFileName = Path.GetFileName(sFile);
-            int iDocId = TestData.NextId(oTools, "NEXT_DOC_ID", "SYS_COUNTERS");
-            TestData.Execute(oTools, "INSERT INTO DOC_INFO (IDOC_ID, DOC_NO, DOC_DESCRIPTION, INT_REV_NO, REV_NO_VALUE, DOC_STATUS, FILE_ID, ORDER_ID, GENO_KEY, CREATED_BY, CREATED_ON) VALUES (@p0, @p1, 'Drawing', 1, 'A', 1, @p2, @p3, @p4, 'admin', @p5)",
-                iDocId, TestData.Unique("DOC-"), TestData.StoredFile(oTools, sFile), p.OrderId, iGeno, DateTime.Now);
-            return iDocId;
+            return (int)typeof(Document.DocForm).GetMethod("Register", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { oTools, TestData.Unique("DOC-"), "Drawing", "A", p.OrderId, 0, string.Empty, sFile });
         }
 
         /// <summary>Opens the mail window as the program does (`mail`, document, project), types the recipients, presses OK.</summary>

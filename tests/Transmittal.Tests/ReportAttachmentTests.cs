@@ -274,6 +274,9 @@ namespace Transmittal.Tests
                 DataRow oDocRow = oDt.Select("IDOC_ID IS NOT NULL").Single();
                 Assert.Equal(w.Query("SELECT IDOC_ID, FILE_ID FROM DOC_INFO WHERE DOC_NO = @p0", sDoc).Rows[0].ItemArray, new[] { oDocRow["IDOC_ID"], oDocRow["FILE_ID"] });
                 Assert.Equal(2, xtlAttachment.Nodes.Count);
+                // the list has room for a row beside its scroll bars
+                ListView oList = xtlAttachment.Controls.OfType<ListView>().Single();
+                Assert.True(oList.ClientSize.Height - SystemInformation.HorizontalScrollBarHeight >= oList.GetItemRect(0).Height);
 
                 string sNewDoc = TestData.Unique("NEWDOC-");
                 w.Answer = f =>

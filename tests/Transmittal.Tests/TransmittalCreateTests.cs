@@ -45,6 +45,8 @@ namespace Transmittal.Tests
                 Assert.Equal(p.OrderNo + "-T-001", w.Get<TextBox>("txtTN").Text);
                 w.Click("cmdSave");
                 Assert.Equal(new[] { "M_4240" }, w.Messages);
+                Label lblCreatedOn = w.Get<Label>("lblCreatedOn");
+                Assert.True(TextRenderer.MeasureText(lblCreatedOn.Text, lblCreatedOn.Font).Width <= lblCreatedOn.Width, lblCreatedOn.Text);
                 DataTable oDt = w.Query("SELECT TM.TRANS_ID, TM.TRANS_TYPE_CODE, TM.TRANS_CATEGORY, TM.PROJECT_ID, TM.LCS_CODE, TM.TRANS_DESC, TM.REMARKS, TM.TRANS_STATUS, DLM.DIST_LIST_CODE"
                     + " FROM TRANSMITTAL_MST TM LEFT JOIN DISTRIBUTION_LIST_MSTR DLM ON DLM.DIST_LIST_ID = TM.DISTRIBUTION_LIST_ID WHERE TM.TRANS_REF_NO = @p0", p.OrderNo + "-T-001");
                 Assert.Equal(new object[] { p.TypeCode, 3, p.OrderId, p.LcsCode, "Drawings for review", "First issue", 0, sList }, oDt.Rows[0].ItemArray.Skip(1).ToArray());
