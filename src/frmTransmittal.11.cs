@@ -376,6 +376,9 @@ namespace Transmittal
                                 dr["NO_OF_COPIES"] = 0;
                         }
                     }
+                    // Without the circulation dialog the recipients keep their stored copies.
+                    else
+                        FillCirculationNumber(ref dsMParam);
                     // The XML root element takes its name from the table name, so the table is
                     // renamed to TS_Table0 before serialising.
                     if (dsMParam.Tables[0].TableName != "TS_Table0")
@@ -396,7 +399,7 @@ namespace Transmittal
                     string sXMLStr = string.Empty;
                     MemoryStream crStream = new MemoryStream();
                     // The circulation details are serialised the same way when that dataset has at
-                    // least one table.
+                    // least one table; the save stores them (CIRCULATION_GROUPS).
                     if (oDsGrp_Circulation_Dtls != null && oDsGrp_Circulation_Dtls.Tables.Count > 0)
                     {
                         oDsGrp_Circulation_Dtls.Tables[0].WriteXml(crStream);
@@ -566,6 +569,7 @@ namespace Transmittal
                                 {
                                     drTran["DISTRIBUTION_LIST_ID"] = txtDistributionList.Tag.ToString().Trim();
                                 }
+                                drTran["CIRCULATION_GROUPS"] = sXMLStr;
                                 dsTran.Tables["INPUT_MAIN"].Rows.Add(drTran);
 
                                 //details
@@ -1022,6 +1026,7 @@ namespace Transmittal
                                 drTran["CREATED_ON"] = sCreatedDate;
                                 drTran["LCS_CODE"] = txtLCS.Tag.ToString().Trim();
                                 drTran["REMARKS"] = txtTransRemarks.Text.ToString().Trim();
+                                drTran["CIRCULATION_GROUPS"] = sXMLStr;
                                 dsTran.Tables["INPUT_MAIN"].Rows.Add(drTran);
                                 DataSet dsArgs = new DataSet();
                                 string[] sqlQuary = new string[1];

@@ -31,7 +31,7 @@ namespace Nucleus_GateWay
             {
                 case Ops.Add:
                 case Ops.Update:
-                    roDs = GateDb.Schema(GateDb.T("INPUT_MAIN", "PROCESS_ID#,TRANS_ID#,TRANS_REF_NO,TRANS_CATEGORY#,TRANS_TYPE_CODE,PROJECT_ID,TRANS_DESC,CREATED_ON,LCS_CODE,REMARKS,DISTRIBUTION_LIST_ID"),
+                    roDs = GateDb.Schema(GateDb.T("INPUT_MAIN", "PROCESS_ID#,TRANS_ID#,TRANS_REF_NO,TRANS_CATEGORY#,TRANS_TYPE_CODE,PROJECT_ID,TRANS_DESC,CREATED_ON,LCS_CODE,REMARKS,DISTRIBUTION_LIST_ID,CIRCULATION_GROUPS"),
                         GateDb.T("INPUT_TRANS_MAIL_DETAILS_ADD", "PROCESS_ID#,LOGIN_NAME,USER_CATEGORY,NO_OF_COPIES,GROUP_TYPE,GROUP_ID"),
                         GateDb.T("INPUT_TRANS_MAIL_DETAILS_REMOVE", "PROCESS_ID#,LOGIN_NAME,USER_CATEGORY"),
                         GateDb.T("INPUT_TRANS_DOC_DETAILS_ADD", sDoc), GateDb.T("INPUT_TRANS_DOC_DETAILS_REMOVE", "PROCESS_ID#,IDOC_ID#"),
@@ -154,6 +154,7 @@ namespace Nucleus_GateWay
                     Details(oDs, oPid, iTransId, lsSql, false);
                     break;
                 case Ops.DELETE:
+                    lsSql.Add(Reopen(iTransId, 0));
                     foreach (string sTable in new[] { "TRANS_DOC_DET", "TRANS_TO_CC_DL_DET", "DISTRIBUTION_OPTION_TRANSMITTAL", "TRANSMITTAL_ATTACHMENT", "TRANS_ACK_ATTACHMENT" })
                         lsSql.Add(GateDb.Q("DELETE FROM " + sTable + " WHERE TRANS_ID = {0}", iTransId));
                     lsSql.Add(GateDb.Q("DELETE FROM CUSTOM_TRANSMITTAL_CHAR_DETAILS WHERE OBJECT_ID = {0} AND OBJECT_TYPE = {1}", iTransId, (int)global::Shared.NucleusEnumerators.Nucleus_Objects.MOD_TRANS));
@@ -180,7 +181,10 @@ namespace Nucleus_GateWay
                     break;
                 case Ops.RemoveDocuments:
                     foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))
+                    {
+                        lsSql.Add(Reopen(iTransId, GateDb.I(r["IDOC_ID"])));
                         lsSql.Add(GateDb.Q("DELETE FROM TRANS_DOC_DET WHERE TRANS_ID = {0} AND IDOC_ID = {1}", iTransId, GateDb.I(r["IDOC_ID"])));
+                    }
                     break;
                 case Ops.Transmittal_Acknowledge:
                     lsSql.Add(GateDb.Q("UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 2, ACKNOWLEDGE_BY = {0}, ACKNOWLEDGE_ON = {1}, ACK_REMARKS = {2}, ACK_REF = {3} WHERE TRANS_ID = {4}",
@@ -208,8 +212,21 @@ namespace Nucleus_GateWay
                 lsSql.Add(GateDb.Q("DELETE FROM TRANS_TO_CC_DL_DET WHERE TRANS_ID = {0} AND USER_ID = {1} AND TO_CC_DL = {2}", iTransId, Col(r, "LOGIN_NAME"), GateDb.I(r["USER_CATEGORY"])));
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_MAIL_DETAILS_ADD", oPid))
                 lsSql.Add(GateDb.Q("INSERT INTO TRANS_TO_CC_DL_DET (TRANS_ID, USER_ID, TO_CC_DL, NO_OF_COPIES) VALUES ({0},{1},{2},{3})", iTransId, Col(r, "LOGIN_NAME"), GateDb.I(r["USER_CATEGORY"]), NI(r["NO_OF_COPIES"])));
+            // the circulation groups as the window's dialog left them (the XML of their rows), in place of the stored ones
+            string sGroups = Col(GateDb.Rows(oDs, "INPUT_MAIN", oPid).First(), "CIRCULATION_GROUPS") as string;
+            if (!string.IsNullOrEmpty(sGroups))
+            {
+                DataSet oDsGroups = new DataSet();
+                oDsGroups.ReadXml(new System.IO.StringReader(sGroups));
+                lsSql.Add(GateDb.Q("DELETE FROM TRANS_TO_CC_DL_GRP_DET WHERE TRANS_ID = {0}", iTransId));
+                foreach (DataRow r in oDsGroups.Tables.Count > 0 ? oDsGroups.Tables[0].Select() : new DataRow[0])
+                    lsSql.Add(GateDb.Q("INSERT INTO TRANS_TO_CC_DL_GRP_DET (TRANS_ID, GROUP_CODE, NO_OF_COPIES) VALUES ({0},{1},{2})", iTransId, GateDb.I(r["GROUP_CODE"]), NI(Col(r, "NO_OF_COPIES"))));
+            }
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))
+            {
+                lsSql.Add(Reopen(iTransId, GateDb.I(r["IDOC_ID"])));
                 lsSql.Add(GateDb.Q("DELETE FROM TRANS_DOC_DET WHERE TRANS_ID = {0} AND IDOC_ID = {1}", iTransId, GateDb.I(r["IDOC_ID"])));
+            }
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_ADD", oPid))
                 lsSql.Add(GateDb.Q("INSERT INTO TRANS_DOC_DET (TRANS_ID, IDOC_ID, INT_REV_NO, SL_NO, DOC_NO, DOC_DESCRIPTION, REV_NO_VALUE, VERSION_NO, APR_REQ_CODE, DOC_STATUS,"
                     + " SHEET_NO, SHEET_SIZE, NO_OF_SHEETS, CLIENT_DOC_NO, VENDOR_DOC_NO, COPIES, REMARKS, PRINT_SIZE, USER_REV_SERIES_ID, USER_REV_NO_STATUS, USER_REV_NO_VALUE, USER_REV_NO_INDEX,"
@@ -220,6 +237,8 @@ namespace Nucleus_GateWay
                     iTransId, GateDb.I(r["IDOC_ID"]), NI(r["COPIES"]) ?? 1, Col(r, "REMARKS"), Col(r, "PRINT_SIZE"), NI(r["USER_REV_SERIES_ID"]), NI(r["USER_REV_NO_STATUS"]),
                     Col(r, "USER_REV_NO_VALUE"), NI(r["USER_REV_NO_INDEX"]), Col(r, "OVERRIDEN_BY"), NI(r["ROUTE_ON_RELEASE"]) ?? 0, Col(r, "INT_APPR_STATUS_CODE"),
                     GateDb.Date(r["EXPECTED_RCPT_DATE"]), GateDb.Date(r["EXPECTED_RECEIVE_BACK_DATE"]), oTools.LoginName, DateTime.Now));
+            // the queue entries now on the transmittal are taken (STATUS 1): no other transmittal takes them
+            lsSql.Add(GateDb.Q("UPDATE TRANS_QUEUE SET STATUS = 1 WHERE STATUS = 0 AND QUEUE_ID IN (SELECT QUEUE_ID FROM TRANS_DOC_DET WHERE TRANS_ID = {0})", iTransId));
             string sTransType = null;
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DISTRIBUTION_OPTION_REMOVE", oPid))
                 lsSql.Add(GateDb.Q("DELETE FROM DISTRIBUTION_OPTION_TRANSMITTAL WHERE TRANS_ID = {0} AND DOC_TYPE = {1}", iTransId, GateDb.I(r["DOC_TYPE"])));
@@ -240,6 +259,12 @@ namespace Nucleus_GateWay
                     lsSql.Add(GateDb.Q("UPDATE CUSTOM_TRANSMITTAL_CHAR_DETAILS SET " + g.Key + " = {0} WHERE OBJECT_ID = {1} AND OBJECT_TYPE = {2}",
                         string.Join(",", g.Select(r => r["CHAR_VALUE"].ToString())), iTransId, iObjType));
             }
+        }
+
+        /// <summary>Opens again (STATUS 0) the queue entries taken by the transmittal's lines (of one document, all when iDocId is 0) before they are removed; released ones (2) stay.</summary>
+        private static GateDb.Stmt Reopen(int iTransId, int iDocId)
+        {
+            return GateDb.Q("UPDATE TRANS_QUEUE SET STATUS = 0 WHERE STATUS = 1 AND QUEUE_ID IN (SELECT QUEUE_ID FROM TRANS_DOC_DET WHERE TRANS_ID = {0} AND {1} IN (0, IDOC_ID))", iTransId, iDocId);
         }
 
         private string TransType(DataSet oDs, object oPid, int iTransId)

@@ -75,7 +75,7 @@ namespace Utilities
 
         /// <summary>
         /// The recipients of the three boxes as rows LOGIN_NAME, USER_NAME, EXT_MAIL_ID, CC (0 To, 1 CC, 2 distribution),
-        /// NO_OF_COPIES, IS_WRENCH_USER (mail addresses only when bIncludeExternal: LOGIN_NAME and EXT_MAIL_ID are the
+        /// NO_OF_COPIES (empty), IS_WRENCH_USER (mail addresses only when bIncludeExternal: LOGIN_NAME and EXT_MAIL_ID are the
         /// address, IS_WRENCH_USER 0). 1, or -1 with rsErr (also when bToRequired and there is no To recipient).
         /// </summary>
         public int ValidateLoginAndMailId(ref DataSet roDs, string sTo, string sCc, string sDistribution, bool bToRequired, bool bIncludeExternal, ref string rsErr)
@@ -91,8 +91,8 @@ namespace Utilities
                 DataSet oDsList = null;
                 string sExternal = string.Empty;
                 if (ValidateLoginAndMailIdInList(asLists[i], ref oDsList, ref sExternal, i, asNames[i], false, ref rsErr) != 1) return -1;
-                foreach (DataRow oDr in oDsList.Tables[0].Rows) oDt.Rows.Add(oDr["LOGIN_NAME"], oDr["USER_NAME"], oDr["EXT_MAIL_ID"], i, 0, 1);
-                if (bIncludeExternal) foreach (string sMail in Split(sExternal)) oDt.Rows.Add(sMail, sMail, sMail, i, 0, 0);
+                foreach (DataRow oDr in oDsList.Tables[0].Rows) oDt.Rows.Add(oDr["LOGIN_NAME"], oDr["USER_NAME"], oDr["EXT_MAIL_ID"], i, null, 1);
+                if (bIncludeExternal) foreach (string sMail in Split(sExternal)) oDt.Rows.Add(sMail, sMail, sMail, i, null, 0);
             }
             if (bToRequired && oDt.Select("CC = 0").Length == 0)
             {

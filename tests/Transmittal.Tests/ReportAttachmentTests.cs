@@ -93,7 +93,7 @@ namespace Transmittal.Tests
                     Assert.Equal(sNo, oSheet.Cell("B1").GetString());
                     Assert.Equal(new DateTime(2026, 3, 14, 9, 30, 0), DateTime.Parse(oSheet.Cell("B2").GetString(), System.Globalization.CultureInfo.InvariantCulture));
                     Assert.Equal("To Person", oSheet.Cell("B3").GetString());
-                    Assert.Equal("Cc Person", oSheet.Cell("B4").GetString());
+                    Assert.Equal("Cc Person(1 copies)", oSheet.Cell("B4").GetString()); // the copies stored (TestData.Transmittal), kept by the save before the report
                     Assert.Equal(new[] { sDocA, "Description of " + sDocA, "A" }, new[] { oSheet.Cell("A7").GetString(), oSheet.Cell("B7").GetString(), oSheet.Cell("C7").GetString() });
                     Assert.Equal(new[] { sDocB, "Description of " + sDocB, "A" }, new[] { oSheet.Cell("A8").GetString(), oSheet.Cell("B8").GetString(), oSheet.Cell("C8").GetString() });
                     Assert.Equal("End", oSheet.Cell("A10").GetString());
@@ -311,30 +311,74 @@ namespace Transmittal.Tests
         }
 
         [Fact]
-        public void CirculationDetailsShowTheToAndCcUsersAndTheGroups()
+        public void CirculationCopiesOfUsersAndAGroupAreStoredShownAgainAndKeptByAnEditSave()
         {
             using (var w = new WindowDriver())
             {
-                string sTo = TestData.User(w.Tools, "Circ To"), sCc = TestData.User(w.Tools, "Circ Cc");
-                int iTransId = TestData.Transmittal(w.Tools, TestData.TransmittalType(w.Tools, 0), new[] { sTo }, new[] { sCc }, TestData.Unique("CDOC-"));
-                string sGroup = TestData.Unique("Group ");
+                string sTo1 = TestData.User(w.Tools, "Circ To"), sTo2 = TestData.User(w.Tools, "Circ To2"), sCc = TestData.User(w.Tools, "Circ Cc"), sGroup = TestData.Unique("Group ");
+                TestData.Project p = TestData.ProjectWithType(w.Tools, 3, sTo1, sTo2, sCc);
                 TestData.Execute(w.Tools, "INSERT INTO USER_GROUP_MSTR (GROUP_DESC) VALUES (@p0)", sGroup);
-                TestData.Execute(w.Tools, "INSERT INTO TRANS_TO_CC_DL_GRP_DET (TRANS_ID, GROUP_CODE, NO_OF_COPIES) SELECT @p0, GROUP_CODE, 2 FROM USER_GROUP_MSTR WHERE GROUP_DESC = @p1", iTransId, sGroup);
-                Open(w, iTransId);
+                var aCopies = new System.Collections.Generic.Dictionary<string, int> { { sTo1, 3 }, { sTo2, 1 }, { sCc, 2 } };
+                Func<Form, string, object> F = (f, s) => f.GetType().GetField(s, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+                Func<Form, string, DevExpress.XtraGrid.Views.Grid.GridView> View = (f, s) => (DevExpress.XtraGrid.Views.Grid.GridView)F(f, s);
                 string[] saUsers = null, saGroups = null;
-                w.Answer = f =>
+                // the dialog as the user leaves it: copies typed for the users, on the groups' tab the group added (User Groups) with its copies, OK
+                Func<Form, DialogResult?> Fill = f =>
+                {
+                    if (f is Utilities.frmGroupList g)
+                    {
+                        DataGridView oGrid = g.Controls.OfType<DataGridView>().First();
+                        oGrid.Rows.Cast<DataGridViewRow>().First(r => r.Cells[1].Value.ToString() == sGroup).Cells[0].Value = 1;
+                        g.Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        return null;
+                    }
+                    if (!(f is frmCircultionDetails) || f.Tag != null) return f is frmCircultionDetails ? null : (DialogResult?)DialogResult.Yes;
+                    f.Tag = "filled";
+                    var gv = View(f, "gridView");
+                    for (int i = 0; i < gv.RowCount; i++) gv.SetRowCellValue(i, "NO_OF_COPIES", aCopies[gv.GetDataRow(i)["LOGIN_NAME"].ToString()]);
+                    f.BeginInvoke((Action)(() =>
+                    {
+                        ((TabControl)F(f, "tab_Circulation")).SelectedTab = (TabPage)F(f, "tbpUserGroup");
+                        ((Button)F(f, "btnAddGroup")).PerformClick();
+                        View(f, "gvGroupCirculation").SetRowCellValue(0, "NO_OF_COPIES", 5);
+                        ((Button)F(f, "btnOk")).PerformClick();
+                    }));
+                    return null;
+                };
+                Func<Form, DialogResult?> Read = f =>
                 {
                     if (!(f is frmCircultionDetails)) return DialogResult.Yes;
-                    Func<string, DataView> View = sGrid => (DataView)((DevExpress.XtraGrid.GridControl)typeof(frmCircultionDetails).GetField(sGrid, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f)).DataSource;
-                    saUsers = View("grdCirculationDetails").Cast<DataRowView>().Select(r => r["LOGIN_NAME"] + "/" + r["USER_NAME"]).ToArray();
-                    saGroups = View("grdGroupCirculationDetails").Cast<DataRowView>().Select(r => r["GROUP_DESC"] + "/" + r["NO_OF_COPIES"]).ToArray();
+                    saUsers = ((DataView)((DevExpress.XtraGrid.GridControl)F(f, "grdCirculationDetails")).DataSource).Cast<DataRowView>().Select(r => r["LOGIN_NAME"] + "/" + r["USER_NAME"] + "/" + r["NO_OF_COPIES"]).ToArray();
+                    saGroups = ((DataView)((DevExpress.XtraGrid.GridControl)F(f, "grdGroupCirculationDetails")).DataSource).Cast<DataRowView>().Select(r => r["GROUP_DESC"] + "/" + r["NO_OF_COPIES"]).ToArray();
                     return DialogResult.Cancel;
                 };
+                // a new transmittal: category, type, To and CC users; circulation details; saved
+                w.Get<ComboBox>("cboTC").SelectedIndex = 2;
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.TypeCode) : DialogResult.Yes;
+                w.Click("cmdTT");
+                w.Type("txtToUers", sTo1 + ";" + sTo2);
+                w.Type("txtCCUsers", sCc);
+                w.Answer = Fill;
+                w.Click("tsmiCirculationDetails");
+                w.Answer = f => DialogResult.Yes;
+                w.Click("cmdSave");
+                Assert.Equal("M_4240", w.Messages.Last());
+                int iTransId = Convert.ToInt32(w.Get<Control>("txtTN").Tag);
+                // reopened, edited (description only) and saved: the copies stay as set
+                w.Click("cmdClear");
+                Open(w, iTransId);
                 w.Click("btnEdit");
+                w.Type("txtDescription", "Circulated");
+                w.Click("cmdSave");
+                Assert.Equal("M_4240", w.Messages.Last());
+                Assert.Equal(new[] { sCc + ":2", sTo1 + ":3", sTo2 + ":1" }, w.Query("SELECT USER_ID, NO_OF_COPIES FROM TRANS_TO_CC_DL_DET WHERE TRANS_ID = @p0 ORDER BY TO_CC_DL DESC, NO_OF_COPIES DESC", iTransId).Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
+                // the dialog shows them again
+                w.Click("btnEdit");
+                w.Answer = Read;
                 w.Click("tsmiCirculationDetails");
                 Assert.True(saUsers != null, string.Join("|", w.Messages));
-                Assert.Equal(new[] { sTo + "/Circ To", sCc + "/Circ Cc" }.OrderBy(x => x), saUsers.OrderBy(x => x));
-                Assert.Equal(new[] { sGroup + "/2" }, saGroups);
+                Assert.Equal(new[] { sTo1 + "/Circ To/3", sTo2 + "/Circ To2/1", sCc + "/Circ Cc/2" }.OrderBy(x => x), saUsers.OrderBy(x => x));
+                Assert.Equal(new[] { sGroup + "/5" }, saGroups);
             }
         }
     }

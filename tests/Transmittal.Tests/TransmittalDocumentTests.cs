@@ -109,7 +109,8 @@ namespace Transmittal.Tests
         {
             string sAnn = TestData.User(oTools, "Ann");
             TestData.Project p = TestData.ProjectWithType(oTools, 2, sAnn);
-            int iDoc = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId), iDoc2 = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId);
+            string sDoc = TestData.Unique("Q");
+            int iDoc = TestData.Document(oTools, sDoc, p.OrderId), iDoc2 = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId);
             int iQueue = TestData.QueueEntry(oTools, iDoc, 1, "admin"), iQueue2 = TestData.QueueEntry(oTools, iDoc2, 1, "admin");
             using (var w = new WindowDriver())
             {
@@ -129,8 +130,14 @@ namespace Transmittal.Tests
                 w.Click("btnLCS");
                 w.Type("txtToUers", sAnn);
                 w.Click("cmdSave");
-                // the user's other queued document goes to the transmittal picked, in the cleared window, and is saved with it
                 string sNo = w.Get<Control>("txtTN").Text;
+                GridView gv = w.Get<GridView>("gvTransmittalDocs");
+                // the saved document is not taken for a second transmittal
+                w.Click("cmdClear");
+                new cTrans(ref oT).CreateNewTrans(oDsQueue, "DOC", p.OrderId, 1);
+                w.Pump();
+                Assert.Equal(new object[] { 0, "M_7916" }, new object[] { gv.RowCount, w.Messages.Last() });
+                // the user's other queued document goes to the transmittal picked, in the cleared window, and is saved with it
                 w.Click("cmdClear");
                 w.Answer = PickIn(sNo);
                 new cTrans(ref oT).AddToTrans(oDsQueue2, "DOC", p.OrderId, 1);
@@ -139,6 +146,21 @@ namespace Transmittal.Tests
                 w.Click("cmdSave");
                 Assert.Equal(new[] { iQueue, iQueue2 }, TestData.Query(oTools, "SELECT TDD.QUEUE_ID FROM TRANS_DOC_DET TDD INNER JOIN TRANSMITTAL_MST TM ON TM.TRANS_ID = TDD.TRANS_ID WHERE TM.TRANS_REF_NO = @p0 ORDER BY TDD.SL_NO",
                     sNo).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])));
+                // removed from it (Edit, Remove, Save), it can be taken again
+                w.Click("btnEdit");
+                Select(gv, sDoc);
+                w.Click("cmdDI");
+                w.Click("cmdSave");
+                w.Click("cmdClear");
+                new cTrans(ref oT).CreateNewTrans(oDsQueue, "DOC", p.OrderId, 1);
+                w.Pump();
+                Assert.Equal(1, gv.RowCount);
+                // the transmittal deleted, the other document's entry is open again
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, sNo) : w.Messages.LastOrDefault() == "M_789" ? DialogResult.No : DialogResult.Yes;
+                w.Click("cmdClear");
+                w.Click("cmdTN");
+                w.Click("cmdDelete");
+                Assert.Equal(0, TestData.Query(oTools, "SELECT STATUS FROM TRANS_QUEUE WHERE QUEUE_ID = @p0", iQueue2).Rows[0][0]);
             }
         }
 
