@@ -182,11 +182,7 @@ namespace Nucleus_GateWay
                         + " WHERE TDD.TRANS_ID = {0} AND NOT (TM.TRANS_CATEGORY = {2} AND COALESCE(TDD.ROUTE_ON_RELEASE,0) = 1))", iTransId, oTools.LoginName, (int)global::Shared.Enumerators.TransType.General));
                     break;
                 case Ops.RemoveDocuments:
-                    foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))
-                    {
-                        lsSql.Add(Reopen(iTransId, GateDb.I(r["IDOC_ID"])));
-                        lsSql.Add(GateDb.Q("DELETE FROM TRANS_DOC_DET WHERE TRANS_ID = {0} AND IDOC_ID = {1}", iTransId, GateDb.I(r["IDOC_ID"])));
-                    }
+                    RemoveDocuments(oDs, oPid, iTransId, lsSql);
                     break;
                 case Ops.Transmittal_Acknowledge:
                     lsSql.Add(GateDb.Q("UPDATE TRANSMITTAL_MST SET TRANS_STATUS = 2, ACKNOWLEDGE_BY = {0}, ACKNOWLEDGE_ON = {1}, ACK_REMARKS = {2}, ACK_REF = {3} WHERE TRANS_ID = {4}",
@@ -224,11 +220,7 @@ namespace Nucleus_GateWay
                 foreach (DataRow r in oDsGroups.Tables.Count > 0 ? oDsGroups.Tables[0].Select() : new DataRow[0])
                     lsSql.Add(GateDb.Q("INSERT INTO TRANS_TO_CC_DL_GRP_DET (TRANS_ID, GROUP_CODE, NO_OF_COPIES) VALUES ({0},{1},{2})", iTransId, GateDb.I(r["GROUP_CODE"]), NI(Col(r, "NO_OF_COPIES"))));
             }
-            foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))
-            {
-                lsSql.Add(Reopen(iTransId, GateDb.I(r["IDOC_ID"])));
-                lsSql.Add(GateDb.Q("DELETE FROM TRANS_DOC_DET WHERE TRANS_ID = {0} AND IDOC_ID = {1}", iTransId, GateDb.I(r["IDOC_ID"])));
-            }
+            RemoveDocuments(oDs, oPid, iTransId, lsSql);
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_ADD", oPid))
                 lsSql.Add(GateDb.Q("INSERT INTO TRANS_DOC_DET (TRANS_ID, IDOC_ID, INT_REV_NO, SL_NO, DOC_NO, DOC_DESCRIPTION, REV_NO_VALUE, VERSION_NO, APR_REQ_CODE, DOC_STATUS,"
                     + " SHEET_NO, SHEET_SIZE, NO_OF_SHEETS, CLIENT_DOC_NO, VENDOR_DOC_NO, COPIES, REMARKS, PRINT_SIZE, USER_REV_SERIES_ID, USER_REV_NO_STATUS, USER_REV_NO_VALUE, USER_REV_NO_INDEX,"
@@ -260,6 +252,16 @@ namespace Nucleus_GateWay
                 foreach (var g in lProps.GroupBy(r => GateDb.Field(oTools, r["CHAR_FIELD"].ToString())))
                     lsSql.Add(GateDb.Q("UPDATE CUSTOM_TRANSMITTAL_CHAR_DETAILS SET " + g.Key + " = {0} WHERE OBJECT_ID = {1} AND OBJECT_TYPE = {2}",
                         string.Join(",", g.Select(r => r["CHAR_VALUE"].ToString())), iTransId, iObjType));
+            }
+        }
+
+        /// <summary>Removes the lines of INPUT_TRANS_DOC_DETAILS_REMOVE, their queue entries opened again (Reopen).</summary>
+        private static void RemoveDocuments(DataSet oDs, object oPid, int iTransId, List<GateDb.Stmt> lsSql)
+        {
+            foreach (DataRow r in GateDb.Rows(oDs, "INPUT_TRANS_DOC_DETAILS_REMOVE", oPid))
+            {
+                lsSql.Add(Reopen(iTransId, GateDb.I(r["IDOC_ID"])));
+                lsSql.Add(GateDb.Q("DELETE FROM TRANS_DOC_DET WHERE TRANS_ID = {0} AND IDOC_ID = {1}", iTransId, GateDb.I(r["IDOC_ID"])));
             }
         }
 
