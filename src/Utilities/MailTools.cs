@@ -146,7 +146,7 @@ namespace Utilities
             if (oTools.GetDataP("SELECT TM.TRANS_REF_NO, TM.TRANS_DESC, TM.REMARKS, TM.CREATED_BY, TM.RELEASED_ON, TM.ACKNOWLEDGE_BY, TM.ACKNOWLEDGE_ON, OM.ORDER_NO FROM TRANSMITTAL_MST TM"
                 + " LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = TM.PROJECT_ID WHERE TM.TRANS_ID = @p0", ref oDs, ref rsErr, iTransId) != 1) return -1;
             DataSet oDsDocs = null;
-            if (oTools.GetDataP("SELECT DOC_NO, USER_REV_NO_VALUE, DOC_DESCRIPTION FROM TRANS_DOC_DET WHERE TRANS_ID = @p0 ORDER BY SL_NO, DOC_NO", ref oDsDocs, ref rsErr, iTransId) != 1) return -1;
+            if (oTools.GetDataP("SELECT DOC_NO, CASE ISNULL(USER_REV_NO_VALUE,'') WHEN '' THEN REV_NO_VALUE ELSE USER_REV_NO_VALUE END AS USER_REV_NO_VALUE, DOC_DESCRIPTION FROM TRANS_DOC_DET WHERE TRANS_ID = @p0 ORDER BY SL_NO, DOC_NO", ref oDsDocs, ref rsErr, iTransId) != 1) return -1;
             DataRow oTm = oDs.Tables[0].Rows.Count > 0 ? oDs.Tables[0].Rows[0] : null;
             string sNo = oTm != null ? oTm["TRANS_REF_NO"].ToString() : (oDsTrans != null && oDsTrans.Tables.Count > 0 && oDsTrans.Tables[0].Columns.Contains("TRANS_REF_NO") && oDsTrans.Tables[0].Rows.Count > 0 ? oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString() : iTransId.ToString());
             string sAction = iOperation == (int)Tools.TransmittalDocActions.Delete ? "deleted" : iOperation == (int)Enumerators.TransmittalOperations.Acknowledged ? "acknowledged" : "released";

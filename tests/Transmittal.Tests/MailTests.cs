@@ -147,7 +147,7 @@ namespace Transmittal.Tests
                 Assert.Contains("Subject: Transmittal " + sNo + " (" + sType + ") is released", m.Data);
                 Assert.Contains("Cc: " + sCc + "@localhost", m.Data);
                 Assert.Contains("Transmittal " + sNo + " of type " + sType + " is released by admin.", m.Data);
-                Assert.Contains(sDocNo + " Rev", m.Data);
+                Assert.Contains(sDocNo + " Rev A - Description of " + sDocNo, m.Data);
                 Assert.Equal(sNo, LinkedNumber(m.Data));
                 Assert.Contains("content-disposition: attachment; filename=" + Path.GetFileName(sReport), m.Data);
                 // the distribution users get the notice through SMTP (SYS_CONFIG, no password stored)
