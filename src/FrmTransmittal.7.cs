@@ -311,6 +311,8 @@ namespace Transmittal
 
                     if (dstTransmittal.Tables["TRANSMITTAL_HEADER"].Rows[0]["RELEASED_ON"].ToString() != "")
                         txtRO.Text = Convert.ToDateTime(dstTransmittal.Tables["TRANSMITTAL_HEADER"].Rows[0]["RELEASED_ON"].ToString()).ToString("dd/MMM/yyyy", CultureInfo.CreateSpecificCulture("en-US"));
+                    else
+                        txtRO.Text = string.Empty;
 
                     // TRANS_STATUS is kept both as the status Tag, which drives the branches
                     // below, and as iTransStatus. 0 is not released, 1 released, 2 acknowledged
@@ -429,10 +431,12 @@ namespace Transmittal
                             {
                                 if (sRD != null && sRD.Trim().Length > 0 && oRw["EXPECTED_RECEIVE_BACK_DATE"].ToString().Length == 0)
                                 {
-                                    // The date is stored as an en-US "dd-MMM-yy" string, for
-                                    // example 07-Mar-24, in a column that may be typed as
-                                    // DateTime.
-                                    oRw["EXPECTED_RECEIVE_BACK_DATE"] = Convert.ToDateTime(sRD).ToString("dd-MMM-yy", CultureInfo.CreateSpecificCulture("en-US"));
+                                    // A DateTime column gets the date value; any other column
+                                    // gets an en-US "dd-MMM-yy" string, for example 07-Mar-24.
+                                    if (oRw.Table.Columns["EXPECTED_RECEIVE_BACK_DATE"].DataType == typeof(DateTime))
+                                        oRw["EXPECTED_RECEIVE_BACK_DATE"] = Convert.ToDateTime(sRD).Date;
+                                    else
+                                        oRw["EXPECTED_RECEIVE_BACK_DATE"] = Convert.ToDateTime(sRD).ToString("dd-MMM-yy", CultureInfo.CreateSpecificCulture("en-US"));
                                 }
                             }
                         }
@@ -440,8 +444,8 @@ namespace Transmittal
 
                     #region To Process DOCs
 
-                    // Everything that follows, including the grid binding, is skipped when the
-                    // transmittal has no documents, so the grid keeps whatever it showed before.
+                    // Everything that follows is skipped when the transmittal has no documents;
+                    // the empty document table is then bound to the grid instead.
                     if (dstTransmittal.Tables["DOC_DETAILS"].Rows.Count > 0)
                     {
                         DataColumn colRevCheck = new DataColumn();
@@ -529,7 +533,7 @@ namespace Transmittal
                                 DataRow oDtRow = dstTransmittal.Tables["DOC_DETAILS"].Rows[i];
                                 spName[i] = "*, SELECT TDD.IDOC_ID, RSDM.EXTERNAL_REV_NO FROM REV_SERIES_DTL_MSTR RSDM " +
                                                 " INNER JOIN TRANS_DOC_DET TDD ON TDD.USER_REV_SERIES_ID = RSDM.REV_SERIES_ID AND RSDM.INTERNAL_REV_NO = TDD.INT_REV_NO " +
-                                                " WHERE TDD.TRANS_ID = " + oDtRow["TRANS_ID"].ToString();
+                                                " WHERE TDD.TRANS_ID = " + oDtRow["TRANS_ID"].ToString() + " AND TDD.IDOC_ID = " + oDtRow["IDOC_ID"].ToString();
                             }
 
                             // Only sOut is passed here, so sOutput is never filled.
@@ -538,10 +542,12 @@ namespace Transmittal
                                 throw new Exception(sOut);
                             }
 
-                            if (oDsUserRevNo != null && oDsUserRevNo.Tables.Count > 0 && oDsUserRevNo.Tables[0].Rows.Count > 0)
+                            if (oDsUserRevNo != null && oDsUserRevNo.Tables.Count > 0)
                             {
                                 for (int i = 0; i < iDocCount; i++)
                                 {
+                                    if (oDsUserRevNo.Tables[i].Rows.Count == 0)
+                                        continue;
                                     foreach (DataRow oRw in dstTransmittal.Tables["DOC_DETAILS"].Select("USER_REV_NO_STATUS = 0 AND IDOC_ID=" + int.Parse(oDsUserRevNo.Tables[i].Rows[0]["IDOC_ID"].ToString()).ToString()))
                                     {
                                         oRw["USER_REV_NO_VALUE"] = oDsUserRevNo.Tables[i].Rows[0]["EXTERNAL_REV_NO"].ToString();
@@ -651,6 +657,11 @@ namespace Transmittal
                                 }
                             }
                         }
+                    }
+                    else
+                    {
+                        gcTransDocs.DataSource = dstTransmittal.Tables["DOC_DETAILS"].DefaultView;
+                        oDtTransDocs = dstTransmittal.Tables["DOC_DETAILS"].Copy();
                     }
                     #endregion //To Process DOCs
                 }
