@@ -968,6 +968,10 @@ namespace Transmittal
                         }
                         eRetVal = NucleusEnumerators.ReturnCode_Nucleus.Failed;
                         eRetVal = oGateWFClass.WFProcess(NucleusEnumerators.WorkFlow.Operations.TransmittalReleaseFromWorkSpace, ref oDsInput, ref saSchema);
+                        if (eRetVal != NucleusEnumerators.ReturnCode_Nucleus.Success)
+                        {
+                            throw new Exception("Failed to release transmittal.");
+                        }
                     }
 
                     // A final release goes through the same add or reopen pass as an internal one,
@@ -1197,6 +1201,10 @@ namespace Transmittal
                         }
                         eRetVal = NucleusEnumerators.ReturnCode_Nucleus.Failed;
                         eRetVal = oGateWFClass.WFProcess(NucleusEnumerators.WorkFlow.Operations.TransmittalReleaseToClient, ref oDsInput, ref saSchema);
+                        if (eRetVal != NucleusEnumerators.ReturnCode_Nucleus.Success)
+                        {
+                            throw new Exception("Failed to release transmittal.");
+                        }
                     }
                 }
 
@@ -1206,6 +1214,7 @@ namespace Transmittal
             catch (Exception ex)
             {
                 rsErr = ex.Message;
+                iRetVal = (int)ReturnCode.Failed;
             }
             return iRetVal;
         }
@@ -1343,7 +1352,7 @@ namespace Transmittal
                         {
                             oUtlGate.ShowHelpWindow(dsHelp, sAction, 0, ref iResult);
                         }
-                        return iRetVal;
+                        return (int)NucleusEnumerators.ReturnCode_Nucleus.Failed;
                     }
                     else if (eRetVal == NucleusEnumerators.ReturnCode_Nucleus.FatalError && dsData != null && dsData.Tables.Count > 1 && dsData.Tables[1].Rows.Count > 0)
                     {
@@ -1360,7 +1369,7 @@ namespace Transmittal
                         {
                             oUtlGate.ShowHelpWindow(dsHelp, sAction, 0, ref iResult);
                         }
-                        return iRetVal;
+                        return (int)NucleusEnumerators.ReturnCode_Nucleus.FatalError;
                     }
                     else if (eRetVal == NucleusEnumerators.ReturnCode_Nucleus.Failed && sContext.Length > 0)
                     {
