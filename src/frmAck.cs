@@ -694,7 +694,7 @@ namespace Transmittal
 
                     if ((int)(oTransmittalRetVal) == (int)Shared.NucleusEnumerators.ReturnCode.Failure && oAcknowledge_W_TransmittalDs != null
                       && oAcknowledge_W_TransmittalDs.Tables.Count > 1 && oAcknowledge_W_TransmittalDs.Tables.Contains("PROCESS_DETAILS")
-                      && oAcknowledge_W_TransmittalDs.Tables["PROCESS_DETAILS"].Rows.Count > 1)
+                      && oAcknowledge_W_TransmittalDs.Tables["PROCESS_DETAILS"].Rows.Count > 0)
                     {
                         oProcessDs = new DataSet();
 
@@ -710,6 +710,7 @@ namespace Transmittal
                         {
                             oNUtils.ShowHelpWindow(oProcessDs, szMessage, (int)Shared.NucleusEnumerators.Admin.ProcessStatus.Error, ref iProcesslistCount);
                         }
+                        return;
 
                     }
                     else if (oTransmittalRetVal == (Shared.NucleusEnumerators.ReturnCode_Nucleus)Shared.NucleusEnumerators.ReturnCode.Warning && oAcknowledge_W_TransmittalDs != null
@@ -1100,6 +1101,7 @@ namespace Transmittal
             string szFilter = string.Empty;
             Utilities.DocumentTools oDocTools = new DocumentTools(ref oTools);
             string szTransUser = string.Empty;
+            bool bMarkedRemoved = false;
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -1154,9 +1156,12 @@ namespace Transmittal
                     if ((oRow != null) && (oRow.Length > 0))
                     {
                         oRow[0]["ROW_STATUS"] = 'D';
+                        bMarkedRemoved = true;
+                        oDsFile.Tables[0].DefaultView.RowFilter = "ROW_STATUS <> 'D'";
+                        xtlAttachment.RefreshDataSource();
                     }
                 }
-                if (iRetVal == (int)Enumerators.ReturnCode.Success)
+                if (iRetVal == (int)Enumerators.ReturnCode.Success && !bMarkedRemoved)
                 {
                     this.xtlAttachment.DeleteNode(this.xtlAttachment.Selection[0]);
                 }
