@@ -214,7 +214,7 @@ namespace Transmittal
 
                 DataRow dr = oDsFileAttach.Tables[0].NewRow();
                 dr["TRANS_ID"] = iTransID;
-                dr["ORIGINAL_F_NAME"] = sFileName; 
+                dr["ORIGINAL_F_NAME"] = txtFile.Text; 
                 dr["DESCRIPTION"] =  oTools.CompileSQL(txtDescription.Text);
                 oDsFileAttach.Tables[0].Rows.Add(dr);
                 oDsFileAttach.AcceptChanges();
