@@ -155,7 +155,7 @@ namespace Transmittal
                         // An empty table leaves drRows null, so every ticked group is added.
                         // Otherwise, groups whose GROUP_CODE is already listed are skipped.
                         if (oDsGrpCirculations_Dtls != null && oDsGrpCirculations_Dtls.Tables.Count > 0 && oDsGrpCirculations_Dtls.Tables[0].Rows.Count > 0)
-                            drRows = oDsGrpCirculations_Dtls.Tables[0].Select("GROUP_CODE = " + group_code);
+                            drRows = oDsGrpCirculations_Dtls.Tables[0].Select("GROUP_CODE = '" + group_code + "'");
 
                         if (drRows == null || drRows.Length == 0)
                         {
