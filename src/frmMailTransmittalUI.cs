@@ -225,6 +225,7 @@ namespace Transmittal
                     statusCheck = SelTranSeriesAuto(ref tempNum, ref str, ref strErr);
                     if (statusCheck == 1 && str.Trim() != "")
                     {
+                        strseries = sNumberingTemplate;
                         iNumberingTemplateId = tempNum;
                         sNumberingTemplate = str;
 
@@ -1777,7 +1778,7 @@ namespace Transmittal
                     return iReturn;
                 }
                 MessageBox.Show(MsgManager.GetMessage("M_1980"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return 1;
+                return -1;
             }
             catch (Exception ex)
             {
@@ -2109,7 +2110,7 @@ namespace Transmittal
                 // Table 0 holds the options stored on the transmittal, table 1 those of the
                 // project and type.
                 strTo[0] = "*, SELECT TRANS_ID, TRANS_TYPE_CODE, DOC_TYPE, NEED_REF_DOC FROM DISTRIBUTION_OPTION_TRANSMITTAL WHERE TRANS_ID= " + oTools.CompileSQL(txtTN.Tag.ToString());
-                strTo[1] = "*, SELECT ORDER_ID, TRANS_TYPE_CODE, DOC_TYPE, NEED_REF_DOC FROM DISTRIBUTION_OPTION_ORDER WHERE ORDER_ID= " + sOrderID.ToString() + " AND TRANS_TYPE_CODE= N'" + oTools.CompileSQL(txtTT.Tag.ToString()) + "'";
+                strTo[1] = "*, SELECT ORDER_ID, TRANS_TYPE_CODE, DOC_TYPE, NEED_REF_DOC FROM DISTRIBUTION_OPTION_ORDER WHERE ORDER_ID= " + (sOrderID.Length > 0 ? sOrderID : "-1") + " AND TRANS_TYPE_CODE= N'" + oTools.CompileSQL(txtTT.Tag.ToString()) + "'";
 
                 if (oTools.GetData(oTools.Native, strTo, ref oDsSendTORelease, ref strErr) < 1)
                     throw new System.ApplicationException("Failed to collect details.\n" + strErr);
@@ -3055,7 +3056,7 @@ namespace Transmittal
                         case (int)NucleusConstants.ReturnCode.USER_ACCESS:
                             if (MessageBox.Show(oTools.GetMessage(WMsg.MsgManager.GetMessage("M_7812"), 2400036, true), oTools.ApplicationName, MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
                             {
-                                if (!oRouteErrors.Tables[0].Columns.Contains("OBJECT_ID"))
+                                if (oRouteErrors.Tables[0].Columns.Contains("OBJECT_ID"))
                                 {
                                     oRouteErrors.Tables[0].Columns["OBJECT_ID"].ColumnName = "TASK_ID";
                                     oRouteErrors.AcceptChanges();
@@ -3547,7 +3548,7 @@ namespace Transmittal
                                 case (int)NucleusConstants.ReturnCode.USER_ACCESS:
                                     if (MessageBox.Show(oTools.GetMessage("Some of the documents cannot be sent , Do you want to see the details ? ", 2400036, true), oTools.ApplicationName, MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
                                     {
-                                        if (!oDs2.Tables[0].Columns.Contains("OBJECT_ID"))
+                                        if (oDs2.Tables[0].Columns.Contains("OBJECT_ID"))
                                         {
                                             oDs2.Tables[0].Columns["OBJECT_ID"].ColumnName = "IDOC_ID";
                                             oDs2.AcceptChanges();

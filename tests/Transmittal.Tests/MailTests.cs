@@ -213,6 +213,31 @@ namespace Transmittal.Tests
         }
 
         [Fact]
+        public void MailWindowNumbersTheTransmittalByTheTemplateOfTheTypeChosenLast()
+        {
+            Shared.Tools oTools = new Shared.Tools();
+            using (SmtpSink oSink = new SmtpSink(oTools))
+            {
+                int iDocId = ProjectDocument(oTools, out TestData.Project p, out _);
+                TestData.Project b = TestData.OtherType(oTools, p, 3);
+                int iTemplate = Convert.ToInt32(TestData.Query(oTools, "INSERT INTO NGEN_TEMPLATE_MASTER (MODULE_ID, TEMPLATE_DESC, TEMPLATE_FORMAT) VALUES (23, @p0, '[PROJ_NO]-X-[SEQ:3]') RETURNING TEMPLATE_ID", "X " + p.OrderNo).Rows[0][0]);
+                TestData.Execute(oTools, "UPDATE ORDER_TRANSMITTAL_TYPES SET NUM_TEMPLATE_ID = @p0 WHERE ORDER_ID = @p1 AND TRANS_TYPE_CODE = @p2", iTemplate, p.OrderId, b.TypeCode);
+                using WindowDriver w = new WindowDriver("mail", iDocId.ToString(), p.OrderId.ToString());
+                // a number generated for the first type is dropped when the user takes the other type
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.TypeCode) : DialogResult.OK;
+                w.Click("btnselectTransType");
+                w.Click("btnselectNumerTemplate");
+                Assert.Equal(p.OrderNo + "-T-001", w.Get<TextBox>("txtTN").Text);
+                w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, b.TypeCode) : DialogResult.OK;
+                w.Click("btnselectTransType");
+                Assert.Equal("", w.Get<TextBox>("txtTN").Text);
+                w.Type("txtToUers", TestData.User(oTools, "To user"));
+                w.Click("btnok");
+                Assert.Equal(b.TypeCode, w.Query("SELECT TRANS_TYPE_CODE FROM TRANSMITTAL_MST WHERE TRANS_REF_NO = @p0", p.OrderNo + "-X-001").Rows[0][0]);
+            }
+        }
+
+        [Fact]
         public void MailWindowWithoutToRecipientIsRefused()
         {
             Shared.Tools oTools = new Shared.Tools();
