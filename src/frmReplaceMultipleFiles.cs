@@ -180,6 +180,7 @@ namespace Transmittal
                 for (int j = 0; j < oDrList.Length; j++)
                 {
                     sFileToUpload = oDrList[j]["NEW_FILE_NAME"].ToString();
+                    oDrList[j]["FILE_URL"] = DBNull.Value;
                     iReturnCode = oFileManager.UploadFile(sFileToUpload, ref sFileUrl, ref iIsEncrypted, ref sMsgToUser, -1, null);
                     if (iReturnCode == Convert.ToInt32(NucleusEnumerators.ReturnCode_Nucleus.Success))
                     {
@@ -248,6 +249,9 @@ namespace Transmittal
 
                 for (int i = 0; i < oDrSel.Length; i++)
                 {
+                    // A row whose upload failed has no FILE_URL and is not sent.
+                    if (oDrSel[i]["FILE_URL"].ToString().Length == 0)
+                        continue;
                     // A row with no original name is sent as an added file. Any other row is sent
                     // as an update of its SUBMITTAL_FILE_ID.
                     if (oDrSel[i]["ORIGINAL_F_NAME"].ToString().Trim().Length == 0)
