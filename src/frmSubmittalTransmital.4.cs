@@ -616,6 +616,7 @@ namespace Transmittal
                     eReturncode = oSubmittal.GetSchema(NucleusEnumerators.Submittal.Operations.EditSubmittals, ref odsData, ref sErr);
                     if (eReturncode != NucleusEnumerators.ReturnCode_Nucleus.OK)
                     {
+                        oDtReport.Rows.Remove(oDr);
                         MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
                     }
@@ -623,6 +624,7 @@ namespace Transmittal
                     //Uploading file
                     if (FileUpload(ref oDtReport) != 1)
                     {
+                        oDtReport.Rows.Remove(oDr);
                         return;
                     }
 
