@@ -571,7 +571,7 @@ namespace Transmittal
 
                 GetUserCacheSettings(ref iCacheOption);
                 //if No Value set Cache
-                if (iCacheOption == 0)
+                if (iCacheOption <= 0)
                     iCacheOption = (int)Shared.NucleusEnumerators.Submittal.ViewFileOption.VF_CACHE_ENABLED;
                 ViewSubmittalFile(iCacheOption);
             }

@@ -284,6 +284,8 @@ namespace Transmittal.Tests
                 w.Click("tsbComplete");
 
                 Assert.Equal("M_9262 ", w.Messages.Last());
+                // the completed submittal is shown read-only: neither Edit nor Save is offered
+                Assert.False(w.Get<ToolStripItem>("tsbEdit").Enabled || w.Get<ToolStripItem>("tsbSave").Enabled);
                 SmtpSink.Mail mDone = oSink.WaitFor(3).Mails.Last();
                 Assert.Equal(new[] { sTo + "@localhost", "vendor@example.org", sCc + "@localhost" }.OrderBy(s => s), mDone.To.OrderBy(s => s));
                 Assert.Contains("Subject: Submittal " + sRef + " has been completed.", mDone.Data);

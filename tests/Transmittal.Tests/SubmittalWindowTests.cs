@@ -231,6 +231,11 @@ namespace Transmittal.Tests
                 int iOpened = TestData.OpenedCount();
                 w.Click("tsbViewSubFile");
                 Assert.Equal("first b.txt", File.ReadAllText(TestData.Opened(iOpened)));
+                // with no saved view setting, the View button opens the stored file too, not the local file edited since
+                TestData.Execute(w.Tools, "DELETE FROM USER_PERSONAL_SETTINGS WHERE LOGIN_NAME = @p0", w.Tools.LoginName);
+                File.WriteAllText(Path.Combine(sDir, "b.txt"), "edited");
+                w.Click("tsbView");
+                Assert.Equal("first b.txt", File.ReadAllText(TestData.Opened(iOpened + 1)));
                 w.Click("tsbViewWrenchDoc");
                 w.Click("tsbWrenchDocDetails");
                 Assert.Equal(new[] { "M_9271", "M_9277", "M_9277" }, w.Messages);
