@@ -483,12 +483,13 @@ namespace Transmittal
                                     // local clock. Its error output is not checked.
                                     oTools.GetDate(ref sDate, ref sErrorMessage);//Get Current date on Server
 
-                                    // The new id and encryption flag are read from the UPDATE
-                                    // table even when the row went through the ADD table.
-                                    drSub["SUBMITTAL_FILE_ID"] = oDsReeplace.Tables[TableNames.INPUT_SUBMITTAL_FILES_UPDATE].Rows[0]["NEW_SUBMITTAL_FILE_ID"];
+                                    // The new id and encryption flag are read from the table
+                                    // the row went through, ADD or UPDATE.
+                                    DataTable dtResult = drSub["ROW_STATUS"].ToString() == "A" ? oDsReeplace.Tables[TableNames.INPUT_SUBMITTAL_FILES_ADD] : oDsReeplace.Tables[TableNames.INPUT_SUBMITTAL_FILES_UPDATE];
+                                    drSub["SUBMITTAL_FILE_ID"] = dtResult.Rows[0]["NEW_SUBMITTAL_FILE_ID"];
                                     drSub["SOURCE_LOCATION"] = sSourceLocation;
                                     drSub["ORIGINAL_F_NAME"] = Path.GetFileName(sSourceLocation);
-                                    drSub["IS_ENCRYPTED"] = oDsReeplace.Tables[TableNames.INPUT_SUBMITTAL_FILES_UPDATE].Rows[0]["IS_ENCRYPTED"];
+                                    drSub["IS_ENCRYPTED"] = dtResult.Rows[0]["IS_ENCRYPTED"];
                                     drSub["FILE_TYPE"] = Path.GetExtension(sSourceLocation).ToUpper();
 
                                     // AcceptChanges comes before the REPLACED_BY/REPLACED_ON

@@ -36,7 +36,7 @@ namespace Nucleus_GateWay
         /// <summary>
         /// SEND and COMPLETE set the status, DELETE removes the submittal, the others (create when SUBMITTAL_ID is not
         /// set, edit, file upload, replace, detach) write the header, recipients, files and properties given.
-        /// New and replaced file ids come back in INPUT_SUBMITTAL_FILES_UPDATE.NEW_SUBMITTAL_FILE_ID.
+        /// New and replaced file ids come back in NEW_SUBMITTAL_FILE_ID of their ADD or UPDATE rows.
         /// </summary>
         public RC SubmittalOperations(Ops eOperation, ref DataSet roDs, ref string rsErr)
         {
@@ -105,7 +105,6 @@ namespace Nucleus_GateWay
                 lsSql.Add(GateDb.Q("INSERT INTO SUBMITTAL_RECIPIENTS (SUBMITTAL_ID, LOGIN_NAME, RECIPIENT_TYPE) VALUES ({0},{1},{2})", iSubId, r["LOGIN_NAME"].ToString(), GateDb.I(r["RECIPIENT_TYPE"])));
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_SUBMITTAL_FILES_DETACH", oPid))
                 lsSql.Add(GateDb.Q("DELETE FROM SUBMITTAL_DET WHERE SUBMITTAL_ID = {0} AND SUBMITTAL_FILE_ID = {1}", iSubId, GateDb.I(r["SUBMITTAL_FILE_ID"])));
-            DataTable oUpd = oDs.Tables["INPUT_SUBMITTAL_FILES_UPDATE"];
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_SUBMITTAL_FILES_UPDATE", oPid).ToList())
             {
                 if (GateDb.N(r["FILE_URL"]) == null)
@@ -127,8 +126,6 @@ namespace Nucleus_GateWay
                     iSubId, iFileId, r["SOURCE_LOCATION"].ToString(), GateDb.I(r["IS_ENCRYPTED"]), r["REMARKS"].ToString(),
                     GateDb.N(r["SUBMITTAL_DOC_TYPE_ID"]) == null ? null : (object)GateDb.I(r["SUBMITTAL_DOC_TYPE_ID"]), oTools.LoginName, DateTime.Now));
                 r["NEW_SUBMITTAL_FILE_ID"] = iFileId;
-                // the caller reads the new id of an added file from the update table too
-                oUpd.Rows.Add(oPid, null, r["FILE_URL"], r["SOURCE_LOCATION"], r["FILE_NAME"], r["IS_ENCRYPTED"], r["REMARKS"], r["SUBMITTAL_DOC_TYPE_ID"], iFileId);
             }
             List<DataRow> lProps = GateDb.Rows(oDs, "SUBMITTAL_CUSTOM_PROPERTY", oPid).ToList();
             if (lProps.Count > 0)
