@@ -832,7 +832,7 @@ namespace Transmittal
 									{
 										oDrow = oDsMailSchema.Tables["INPUT_MAIL_RECIPIENTS_EXTERNAL"].NewRow();
 										oDrow["PROCESS_ID"] = 3;
-										oDrow["EXTERNAL_MAIL_ID"] = dR["LOGIN_NAME"].ToString();
+										oDrow["EXTERNAL_MAIL_ID"] = dR["EXT_MAIL_ID"].ToString();
 										oDrow["MAIL_MODE"] = 0;
 										oDsMailSchema.Tables["INPUT_MAIL_RECIPIENTS_EXTERNAL"].Rows.Add(oDrow);
 									}

@@ -136,10 +136,7 @@ namespace Nucleus_GateWay
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_MAIL_RECIPIENTS_INTERNAL", oPid))
                 AddRecipient(oMsg, Address(r["LOGIN_NAME"].ToString()), GateDb.I(r["MAIL_MODE"]));
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_MAIL_RECIPIENTS_EXTERNAL", oPid))
-            {
-                string s = r["EXTERNAL_MAIL_ID"].ToString().Trim();
-                AddRecipient(oMsg, s.Contains("@") ? s : Address(s), GateDb.I(r["MAIL_MODE"]));
-            }
+                AddRecipient(oMsg, r["EXTERNAL_MAIL_ID"].ToString().Trim(), GateDb.I(r["MAIL_MODE"]));
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_MAIL_ATTACHMENT", oPid))
             {
                 // DOC_ASSODOC 0: IDOC_ID holds a file's FILE_ID (a transmittal report, frmTransmittal.10.cs); else a document.
