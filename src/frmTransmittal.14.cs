@@ -337,6 +337,8 @@ namespace Transmittal
                         }
                     }
                 }
+                else
+                    throw new Exception("Selected document(s) is not in your Workspace ");
                 // Returns 1 whenever no exception occurs, whatever BulkRoute returned. Partial or
                 // failed routing is reported only through the dialogs above.
                 return 1;
