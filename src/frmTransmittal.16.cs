@@ -372,11 +372,9 @@ namespace Transmittal
                             {
                                 if (sTransExprieyDate != null && sTransExprieyDate.Trim().Length > 0 && drow["EXPECTED_RECEIVE_BACK_DATE"].ToString().Length == 0)
                                 {
-                                    // The value is stored as "dd-MMM-yy" text, for example
-                                    // "05-Mar-24". The DateTime column parses it back, so it
-                                    // depends on that text parsing again under the current
-                                    // culture.
-                                    drow["EXPECTED_RECEIVE_BACK_DATE"] = Convert.ToDateTime(sTransExprieyDate).ToString("dd-MMM-yy", CultureInfo.CreateSpecificCulture("en-US"));
+                                    // The value is stored as a date without its time part, so it
+                                    // does not depend on text parsing under the current culture.
+                                    drow["EXPECTED_RECEIVE_BACK_DATE"] = Convert.ToDateTime(sTransExprieyDate).Date;
 
                                 }
                             }
@@ -433,12 +431,14 @@ namespace Transmittal
                         }
 
 
-                        // This assumes every per-row query returned a row. An empty table at index
-                        // i throws on Rows[0].
-                        if (oDsTemp != null && oDsTemp.Tables.Count > 0 && oDsTemp.Tables[0].Rows.Count > 0)
+                        // A per-row query that returned no row is skipped, and its documents keep
+                        // an empty value.
+                        if (oDsTemp != null && oDsTemp.Tables.Count > 0)
                         {
                             for (i = 0; i < iNoOfRows; i++)
                             {
+                                if (i >= oDsTemp.Tables.Count || oDsTemp.Tables[i].Rows.Count == 0)
+                                    continue;
                                 // Every row with the same IDOC_ID gets the current revision value
                                 // from DOC_INFO, with the user revision preferred over the system
                                 // one. int.Parse fails for ids above the int range even though
