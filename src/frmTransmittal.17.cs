@@ -572,11 +572,16 @@ namespace Transmittal
                 //Add documents to Transmittal
                 iRetVal = AddDocumentsToTransmittal(dsDocs, txtON.Text.ToString().Trim(), iPrjId.ToString());
                 //Get distinct queueids that are not appeared on Transmittal - dsDocs
+                ArrayList oFoundQueueIdsArray = new ArrayList(0);
                 foreach (DataRow dr in dsDocs.Tables[0].Rows)
                 {
-                    if (!oInQueueIdsArray.Contains(dr["QUEUE_ID"].ToString().Trim()))
+                    oFoundQueueIdsArray.Add(dr["QUEUE_ID"].ToString().Trim());
+                }
+                foreach (string sQueueId in oInQueueIdsArray)
+                {
+                    if (!oFoundQueueIdsArray.Contains(sQueueId))
                     {
-                        oOutQueueIdsArray.Add(dr["QUEUE_ID"].ToString().Trim());
+                        oOutQueueIdsArray.Add(sQueueId);
                     }
                 }
 
@@ -767,11 +772,16 @@ namespace Transmittal
                 //Add documents to Transmittal
                 iRetVal = AddDocumentsToTransmittal(dsDocs, txtON.Text.ToString().Trim(), iPrjId.ToString());
                 //Get distinct queueids that are not appeared on Transmittal - dsDocs
+                ArrayList oFoundQueueIdsArray = new ArrayList(0);
                 foreach (DataRow dr in dsDocs.Tables[0].Rows)
                 {
-                    if (!oInQueueIdsArray.Contains(dr["QUEUE_ID"].ToString().Trim()))
+                    oFoundQueueIdsArray.Add(dr["QUEUE_ID"].ToString().Trim());
+                }
+                foreach (string sQueueId in oInQueueIdsArray)
+                {
+                    if (!oFoundQueueIdsArray.Contains(sQueueId))
                     {
-                        oOutQueueIdsArray.Add(dr["QUEUE_ID"].ToString().Trim());
+                        oOutQueueIdsArray.Add(sQueueId);
                     }
                 }
 

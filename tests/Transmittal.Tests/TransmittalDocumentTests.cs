@@ -128,18 +128,23 @@ namespace Transmittal.Tests
             string sDoc = TestData.Unique("Q");
             int iDoc = TestData.Document(oTools, sDoc, p.OrderId), iDoc2 = TestData.Document(oTools, TestData.Unique("Q"), p.OrderId);
             int iQueue = TestData.QueueEntry(oTools, iDoc, 1, "admin"), iQueue2 = TestData.QueueEntry(oTools, iDoc2, 1, "admin");
+            int iQueue3 = TestData.QueueEntry(oTools, TestData.Document(oTools, TestData.Unique("Q"), p.OrderId), 1, "admin");
             using (var w = new WindowDriver())
             {
                 Tools oT = w.Tools;
                 DataSet oDsQueue = new DataSet();
                 string sObjType = "DOC", sErr = string.Empty;
                 new cTrans(ref oT).GetTransObjects(ref oDsQueue, ref sObjType, ref sErr);
-                DataSet oDsQueue2 = oDsQueue.Copy();
+                DataSet oDsQueue2 = oDsQueue.Copy(), oDsQueue3 = oDsQueue.Copy();
                 foreach (DataRow r in oDsQueue.Tables[0].Select("QUEUE_ID <> " + iQueue)) oDsQueue.Tables[0].Rows.Remove(r);
                 foreach (DataRow r in oDsQueue2.Tables[0].Select("QUEUE_ID <> " + iQueue2)) oDsQueue2.Tables[0].Rows.Remove(r);
-                new cTrans(ref oT).CreateNewTrans(oDsQueue, "DOC", p.OrderId, 1);
+                foreach (DataRow r in oDsQueue3.Tables[0].Select("QUEUE_ID <> " + iQueue + " AND QUEUE_ID <> " + iQueue3)) oDsQueue3.Tables[0].Rows.Remove(r);
+                // the third entry is taken by another transmittal meanwhile: the user is told it was not added
+                TestData.Execute(oTools, "UPDATE TRANS_QUEUE SET STATUS = 1 WHERE QUEUE_ID = @p0", iQueue3);
+                new cTrans(ref oT).CreateNewTrans(oDsQueue3, "DOC", p.OrderId, 1);
                 w.Pump();
                 Assert.Equal(new object[] { p.OrderNo, 1, 1, false }, new object[] { w.Get<Control>("txtON").Text, w.Get<ComboBox>("cboTC").SelectedIndex, w.Get<GridView>("gvTransmittalDocs").RowCount, w.Get<ToolStripItem>("cmdCreate").Enabled });
+                Assert.EndsWith("M_8", w.Messages.Last());
                 w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.TypeCode) : DialogResult.Yes;
                 w.Click("cmdTT");
                 w.Answer = f => f is Nucleus_GateWay.GridDialog ? WindowDriver.Pick(f, p.LcsCode) : DialogResult.Yes;
