@@ -1684,12 +1684,14 @@ namespace Transmittal
                         DataSet dsCustCharDocRef = new DataSet();
                         string strRefDocTrnTemp = string.Empty;
 
-                        // Every mapped FIELD_NAME is appended to the select list, so each must
-                        // exist as a column in the query's joined tables. A null name produces an
-                        // empty entry in the list.
+                        // Every mapped document FIELD_NAME of the detail section is appended to
+                        // the select list, so each must exist as a column in the query's joined
+                        // tables. A null name produces an empty entry in the list.
                         if (ds != null && ds.Tables.Count > 4 && ds.Tables[5].Rows.Count > 0)
                         {
-                            strRefDocTrnTemp = string.Join(",", ds.Tables[5].AsEnumerable().Select(r => r.Field<string>("FIELD_NAME")));
+                            strRefDocTrnTemp = string.Join(",", ds.Tables[5].AsEnumerable()
+                                .Where(r => r["DETAIL_SECTION"].ToString() == "1" && (r["CHAR_OBJ_TYPE"] == DBNull.Value || r["CHAR_OBJ_TYPE"].ToString() == ((int)TemplateMappingCharType.Document).ToString()))
+                                .Select(r => r.Field<string>("FIELD_NAME")));
                         }
 
                         // The first half reads referenced documents at their current revision from
@@ -1879,8 +1881,21 @@ namespace Transmittal
                                 {
                                     if (dtRef != null && dtRef.Rows.Count > 0)
                                     {
-                                        dtDistDocData.PrimaryKey = new DataColumn[] { dtDistDocData.Columns["IDOC_ID"] };
-                                        dtDistDocData.Merge(dtRef);
+                                        DataTable dtRefByDoc = dtTsk.DefaultView.ToTable(true, new string[] { "IDOC_ID" });
+                                        dtRefByDoc.PrimaryKey = new DataColumn[] { dtRefByDoc.Columns["IDOC_ID"] };
+                                        dtRefByDoc.Merge(dtRef);
+                                        foreach (DataColumn dc in dtRefByDoc.Columns)
+                                            if (!dtDistDocData.Columns.Contains(dc.ColumnName))
+                                                dtDistDocData.Columns.Add(dc.ColumnName, dc.DataType);
+                                        foreach (DataRow drDist in dtDistDocData.Rows)
+                                        {
+                                            DataRow drRef = dtRefByDoc.Rows.Find(drDist["IDOC_ID"]);
+                                            if (drRef == null)
+                                                continue;
+                                            foreach (DataColumn dc in dtRefByDoc.Columns)
+                                                if (!string.Equals(dc.ColumnName, "IDOC_ID", StringComparison.OrdinalIgnoreCase) && !string.Equals(dc.ColumnName, "iMAIN_DOC_ID", StringComparison.OrdinalIgnoreCase))
+                                                    drDist[dc.ColumnName] = drRef[dc];
+                                        }
                                     }
                                 }
 
