@@ -524,7 +524,7 @@ namespace Transmittal
             int iTransid = 0;
             try
             {
-                int.TryParse(txtTN.Tag.ToString(), out iTransid);
+                int.TryParse(txtTN.Tag?.ToString(), out iTransid);
                 if (!(oDsLoginNames != null && oDsLoginNames.Tables.Count >= 1 && oDsLoginNames.Tables[0].Rows.Count >= 1)) return;
                 // With no transmittal number, the id of the transmittal this one was created from
                 // is used, so copy counts carry over.
