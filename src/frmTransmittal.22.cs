@@ -227,13 +227,12 @@ namespace Transmittal
                     if (dtlist != null && dtlist.Rows.Count > 0)
                     {
 
-                        // This loop visits every row, not only rows with HAS_WF true. The
-                        // HAS_WF=False loop below also visits every row, so for any row both loops
-                        // set, the second loop's values are kept.
+                        // This loop visits only rows with HAS_WF true. The HAS_WF=False loop below
+                        // visits only the other rows.
                         if (dtlist.Select("HAS_WF=True").Length > 0)
                         {
                             Int32 queID = 0;
-                            foreach (DataRow drC in dtlist.Rows)
+                            foreach (DataRow drC in dtlist.Select("HAS_WF=True"))
                             {
                                 Int32.TryParse(drC["IDOC_ID"].ToString(), out iDocID);
 
@@ -288,16 +287,16 @@ namespace Transmittal
                         }
                         if (dtlist.Select("HAS_WF=False").Length > 0)
                         {
-                            foreach (DataRow drC in dtlist.Rows)
+                            foreach (DataRow drC in dtlist.Select("HAS_WF=False"))
                             {
                                 Int32.TryParse(drC["IDOC_ID"].ToString(), out iDocID);
 
-                                // A linked document gets only an error message here. CAN_ADD keeps
-                                // the value it already had, so the row is filtered as 0, 1 or
-                                // neither depending on that value.
+                                // A linked document is marked as not addable, with an error
+                                // message.
                                 if (oTools.oIShowObj.IsDocLinkedToOtherObjects(iDocID, ref sErr))
                                 {
                                     if (sErr.Length <= 0) sErr = "'Documents with Linked Workflow or object cannot be added to the Transmittal.";
+                                    drC["CAN_ADD"] = 0;
                                     drC["ERROR_MSG"] = sErr;
                                 }
                                 else if (oTools.oIShowObj.GetDocStatus(iDocID, ref sErr) == 3)
@@ -561,8 +560,8 @@ namespace Transmittal
         }
 
         /// <summary>
-        /// Resets the form for a new transmittal. Only a write-access denial that comes with a
-        /// message stops it; a denial with an empty message code still lets the reset go ahead.
+        /// Resets the form for a new transmittal. A write-access denial stops it; the message is
+        /// shown only when the message code is not empty.
         /// </summary>
         private void CreateNewTransmittal()
         {
@@ -577,11 +576,11 @@ namespace Transmittal
                     if (sMessageCode != string.Empty)
                     {
                         System.Windows.Forms.MessageBox.Show(sMessageCode, oTools.ApplicationName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
-                        // The cursor is reset here because this return skips the rest of the
-                        // method.
-                        System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                        return;
                     }
+                    // The cursor is reset here because this return skips the rest of the
+                    // method.
+                    System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                    return;
                 }
                 NewTransmittalOnLoad();
                 btnremove.Enabled = true;
