@@ -429,6 +429,12 @@ namespace Transmittal
 
                     }
 
+                    DataTable odtMain2 = ((DataView)gcTransDocs.DataSource).ToTable();
+                    odtMain2.PrimaryKey = new DataColumn[] { odtMain2.Columns["IDOC_ID"] };
+                    idt2.PrimaryKey = new DataColumn[] { idt2.Columns["IDOC_ID"] };
+                    odtMain2.Merge(idt2);
+                    odtMain2.AcceptChanges();
+                    gcTransDocs.DataSource = odtMain2.DefaultView;
                 }
             }
             else if ((gcTransDocs.FocusedView.RowCount > 0 && gvTransmittalDocs.SelectedRowsCount < 1))

@@ -269,8 +269,13 @@ namespace Transmittal.Tests
                 Assert.Equal("Document " + sDoc, File.ReadAllText(TestData.Opened(iOpened)));
                 string sShown = null;
                 w.Answer = f => { if (f.Text == "Document Details") sShown = string.Join(";", f.Controls.OfType<DataGridView>().First().Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value)); return DialogResult.OK; };
+                // the document was changed elsewhere: after its details the line of the opened transmittal shows it
+                TestData.Execute(oTools, "INSERT INTO DOC_SIZE_MSTR (SHT_SIZE, SHT_DESC) SELECT 'A1', 'A1 sheet' WHERE NOT EXISTS (SELECT 1 FROM DOC_SIZE_MSTR WHERE SHT_SIZE = 'A1')");
+                TestData.Execute(oTools, "UPDATE DOC_INFO SET SHEET_SIZE = 'A1', DOC_DESCRIPTION = 'Revised', REV_NO_VALUE = 'B' WHERE DOC_NO = @p0", sDoc);
                 w.ClickMenu("mnuDocDet", "mnuShowDocDetOld");
                 Assert.Contains("DOC_NO=" + sDoc + ";", sShown);
+                DataRow oLine = w.Get<GridView>("gvTransmittalDocs").GetDataRow(Select(w.Get<GridView>("gvTransmittalDocs"), sDoc));
+                Assert.Equal("Revised/A1 sheet/B", oLine["DOC_DESCRIPTION"] + "/" + oLine["SHEET_DESC"] + "/" + oLine["REV_NO_VALUE"]);
                 w.Answer = f => WindowDriver.AnswerFileDialog(f, sCopy) ? (DialogResult?)null : DialogResult.OK;
                 w.ClickMenu("mnuDocDet", "mnuCopyOut");
                 Assert.Equal("Document " + sDoc, File.ReadAllText(sCopy));
