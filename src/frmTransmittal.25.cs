@@ -58,7 +58,7 @@ namespace Transmittal
 
                 #region Lifecycle status query
                 oSB.Append("*, SELECT LCS.STATUS_CODE, CASE ISNULL(PL.STATUS_DESC,'') WHEN '' THEN  LCS.STATUS_DESC ELSE PL.STATUS_DESC END AS STATUS_DESC ,");
-                oSB.Append(" PL.TRANS_TYPE_CODE,ISNULL(PL.USE_EXISTING_REV_SERIES,LCS.USE_EXT_REV_SERIES) USE_EXT_REV_SERIES,CASE ISNULL(PL.REV_SERIES_ID,-1) WHEN -1 THEN -1 ELSE ISNULL(PRV.REV_SERIES_ID,-1) END AS REV_SERIES_ID ");               
+                oSB.Append(" PL.TRANS_TYPE_CODE,LCS.STATUS_TYPE,ISNULL(PL.USE_EXISTING_REV_SERIES,LCS.USE_EXT_REV_SERIES) USE_EXT_REV_SERIES,CASE ISNULL(PL.REV_SERIES_ID,-1) WHEN -1 THEN -1 ELSE ISNULL(PRV.REV_SERIES_ID,-1) END AS REV_SERIES_ID ");               
                 oSB.Append(" FROM LIFECYCLE_STATUS_MASTER LCS  ");
                 oSB.Append(" LEFT OUTER JOIN REV_SERIES_HDR_MST RV ON LCS.REV_SERIES_ID = RV.REV_SERIES_ID ");
                 oSB.Append(" LEFT OUTER JOIN ORDER_LCS PL ON LCS.STATUS_CODE=PL.STATUS_CODE AND PL.ORDER_ID=" + iRetVal.ToString() + " and PL.TRANS_TYPE_CODE= N'" + oTools.CompileSQL(sTT) + "'");
@@ -131,7 +131,7 @@ namespace Transmittal
                             int RowCount = 0;
                             for (int iRowCount = 0; iRowCount < oDS.Tables[0].Rows.Count; iRowCount++)
                             {
-                                rProjectLcs = dsLcsForProject.Tables[0].Select("STATUS_CODE='" + oDS.Tables[0].Rows[0]["STATUS_CODE"].ToString() + "'");
+                                rProjectLcs = dsLcsForProject.Tables[0].Select("STATUS_CODE='" + oDS.Tables[0].Rows[iRowCount]["STATUS_CODE"].ToString() + "'");
                                 if (rProjectLcs != null && rProjectLcs.Length == 0)
                                 {
                                     // Returns without refreshing the grid or the user list, so the
@@ -392,6 +392,11 @@ namespace Transmittal
                     }
 
                    
+
+                    if (dv == null && gvTransmittalDocs.DataSource is DataView)
+                    {
+                        dtOrderDoc = ((DataView)gvTransmittalDocs.DataSource).ToTable();
+                    }
 
                     queryBL = new string[1];
                     string sTC = string.Empty;
