@@ -273,7 +273,8 @@ namespace Transmittal
                     txtTT.Tag = oDsTransType.Tables[0].Rows[0][sTransCode].ToString();
                     // The type's lifecycle status is applied only when both its code and its
                     // description are present. Otherwise the else branch may clear the status.
-                    if (oDsTransType.Tables[0].Rows[0]["STATUS_CODE"] != null && oDsTransType.Tables[0].Rows[0]["STATUS_CODE"].ToString() != "" &&
+                    if (oDsTransType.Tables[0].Columns.Contains("STATUS_CODE") && oDsTransType.Tables[0].Columns.Contains("STATUS_DESC") &&
+                        oDsTransType.Tables[0].Rows[0]["STATUS_CODE"] != null && oDsTransType.Tables[0].Rows[0]["STATUS_CODE"].ToString() != "" &&
                         oDsTransType.Tables[0].Rows[0]["STATUS_DESC"] != null && oDsTransType.Tables[0].Rows[0]["STATUS_DESC"].ToString() != "")
                     {
                         txtLCS.Tag = oDsTransType.Tables[0].Rows[0]["STATUS_CODE"].ToString();
