@@ -48,8 +48,8 @@ namespace Transmittal
                 oSecTools = new WSecurity.CSecurity(ref oTools);
 				arrHook = new string[1];
                 // The DELETE check runs against the transmittal object type with id -1, so it is
-                // not tied to a particular transmittal. A denied check with an empty sMsg does not
-                // return and lets the removal go on.
+                // not tied to a particular transmittal. A denied check shows sMsg when it is not
+                // empty and always stops the removal.
                 bSecurityStatus = oSecTools.SM_CheckSecurity(Shared.NucleusEnumerators.Nucleus_Objects.TRANSMITTAL, -1, oTools.LoginName, WSecurity.CSecurity.SecurityAccess.DELETE, ref sMsg);
                 if ((bSecurityStatus == false))
                 {
@@ -57,8 +57,8 @@ namespace Transmittal
                     {
                         if ((sMsg.Length > 0))
                             MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        return;
                     }
+                    return;
                 }
 				// txtTN.Tag holds the numeric transmittal id and txtTN.Text the shown number; both
 				// must be set for anything below to run.
@@ -193,6 +193,7 @@ namespace Transmittal
 								{
 									oNucleusUtilities.ShowHelpWindow(dsDeleteInputs, sCaption, 0, ref iResult);
 								}
+								iRetVal = -1;
 							}
 							else if (oReturnCode == Shared.NucleusEnumerators.ReturnCode_Nucleus.Warnings && dsTransmittals != null && dsTransmittals.Tables.Count > 1 && dsTransmittals.Tables.Contains("PROCESS_DETAILS") && dsTransmittals.Tables["PROCESS_DETAILS"].Rows.Count > 0)
 							{
@@ -213,10 +214,14 @@ namespace Transmittal
 							{
 								throw (new Exception(sMessage));
 							}
+							else if (oReturnCode == Shared.NucleusEnumerators.ReturnCode_Nucleus.Failed)
+							{
+								iRetVal = -1;
+							}
 						}
-						// iRetVal starts at 1 and is reset to 1 on success, but CreateErrorTable
-						// or GetTransDeleteMailContent may have overwritten it. The success
-						// message and log entry therefore depend on whichever of these ran last.
+						// iRetVal is 1 after a successful delete and -1 after a failed one. After
+						// warnings it holds the CreateErrorTable result, and after any other result
+						// the GetTransDeleteMailContent result.
 						if (iRetVal == 1)
 						{
 							MessageBox.Show(oTools.GetMessage(MsgManager.GetMessage("M_646"), 1900055, false), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
