@@ -1222,6 +1222,7 @@ namespace Transmittal
 						}
 						return;
 					}
+					return;
 				}
 				else
 				// Send CREATE_MAIL and CREATE_PDF Requests to Nucleus...
@@ -1474,6 +1475,11 @@ namespace Transmittal
 								MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 								return;
 							}
+							else
+							{
+								RollbackRelease(ref sErr);
+								return;
+							}
 
 							iTran = IsFileAttached(System.Convert.ToInt32(txtTN.Tag.ToString()), ref iAttachedFileID, ref sErr);
 
@@ -1529,13 +1535,10 @@ namespace Transmittal
 				// reports success and iTran is 1.
 				if (oTools.ExecuteSQL(oTools.Native, sCustomSQLPart, ref sCustomSQlTaskOrder, ref sErr) < 1)
 				{
-					if (sErr == "")
-					{
-						TransactionID = oTools.DBTransaction("C", ref sErr);
-						iTranStarted = 0;
-						RollbackRelease(ref sErr);
-						return;
-					}
+					TransactionID = oTools.DBTransaction("R", ref sErr);
+					iTranStarted = 0;
+					RollbackRelease(ref sErr);
+					return;
 				}
 				else
 				{
