@@ -375,6 +375,7 @@ namespace Transmittal
                 // Same cut as in the generated-mail branch: only subjects over 1024 characters are
                 // shortened, and then to 1000.
                 sSub = sSub.Substring(0, sSub.Length > 1024 ? 1000 : sSub.Length);
+                functionReturnValue = 1;
             }
 
             string[] strAppNames = new string[4];
