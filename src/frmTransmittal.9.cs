@@ -202,7 +202,7 @@ namespace Transmittal
 
                         if (iret != -1 && ds_to_cc_details != null && ds_to_cc_details.Tables.Count > 0)
                         {
-                            if (ds_to_cc_details.Tables[0].Rows.Count >= 0 || ds_to_cc_details.Tables[1].Rows.Count >= 0)
+                            if (ds_to_cc_details.Tables[0].Rows.Count > 0 || ds_to_cc_details.Tables[1].Rows.Count > 0)
                             {
                                 // The user is asked only when a box holds more than one character,
                                 // so a lone separator does not trigger the prompt. Yes empties all
