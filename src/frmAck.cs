@@ -568,8 +568,8 @@ namespace Transmittal
                          if (szMsg != string.Empty)
                          {
                              MessageBox.Show(szMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                             return;
                          }
+                         return;
                      }
 
                  }
@@ -1136,8 +1136,8 @@ namespace Transmittal
                          if (szErr != string.Empty)
                          {
                              MessageBox.Show(szErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                             return;
                          }
+                         return;
                      }
 
                  }

@@ -40,8 +40,8 @@ namespace Transmittal
             {
                 //To Get Admin Access
                 iTranNo = oSecurityTools.GetAdminAccess(oTools.LoginName, ref sSelectedTrans);
-                // The delete-rights check runs only for a saved transmittal. A failed check with
-                // an empty TaskName message does not return, so the delete still goes ahead.
+                // The delete-rights check runs only for a saved transmittal. A failed check stops
+                // the delete, with the TaskName message when there is one.
                 if(txtTN.Tag != null && txtTN.Tag.ToString().Trim() != "")
                 {
                     // This value is also sent later as TRANS_ID. It stays 0 for an unsaved
@@ -57,8 +57,8 @@ namespace Transmittal
                         {
                             if (TaskName.Length > 0)
                                  MessageBox.Show(TaskName, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            return;
                         }
+                        return;
                     }
                 }
                 # region " Remove Document From Transmittal "

@@ -71,9 +71,8 @@ namespace Transmittal
 
                 WSecurity.CSecurity ObjSec = new WSecurity.CSecurity(ref oTools);
                 bool bManage = false;
-                // A missing MANAGE right ends the edit only when the security check also returns a
-                // message; with no message the edit goes on and only iManagePermission is set to
-                // -1.
+                // A missing MANAGE right sets iManagePermission to -1 and ends the edit; the
+                // message is shown when the security check returns one.
                 bManage = ObjSec.SM_CheckSecurity(Nucleus_Objects.DOCUMENTTRANSMITTAL, -1,
                     oTools.LoginName, WSecurity.CSecurity.SecurityAccess.MANAGE, ref sErr);
                 if (bManage == false)
@@ -83,8 +82,8 @@ namespace Transmittal
                     {
                         if (sErr.Length > 0)
                             MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        return;
                     }
+                    return;
                 }
                 else
                 {

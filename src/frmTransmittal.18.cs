@@ -45,8 +45,8 @@ namespace Transmittal
                     if (sMsg != string.Empty)
                     {
                         MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        return;
                     }
+                    return;
                 }
 
                 // Do the print request for the documents in the grid.
