@@ -139,7 +139,7 @@ namespace Nucleus_GateWay
                 AddRecipient(oMsg, r["EXTERNAL_MAIL_ID"].ToString().Trim(), GateDb.I(r["MAIL_MODE"]));
             foreach (DataRow r in GateDb.Rows(oDs, "INPUT_MAIL_ATTACHMENT", oPid))
             {
-                // DOC_ASSODOC 0: IDOC_ID holds a file's FILE_ID (a transmittal report, frmTransmittal.10.cs); else a document.
+                // DOC_ASSODOC 0: IDOC_ID holds a file's FILE_ID (a transmittal report, frmTransmittal.CreateAndExternalMail.cs); else a document.
                 DataTable oDoc = GateDb.N(r["DOC_ASSODOC"]) != null && GateDb.I(r["DOC_ASSODOC"]) == 0
                     ? GateDb.Get(oTools, ref sErr, "SELECT FILE_ID, ORIGINAL_F_NAME FROM FILE_INDEX WHERE FILE_ID = {0}", GateDb.I(r["IDOC_ID"]))
                     : GateDb.Get(oTools, ref sErr, "SELECT DI.FILE_ID, FI.ORIGINAL_F_NAME FROM DOC_INFO DI LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = {0}", GateDb.I(r["IDOC_ID"]));

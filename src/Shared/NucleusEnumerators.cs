@@ -24,7 +24,7 @@ namespace Shared
         public enum NucleusTransmittalStatus { Draft = 0 }
         /// <summary>DOC_INFO.DOC_TYPE.</summary>
         public enum NucleusDocumentType { DataSheet = 1, IDSPDF = 2, SpecSheet = 3, VendorDocumentRecord = 4, History = 5, SupportingElement = 6, Vendor = 7, Translation = 8, MultiSheet = 9 }
-        /// <summary>DOC_INFO_ASSO.ASSOCIATION_TYPE (4 is a specter file, frmTransmittal.21.cs).</summary>
+        /// <summary>DOC_INFO_ASSO.ASSOCIATION_TYPE (4 is a specter file, frmTransmittal.CustomValuesAndCirculation.cs).</summary>
         public enum NucleusObjectAssociationType { DataSheet = 1, SupportingElement = 2, SpecSheet = 3, VendorDataRecord = 5, VendorInfo = 6, MultiSheet = 7, Comments = 8 }
         public enum DocumentAssociation { GENO = 9 }
         /// <summary>DOC_TYPE of the distribution option tables.</summary>

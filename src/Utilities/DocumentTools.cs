@@ -217,7 +217,7 @@ namespace Utilities
 
         /// <summary>
         /// Queues a PDF conversion (PDF_CONVERSION_REQUEST, STATUS 0) for each row of table 0: the file DOC_FILE_PATH, or the
-        /// stored FILE_ID; the object is the transmittal (OBJECT_TYPE 13 as frmTransmittal.19.cs:124 reads it), else the row's IDOC_ID. QUEUE_ID and OUTPUT_PDF_PATH are set on the
+        /// stored FILE_ID; the object is the transmittal (OBJECT_TYPE 13 as frmTransmittal.PdfConversion.cs reads it), else the row's IDOC_ID. QUEUE_ID and OUTPUT_PDF_PATH are set on the
         /// rows, roDsOut gets the rows queued. 1, or -1 with the error.
         /// </summary>
         public int RaisePDFRequest(ref DataSet roDs, ref DataSet roDsOut, int iType, int iTransId, ref string rsErr)

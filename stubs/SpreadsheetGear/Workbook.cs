@@ -1,4 +1,4 @@
-// Stands in for SpreadsheetGear (the spreadsheet library of the Excel report path in frmTransmittal.29.cs):
+// Stands in for SpreadsheetGear (the spreadsheet library of the Excel report path in frmTransmittal.ReadAndAddDocuments.cs):
 // the types and members that code calls, handed on to ClosedXML. Worksheet indexes are 0-based, as the caller uses them.
 using ClosedXML.Excel;
 

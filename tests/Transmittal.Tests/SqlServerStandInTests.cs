@@ -47,7 +47,7 @@ namespace Transmittal.Tests
         [Fact]
         public void UnicodeLiteralsBracketsIsNullAndColumnSpelling()
         {
-            // frmTransmittal.6.cs:762
+            // frmTransmittal.Release.cs
             DataTable t = Rows("SELECT COUNT(*) AS [COUNT],DOC_INFO.IDOC_ID, DOC_INFO.DOC_NO, ISNULL(DOC_INFO_REV.CLIENT_REF, N'-') AS Client_Ref_No FROM DOC_INFO_REV,DOC_INFO " +
                 "WHERE DOC_INFO_REV.IDOC_ID = DOC_INFO.IDOC_ID AND DOC_INFO.DOC_NO = N'D-2' GROUP BY DOC_INFO.IDOC_ID, DOC_INFO.DOC_NO, DOC_INFO_REV.CLIENT_REF");
             Assert.Equal(new[] { "COUNT", "IDOC_ID", "DOC_NO", "Client_Ref_No" }, new[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName, t.Columns[2].ColumnName, t.Columns[3].ColumnName });
@@ -58,7 +58,7 @@ namespace Transmittal.Tests
         [Fact]
         public void OuterApplyWithTopKeepsRowsWithoutMatchAndTakesFirst()
         {
-            // frmTransmittal.20.cs:319, and TOP at the start of a statement (frmTransmittal.20.cs:741)
+            // frmTransmittal.TemplateMapping.cs, and TOP at the start of a statement (frmTransmittal.TemplateMapping.cs)
             DataTable t = Rows("SELECT DOC_INFO.IDOC_ID, DOC_INFO_REV.CLIENT_REF FROM DOC_INFO " +
                 " OUTER APPLY ( SELECT TOP 1 CLIENT_REF FROM DOC_INFO_REV DIR WHERE DIR.IDOC_ID = DOC_INFO.IDOC_ID ORDER BY INT_REV_NO DESC   ) DOC_INFO_REV  ORDER BY DOC_INFO.IDOC_ID");
             Assert.Equal(new object[] { "R1", "X0", DBNull.Value }, new[] { t.Rows[0][1], t.Rows[1][1], t.Rows[2][1] });
@@ -68,7 +68,7 @@ namespace Transmittal.Tests
         [Fact]
         public void StuffAndSubstringOverForXmlPathConcatenate()
         {
-            // frmTransmittal.20.cs:410 (REF_DOC) and frmTransmittal.6.cs:387 (SENT_TO)
+            // frmTransmittal.TemplateMapping.cs (REF_DOC) and frmTransmittal.Release.cs (SENT_TO)
             DataTable t = Rows("SELECT DOC_INFO.IDOC_ID, REF_DOC.REFERENCE_DOCUMENT_NUMBER FROM DOC_INFO " +
                 " OUTER APPLY(SELECT stuff((SELECT ', ' +DOC_NO FROM DOC_REF_DOC DRD" +
                 " INNER JOIN DOC_INFO DI ON DI.IDOC_ID=DRD.IDOC_ID AND DI.INT_REV_NO=DRD.DOC_INT_REV_NO" +
@@ -90,13 +90,13 @@ namespace Transmittal.Tests
                 " FROM DOC_INFO_REV WHERE IDOC_ID= {0} AND INT_REV_NO=0 END ELSE BEGIN SELECT ISNULL (DOC_NO,'')AS CLIENT_REF FROM DOC_INFO WHERE IDOC_ID= {0} END";
             Assert.Equal("X0", Rows(string.Format(q, 2)).Rows[0]["CLIENT_REF"]);
             Assert.Equal("D-3", Rows(string.Format(q, 3)).Rows[0]["CLIENT_REF"]);
-            // frmTransmittal.24.cs:33 (single statements, no rows); the login compares without regard to case
+            // frmTransmittal.LcsDocuments.cs (single statements, no rows); the login compares without regard to case
             string u = "IF EXISTS (SELECT 1 FROM USER_PERSONAL_SETTINGS WHERE LOGIN_NAME= N'{0}') UPDATE USER_PERSONAL_SETTINGS SET ADD_TRANS_DOC={1} WHERE LOGIN_NAME= N'{0}'" +
                 "  ELSE INSERT INTO USER_PERSONAL_SETTINGS (LOGIN_NAME,ADD_TRANS_DOC) VALUES ( N'{0}',{1})";
             Assert.Equal(1, Exec(string.Format(u, "Admin", 1)));
             Assert.Equal(1, Exec(string.Format(u, "ADMIN", 2)));
             Assert.Equal("Admin|2", string.Join("|", Rows("SELECT LOGIN_NAME, ADD_TRANS_DOC FROM USER_PERSONAL_SETTINGS").Rows[0].ItemArray));
-            // frmTransmittal.11.cs:478 (alias DO, no BEGIN/END)
+            // frmTransmittal.Save.cs (alias DO, no BEGIN/END)
             string c = "IF EXISTS ( SELECT * FROM DOC_INFO D WHERE IDOC_ID={0}) SELECT SUM(CNT) CNT FROM ( SELECT COUNT (*) CNT FROM DOC_INFO_REV DT WHERE DT.IDOC_ID={0}" +
                 " UNION ALL SELECT COUNT(*) CNT FROM DOC_REF_DOC D WHERE REF_IDOC_ID={0} ) DO ELSE SELECT 0 AS CNT ";
             Assert.Equal(4m, Convert.ToDecimal(Rows(string.Format(c, 1)).Rows[0]["CNT"]));
@@ -106,7 +106,7 @@ namespace Transmittal.Tests
         [Fact]
         public void ConvertStyle101AndStringPlus()
         {
-            // frmTransmittal.20.cs:298 and frmTransmittal.20.cs (CLIENT_ADR), cTrans.cs:1546 (' -> ')
+            // frmTransmittal.TemplateMapping.cs (also CLIENT_ADR), cTrans.cs:1546 (' -> ')
             DataTable t = Rows("SELECT CONVERT(VARCHAR,DOC_INFO.CREATED_ON,101) AS CREATED_ON_STR, ISNULL(DOC_NO,'')+ ' ' + ISNULL(NULL,'') + ' -> ' +  DOC_NO AS CLIENT_ADR FROM DOC_INFO WHERE IDOC_ID = 1");
             Assert.Equal("03/05/2024", t.Rows[0]["CREATED_ON_STR"]);
             Assert.Equal("D-1  -> D-1", t.Rows[0]["CLIENT_ADR"]);

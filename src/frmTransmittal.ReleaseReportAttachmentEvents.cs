@@ -300,7 +300,7 @@ namespace Transmittal
 
         private void sendMailToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // Mails the released transmittal again as its release does (frmTransmittal.6.cs): internal recipients, then
+            // Mails the released transmittal again as its release does (frmTransmittal.Release.cs): internal recipients, then
             // the outside ones, with the attached report. (frmMailTransmittalUI builds a new transmittal for one document.)
             string sErr = string.Empty;
             int iFileId = 0;
