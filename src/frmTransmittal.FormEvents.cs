@@ -45,7 +45,7 @@ namespace Transmittal
                     sendToPersonalFolderToolStripMenuItem.Enabled = true;
                 btnDistributionList.Enabled = false;
 
-                LoadGridLayotfromCache();// 3976840
+                LoadGridLayotfromCache();
                 gvTransmittalDocs.OptionsView.ShowGroupPanel = false;
 
                 string sErrMsg = string.Empty;
@@ -55,8 +55,8 @@ namespace Transmittal
                 CWEIManager oCustWEI = null;
                 Object oObj = null;
                 // Captures the category text before the category list is bound below.
-                itransCat = cboTC.Text; //3702082: Drawing and Document to be routed based on Transmittal Category user selects
-                EnableDistributionAndSendOnRelease(true); //3702082: Drawing and Document to be routed based on Transmittal Category user selects
+                itransCat = cboTC.Text; // Drawing and Document to be routed based on Transmittal Category user selects
+                EnableDistributionAndSendOnRelease(true); // Drawing and Document to be routed based on Transmittal Category user selects
                 DataSet oDStransmittalclassification = null;
                 DataSet oDSapprovalrequest = null;
 
@@ -608,14 +608,12 @@ namespace Transmittal
         {
             try
             {
-                #region 5309252
                 // The form is pinned to the top-left at a fixed 990 by 700 size every time it is
                 // activated.
                 this.Top = 0;
                 this.Left = 0;
                 this.Width = 990;
                 this.Height = 700;
-                #endregion
             }
             catch
             { }
@@ -625,9 +623,7 @@ namespace Transmittal
         {
             try
             {
-                #region 5309252
                 ShowHideHeaderDetails();
-                #endregion
             }
             catch { }
         }
@@ -666,7 +662,7 @@ namespace Transmittal
         #region toolstrpbtns
         private void cmdCreate_ButtonClick(object sender, EventArgs e)
         {
-            //3702082: Drawing and Document to be routed based on Transmittal Category user selects
+            // Drawing and Document to be routed based on Transmittal Category user selects
             bSaveClicked = false;
             CreateTransmittal();
             bFirstTimeSelection = true;
@@ -728,7 +724,7 @@ namespace Transmittal
                 bReleaseAgain = false;
                 // Opening happens only when clearing the current transmittal returns non-zero.
                 if (ClearTransmittal() != 0)
-                { //3702082:Drawing and document to be routed based on transmittal category user selects
+                { // Drawing and document to be routed based on transmittal category user selects
                     OpenTransmittal();
                 }
             }

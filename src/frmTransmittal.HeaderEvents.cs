@@ -266,7 +266,7 @@ namespace Transmittal
         {
             try
             {
-                //3702082: Drawing and Document to be routed based on Transmittal Category user selects
+                // Drawing and Document to be routed based on Transmittal Category user selects
                 itransCat = cboTC.Text;
                 gcolRouteOnRelease.OptionsColumn.AllowEdit = cboTC.Text.ToUpper() == "GENERAL";
                 // Only a choice made by the user re-applies the category's routing to the documents.
