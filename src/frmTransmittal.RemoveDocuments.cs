@@ -50,7 +50,7 @@ namespace Transmittal
                     CSecurity csecurityobject = new CSecurity(ref oTools);
                     bool b_flag = false;
 
-                    b_flag = csecurityobject.SM_CheckSecurity(Shared.NucleusEnumerators.Nucleus_Objects.Transmittal, -1, oTools.LoginName, (WSecurity.CSecurity.SecurityAccess)WSecurity.CSecurity.SecurityAccess.DELETE, ref TaskName);
+                    b_flag = csecurityobject.SM_CheckSecurity(Shared.NucleusEnumerators.Nucleus_Objects.Transmittal, -1, oTools.LoginName, WSecurity.CSecurity.SecurityAccess.DELETE, ref TaskName);
                     if (b_flag == false)
                     {
                         if (TaskName != string.Empty)
