@@ -1480,10 +1480,6 @@ namespace Transmittal
 								RollbackRelease(ref sErr);
 								return;
 							}
-
-							iTran = IsFileAttached(System.Convert.ToInt32(txtTN.Tag.ToString()), ref iAttachedFileID, ref sErr);
-
-							iTran = 1;
 						}
 
 						if (iTran == 0)
