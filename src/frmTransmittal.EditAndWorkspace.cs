@@ -571,18 +571,7 @@ namespace Transmittal
                 //Add documents to Transmittal
                 iRetVal = AddDocumentsToTransmittal(dsDocs, txtON.Text.ToString().Trim(), iPrjId.ToString());
                 //Get distinct queueids that are not appeared on Transmittal - dsDocs
-                ArrayList oFoundQueueIdsArray = new ArrayList(0);
-                foreach (DataRow dr in dsDocs.Tables[0].Rows)
-                {
-                    oFoundQueueIdsArray.Add(dr["QUEUE_ID"].ToString().Trim());
-                }
-                foreach (string sQueueId in oInQueueIdsArray)
-                {
-                    if (!oFoundQueueIdsArray.Contains(sQueueId))
-                    {
-                        oOutQueueIdsArray.Add(sQueueId);
-                    }
-                }
+                AddQueueIdsNotFound(oInQueueIdsArray, dsDocs.Tables[0], oOutQueueIdsArray);
 
                 if (oOutQueueIdsArray.Count > 0)
                 {
@@ -771,18 +760,7 @@ namespace Transmittal
                 //Add documents to Transmittal
                 iRetVal = AddDocumentsToTransmittal(dsDocs, txtON.Text.ToString().Trim(), iPrjId.ToString());
                 //Get distinct queueids that are not appeared on Transmittal - dsDocs
-                ArrayList oFoundQueueIdsArray = new ArrayList(0);
-                foreach (DataRow dr in dsDocs.Tables[0].Rows)
-                {
-                    oFoundQueueIdsArray.Add(dr["QUEUE_ID"].ToString().Trim());
-                }
-                foreach (string sQueueId in oInQueueIdsArray)
-                {
-                    if (!oFoundQueueIdsArray.Contains(sQueueId))
-                    {
-                        oOutQueueIdsArray.Add(sQueueId);
-                    }
-                }
+                AddQueueIdsNotFound(oInQueueIdsArray, dsDocs.Tables[0], oOutQueueIdsArray);
 
                 if (oOutQueueIdsArray.Count > 0)
                 {
@@ -893,6 +871,26 @@ namespace Transmittal
             if (long.TryParse(sQueueId, out lQueueId) && !oQueueIds.Contains(sQueueId))
             {
                 oQueueIds.Add(sQueueId);
+            }
+        }
+
+        /// <summary>
+        /// Adds to oOutQueueIds each queue id of oInQueueIds that no row of oDtFound holds, compared
+        /// as trimmed strings as AddQueueId keeps them.
+        /// </summary>
+        private static void AddQueueIdsNotFound(ArrayList oInQueueIds, DataTable oDtFound, ArrayList oOutQueueIds)
+        {
+            ArrayList oFoundQueueIds = new ArrayList(0);
+            foreach (DataRow dr in oDtFound.Rows)
+            {
+                oFoundQueueIds.Add(dr["QUEUE_ID"].ToString().Trim());
+            }
+            foreach (string sQueueId in oInQueueIds)
+            {
+                if (!oFoundQueueIds.Contains(sQueueId))
+                {
+                    oOutQueueIds.Add(sQueueId);
+                }
             }
         }
 
