@@ -345,15 +345,14 @@ namespace Transmittal
 
                 oDsUpdateNumGenFlag = new DataSet();
                 oDsNextNumberInfo = new DataSet();
-                // Built with the template id as it stands at this point. When iNumberingTemplateId
-                // is still 0, this yields an empty DataSet.
-                MakeNextNumberInfo(ref oDsNextNumberInfo, sErr);
                 // A template is looked up only for a new transmittal that has no number yet.
                 if (txtTN.Text.Length == 0)
                 {
                     // To Get Numbering Template ID
                     NumberingTemplate();
                 }
+                // Built after the lookup, so it holds the template id just chosen.
+                MakeNextNumberInfo(ref oDsNextNumberInfo, sErr);
                 // With no template id, no number is generated and no error is raised.
                 if (iNumberingTemplateId > 0)
                 {

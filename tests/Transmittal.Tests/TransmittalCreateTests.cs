@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -53,6 +54,20 @@ namespace Transmittal.Tests
                 Assert.Equal(oDt.Rows[0][0].ToString(), w.Get<TextBox>("txtTN").Tag.ToString());
                 DataTable oUsers = w.Query("SELECT USER_ID, TO_CC_DL FROM TRANS_TO_CC_DL_DET WHERE TRANS_ID = @p0 ORDER BY TO_CC_DL", oDt.Rows[0][0]);
                 Assert.Equal(new[] { sTo + ":0", sCc + ":1", sDl + ":2" }, oUsers.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]).ToArray());
+
+                // A type with two templates on the project: Save asks for one, whose number takes the type code.
+                TestData.Project q = TestData.OtherType(w.Tools, p, 3);
+                int iTemplateId = Convert.ToInt32(w.Query("INSERT INTO NGEN_TEMPLATE_MASTER (MODULE_ID, TEMPLATE_DESC, TEMPLATE_FORMAT) VALUES (23, @p0, '[TRANS_TYPE_CODE]-[SEQ:3]') RETURNING TEMPLATE_ID", "Type numbers " + q.TypeCode).Rows[0][0]);
+                TestData.Execute(w.Tools, "INSERT INTO ORDER_TRANSMITTAL_TYPES (ORDER_ID, TRANS_TYPE_CODE, NUM_TEMPLATE_ID) VALUES (@p0, @p1, @p2)", q.OrderId, q.TypeCode, iTemplateId);
+                w.Click("cmdCreate");
+                w.Get<ComboBox>("cboTC").SelectedIndex = 2;
+                Pick(w, "cmdTT", q.TypeCode);
+                Pick(w, "cmdTo", sTo);
+                Pick(w, "btnDistributionList", sList);
+                w.Type("txtDescription", "Drawings for quote");
+                sFilter = "Type numbers " + q.TypeCode;
+                w.Click("cmdSave");
+                Assert.Equal(q.TypeCode + "-001", w.Get<TextBox>("txtTN").Text);
             }
         }
 
