@@ -680,15 +680,14 @@ namespace Transmittal
                 CSecurity oSecurity = new CSecurity(ref oTools);
                 bool bGotAccess = false;
                 bGotAccess = oSecurity.SM_CheckSecurity(Transmittal.Utility.SubModuleIDs.MaxDisciplne, -1, oTools.LoginName, CSecurity.SecurityAccess.ViewAssigned, ref sErrMsg);
-                // Access denial blocks only when an error message comes back; an empty message
-                // lets the search continue.
+                // A denied access stops the search, with the message when one comes back.
                 if (bGotAccess == false)
                 {
                     if (sErrMsg != string.Empty)
                     {
                         MessageBox.Show(sErrMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        return;
                     }
+                    return;
                 }
 
 
