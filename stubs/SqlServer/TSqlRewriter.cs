@@ -43,7 +43,11 @@ namespace SqlServer
                 else if (c == '"') { int e = s.IndexOf('"', j); j = e < 0 ? n : e + 1; l.Add(new Tok(K.Quoted, s.Substring(i, j - i))); }
                 else if (char.IsLetter(c) || c == '_' || c == '@' || c == '#')
                 { while (j < n && (char.IsLetterOrDigit(s[j]) || s[j] == '_' || s[j] == '@' || s[j] == '#' || s[j] == '$')) j++; l.Add(new Tok(K.Word, s.Substring(i, j - i))); }
-                else if (char.IsDigit(c)) { while (j < n && (char.IsDigit(s[j]) || s[j] == '.')) j++; l.Add(new Tok(K.Num, s.Substring(i, j - i))); }
+                else if (char.IsDigit(c))
+                {   // T-SQL ends a number at a letter (QUEUE_ID = 5AND ...); PostgreSQL needs a space there
+                    while (j < n && (char.IsDigit(s[j]) || s[j] == '.')) j++; l.Add(new Tok(K.Num, s.Substring(i, j - i)));
+                    if (j < n && char.IsLetter(s[j]) && !Regex.IsMatch(s.Substring(j, Math.Min(2, n - j)), "^[eE][0-9]")) l.Add(new Tok(K.Ws, " "));
+                }
                 else l.Add(new Tok(K.Punct, c.ToString()));
                 i = j;
             }

@@ -53,6 +53,8 @@ namespace Transmittal.Tests
             Assert.Equal(new[] { "COUNT", "IDOC_ID", "DOC_NO", "Client_Ref_No" }, new[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName, t.Columns[2].ColumnName, t.Columns[3].ColumnName });
             Assert.Equal(1L, t.Rows[0]["COUNT"]);
             Assert.Equal("X0", t.Rows[0]["CLIENT_REF_NO"]);
+            // frmTransmittal.RemoveDocuments.cs: a number run into the next keyword
+            Assert.Equal("D-1", Rows("SELECT DOC_NO FROM DOC_INFO WHERE IDOC_ID = 1AND INT_REV_NO = 0").Rows[0][0]);
         }
 
         [Fact]
