@@ -46,7 +46,7 @@ namespace SqlServer
                 else if (char.IsDigit(c))
                 {   // T-SQL ends a number at a letter (QUEUE_ID = 5AND ...); PostgreSQL needs a space there
                     while (j < n && (char.IsDigit(s[j]) || s[j] == '.')) j++; l.Add(new Tok(K.Num, s.Substring(i, j - i)));
-                    if (j < n && char.IsLetter(s[j]) && !Regex.IsMatch(s.Substring(j, Math.Min(2, n - j)), "^[eE][0-9]")) l.Add(new Tok(K.Ws, " "));
+                    if (j < n && char.IsLetter(s[j]) && !((s[j] == 'e' || s[j] == 'E') && j + 1 < n && char.IsDigit(s[j + 1]))) l.Add(new Tok(K.Ws, " "));
                 }
                 else l.Add(new Tok(K.Punct, c.ToString()));
                 i = j;
